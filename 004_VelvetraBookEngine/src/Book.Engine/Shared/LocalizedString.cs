@@ -1,0 +1,12 @@
+#region using
+
+
+#endregion
+
+namespace Velvetra.Book.Engine.Shared
+{
+    public enum LocalizedString
+    {
+        MicrophoneDisabled
+    }
+}

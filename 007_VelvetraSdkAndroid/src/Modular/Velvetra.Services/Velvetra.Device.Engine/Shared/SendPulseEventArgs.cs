@@ -1,0 +1,9 @@
+using System;
+
+namespace Velvetra.Device.Engine.Shared.Location.Args
+{
+    public class SendPulseEventArgs : EventArgs
+    {
+        public Exception Error { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Velvetra.Device.Engine.Services
+{
+    public class ResetPasswordRequest
+    {
+        public string Email { get; set; }
+    }
+}

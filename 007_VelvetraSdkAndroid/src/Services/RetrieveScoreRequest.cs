@@ -1,0 +1,7 @@
+namespace Velvetra.Device.Engine.Services
+{
+    public class RetrieveScoreRequest
+    {
+        public string VelvetraIDKey { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Velvetra.Device.Engine.Criptography
+{
+    public interface ICryptographyManager
+    {
+        string EncryptString(string text);
+
+        string DecryptString(string text);
+
+        string ComputeMD5(string str);
+    }
+}

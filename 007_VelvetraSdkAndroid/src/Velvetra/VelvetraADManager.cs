@@ -1,0 +1,225 @@
+using System;
+using Velvetra.Device.Engine;
+using System.Collections.Generic;
+using Velvetra.Device.Engine.Network;
+using Velvetra.Device.Engine.Serialization;
+
+namespace Velvetra.Device.Engine.Services
+{
+    /// <summary>
+    /// Class to handle the method call to retrive the ADs from Velvetra.Service
+    /// </summary>
+    public class VelvetraADManager
+    {
+        #region Events
+
+        /// <summary>
+        /// Event to get the AD result from Smyowlservice
+        /// </summary>
+        public event GetAdCompleted OnGetAdCompleted
+        {
+            add { _getAdCompleted += value; }
+            remove { _getAdCompleted -= value; }
+        }
+
+        public event GetAdError OnGetAdError
+        {
+            add { _getAdError += value; }
+            remove { _getAdError -= value; }
+        }
+
+        #endregion
+
+        #region Delegates
+
+        public delegate void GetAdCompleted(object sender, RetrieveAdArgs e);
+
+        public delegate void GetAdError(object sender, RetrieveAdArgs e);
+
+        #endregion
+
+        private int _adIndex;
+        private string _lastUrl;
+
+        private INetworkManager _networkManager;
+        private ISerializationManager _serializationManager;
+        private int _version;
+        private GetAdCompleted _getAdCompleted;
+        private GetAdError _getAdError;
+
+        /// <summary>
+        /// Create the manager with the services version, the network and the serialization managers
+        /// </summary>
+        public VelvetraADManager(int velvetraServicesVersion, INetworkManager networkManager, ISerializationManager serializationManager)
+        {
+            _networkManager = networkManager;
+            _serializationManager = serializationManager;
+            _version = velvetraServicesVersion;
+        }
+
+        /// <summary>
+        /// Method to ask the AD of Velvetra
+        /// </summary>
+        public void GetAdAsync(RetrieveAdRequest request)
+        {
+            _adIndex = request.AdIndex;
+
+            _networkManager.OnGetStringCompleted += _networkManager_OnGetStringCompleted;
+            _networkManager.OnGetStringError += _networkManager_OnGetStringError;
+
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
+
+            //Enviar server data
+            parameters.Add("productKey", request.ProductKey);
+            parameters.Add("velvetraIdKey", request.VelvetraIDKey);
+            parameters.Add("adIndex", request.AdIndex.ToString());
+            parameters.Add("deviceTypeCode", request.DeviceTypeCode.ToString());
+            parameters.Add("deviceString", request.DeviceString);
+            parameters.Add("deviceWidth", request.DeviceWidth.ToString());
+			parameters.Add("deviceHeight", request.DeviceHeight.ToString());
+            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString());
+            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString());
+            parameters.Add("clientVersion", request.ClientVersion);
+
+            _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
+			_networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+        }
+
+        /// <summary>
+        /// Method to ask the AD of Velvetra
+        /// </summary>
+        public void GetAdAsync(RetrieveAdRequest request, INetworkManager networkManager)
+        {
+            _adIndex = request.AdIndex;
+
+            networkManager.OnGetStringCompleted += _networkManager_OnGetStringCompleted;
+            networkManager.OnGetStringError += _networkManager_OnGetStringError;
+            
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
+
+            //Enviar server data
+            parameters.Add("productKey", request.ProductKey);
+            parameters.Add("velvetraIdKey", request.VelvetraIDKey);
+            parameters.Add("adIndex", request.AdIndex.ToString());
+            parameters.Add("deviceTypeCode", request.DeviceTypeCode.ToString());
+            parameters.Add("deviceString", request.DeviceString);
+            parameters.Add("deviceWidth", request.DeviceWidth.ToString());
+			parameters.Add("deviceHeight", request.DeviceHeight.ToString());
+            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString());
+            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString());
+            parameters.Add("clientVersion", request.ClientVersion);
+
+            _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
+            networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+        }
+
+        /// <summary>
+        /// Handler to attach into an error
+        /// </summary>
+        private void _networkManager_OnGetStringError(object sender, GetStringArgs e)
+        {
+            _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
+
+            
+            if (_getAdError != null)
+            {
+                RetrieveAdArgs args = new RetrieveAdArgs() {Message = e.Value};
+                _getAdError(this, args);
+            }
+          
+        }
+              
+
+        /// <summary>
+        /// Handler to attach into the data response
+        /// </summary>
+        private void _networkManager_OnGetStringCompleted(object sender, GetStringArgs e)
+        {
+            _networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+            _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
+
+            if (e.Url != _lastUrl)
+            {
+                return;
+            }
+
+
+            if (!string.IsNullOrEmpty(e.Value) && e.Value.Contains("AdReturn"))
+            {
+
+                _networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+                _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
+
+                if (_getAdCompleted != null && !string.IsNullOrEmpty(e.Value))
+                {
+                    try
+                    {
+                        object resultObj = _serializationManager.JsonDeserialize(e.Value);
+
+                        Dictionary<string, object> root = (Dictionary<string, object>)resultObj;
+
+                        int code = Convert.ToInt32(root["AdReturnCode"]);
+                        string msg = root["Message"] == null ? "" : root["Message"].ToString();
+
+                        if (code == 0)
+                        {
+                            int source = Convert.ToInt32(root["AdSource"]);
+                            string pubId = root["PubId"] == null ? "" : root["PubId"].ToString();
+                            string imageUrl = root["ImageUrl"] == null ? "" : root["ImageUrl"].ToString();
+                            int type = Convert.ToInt32(root["AdTargetType"]);
+                            string targetKey = root["TargetKey"] == null ? "" : root["TargetKey"].ToString();
+    
+
+                            _getAdCompleted(this, new RetrieveAdArgs
+                                                      {
+                                                          AdIndex = _adIndex,
+                                                          AdReturnCode = code,
+                                                          AdTargetType = type,
+                                                          AdSource = source,
+                                                          ImageUrl = imageUrl,
+                                                          Message = msg,
+                                                          PubId = pubId,
+                                                          TargetKey = targetKey,
+                                                          JsonString = e.Value
+                                                      });
+                        }
+                        else
+                        {
+                            _getAdCompleted(this, new RetrieveAdArgs
+                                                      {
+                                                          AdIndex = _adIndex,
+                                                          AdReturnCode = code,
+                                                          AdTargetType = 0,
+                                                          AdSource = 0,
+                                                          ImageUrl = string.Empty,
+                                                          Message = msg,
+                                                          PubId = string.Empty,
+                                                          TargetKey = string.Empty,
+                                                          JsonString = e.Value
+                                                      });
+                            
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        _getAdCompleted(this, new RetrieveAdArgs
+                        {
+                            AdIndex = _adIndex,
+                            AdReturnCode = 0,
+                            AdTargetType = 0,
+                            AdSource = 0,
+                            ImageUrl = string.Empty,
+                            Message = ex.Message,
+                            PubId = string.Empty,
+                            TargetKey = string.Empty,
+                            JsonString = e.Value
+                        });
+
+                    }
+                }
+            }
+
+
+        }
+    }
+}

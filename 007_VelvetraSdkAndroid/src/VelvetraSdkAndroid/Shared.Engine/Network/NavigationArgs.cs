@@ -1,0 +1,9 @@
+using System;
+
+namespace Velvetra.Device.Engine.Network
+{
+    public class NavigationArgs : EventArgs
+    {
+        public Uri Uri { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Velvetra.Device.Engine.Network
+{
+    public class NetworkManagerException
+    {
+        public string Exception { get; set; }
+    }
+}

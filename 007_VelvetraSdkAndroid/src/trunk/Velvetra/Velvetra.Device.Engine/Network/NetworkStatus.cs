@@ -1,0 +1,8 @@
+namespace Velvetra.Device.Engine.Network
+{
+    public enum StatusQueueBuffer
+    {
+        Pending,        
+        Sending
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using Velvetra.Game.Engine.Shared;
+using Velvetra.Device.Engine;
+using Velvetra.Device.Engine.Audio;
+using Velvetra.Game.Engine.Shared.Audio;
+using Velvetra.Game.Engine.Shared.Position;
+
+namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Main
+{
+    public class IcoMusic : Element
+    {
+        Sprite _sprite;
+        UserPreferences _userPrefs;
+        string _config;
+
+        public IcoMusic()
+        {
+            _sprite = new Sprite("03-002-03-188", this);
+            _sprite.Resources.Add("03-002-03-187");
+            _sprite.Width = 83;
+            _sprite.Height = 84;
+            _sprite.CurrentPosition = new Vector2D(10, 10, 5);
+
+            _userPrefs = new UserPreferences();
+            _config = _userPrefs.LoadConfig();
+
+            if (Convert.ToInt32(_config.Split(';')[0]) == 0)
+            {
+                _sprite.CurrentResource = "03-002-03-187";
+                ManagerHelper.Audio.IsMuted = true;
+            }
+
+            Sprites.Add(_sprite);
+        }
+
+        public override void Click(Vector2D position)
+        {
+            base.Click(position);
+
+            _sprite.CurrentResource = _sprite.CurrentResource.Equals("03-002-03-188") ? "03-002-03-187" : "03-002-03-188";
+            ManagerHelper.Audio.IsMuted = !ManagerHelper.Audio.IsMuted;
+
+            if (ManagerHelper.Audio.IsMuted)
+                ManagerHelper.Audio.StopMusic();
+            else
+                ManagerHelper.Audio.ResumeMusic();
+
+            int volume_Effect = Convert.ToInt32(_config.Split(';')[1]);
+            int volume_Music;
+
+            if (ManagerHelper.Audio.IsMuted == false)
+                volume_Music = 1;
+            else
+                volume_Music = 0;
+
+            _userPrefs.SavingConfig(volume_Music, volume_Effect);
+        }
+    }
+}

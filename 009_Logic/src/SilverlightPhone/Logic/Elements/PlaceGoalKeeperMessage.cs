@@ -1,0 +1,34 @@
+using Velvetra.Game.Engine.Shared;
+using Velvetra.Game.Engine.Shared.Position;
+
+namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
+{
+    class PlaceGoalKeeperMessage : Element
+    {
+        Sprite _sprite;
+
+        public bool Visible
+        {
+            get
+            {
+                return _sprite.IsVisible;
+            }
+            set
+            {
+                _sprite.IsVisible = value;
+            }
+        }
+
+        public PlaceGoalKeeperMessage()
+        {
+            CurrentPosition = new Vector2D(GameConstants.DefaultGameWidth/2 - 281, 100, 4);
+
+            _sprite = new Sprite("03-002-03-003", this);
+            _sprite.Width = 562;
+            _sprite.Height = 60;
+            _sprite.IsVisible = false;
+
+            Sprites.Add(_sprite);
+        }
+    }
+}

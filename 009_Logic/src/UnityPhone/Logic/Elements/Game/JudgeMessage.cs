@@ -1,0 +1,103 @@
+using Velvetra.Game.Engine.Shared;
+using System;
+using Velvetra.Device.Engine;
+using Velvetra.Device.Engine.Audio;
+using Velvetra.Game.Engine.Shared.Animations;
+using Velvetra.Game.Engine.Shared.Position;
+using Velvetra.Game.Engine.Shared.StateMachine;
+using Velvetra.Game.ButtonSoccer.Logic;
+using Velvetra.Game.ButtonSoccer.Logic.Scenes;
+
+namespace Velvetra.Game.ButtonSoccer.Logic.UnityPhone.Elements.Game
+{
+    class JudgeMessage : UpdateableElement
+    {
+        Sprite _judgeMessage;
+
+        double _time;
+        bool _move;
+
+        public bool IsPlaying { get; set; }
+        public Sound Whistle { get; set; }
+
+        public double Time
+        {
+            get
+            {
+                return _judgeMessage.AnimationDuration;
+            }
+        }
+
+        public bool Visible
+        {
+            get
+            {
+                return _judgeMessage.IsVisible;
+            }
+        }
+
+        public JudgeMessage()
+        {
+            _judgeMessage = new Sprite("03-002-03-194-0001", this);
+            _judgeMessage.GenerateResources("03-002-03-194-0", 1, 4);
+            _judgeMessage.Width = 280; //Animation resolution required
+            _judgeMessage.Height = 800; //Animation resolution required
+            _judgeMessage.CurrentPosition = new Vector2D((GameConstants.DefaultGameWidth - _judgeMessage.Width) / 2, GameConstants.DefaultGameHeight, 10);
+            _judgeMessage.IsVisible = false;
+            _judgeMessage.IsAnimationAutoLoop = false;
+
+            Sprites.Add(_judgeMessage);
+
+            _move = false;
+        }
+
+        public override void Update(TimeSpan elapsed)
+        {
+            base.Update(elapsed);
+
+            if (_judgeMessage.IsVisible)
+            {
+                if (!_move)
+                {
+                    if (_judgeMessage.CurrentPosition.Y >= GameConstants.DefaultGameHeight - _judgeMessage.Height + 80)
+                        _judgeMessage.CurrentPosition.Y -= 2000 * elapsed.TotalSeconds;
+                    else
+                    {
+                        _move = true;
+                        _judgeMessage.CurrentPosition.Y = GameConstants.DefaultGameHeight - _judgeMessage.Height + 80;
+                    }
+                }
+                else
+                {
+                    _time += elapsed.TotalMilliseconds;
+                    if (_time >= 1000)
+                    {
+                        if (_judgeMessage.CurrentPosition.Y <= GameConstants.DefaultGameHeight)
+                            _judgeMessage.CurrentPosition.Y += 2000 * elapsed.TotalSeconds;
+                        else
+                            End();
+                    }
+                }
+            }
+        }
+
+        public void Play()
+        {
+            IsPlaying = true;
+
+            _judgeMessage.CurrentFrame = 0;
+            _judgeMessage.CanAnimate = true;
+            _judgeMessage.IsVisible = true;
+            _move = false;
+            _judgeMessage.CanAnimate = true;
+            _time = 0;
+        }
+
+        public void End()
+        {
+            _judgeMessage.IsVisible = false;
+
+            Controller.Instance.ChangeScene(new EndMatchScene());          
+        }
+    }
+}

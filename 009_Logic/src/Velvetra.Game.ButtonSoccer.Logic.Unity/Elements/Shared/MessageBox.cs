@@ -1,0 +1,8 @@
+namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Shared
+{
+    public enum MessageOptions
+    {
+        OK,
+        Confirm_Cancel
+    }
+}
