@@ -21,6 +21,7 @@ namespace Velvetra.Device.Engine
         Default,
         Local,
         Beta,
-        Fake        
+        Fake,
+        Off
     }
 }

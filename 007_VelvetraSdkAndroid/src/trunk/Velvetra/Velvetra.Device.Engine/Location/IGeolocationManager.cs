@@ -5,7 +5,7 @@ namespace Velvetra.Device.Engine.Location
     public delegate void StatusRetrieved(object sender, EventArgs e);
     public delegate void PositionChanged(object sender, EventArgs e);
     public delegate void GeolocationReady(object sender, EventArgs e);
-    public enum PulseMode { Direct, Background };
+    public enum PulseMode { Direct, Background, DigitalSkin };
 
     public interface IGeolocationManager
     {

@@ -1,0 +1,8 @@
+using System;
+
+namespace Velvetra.Device.Engine.Camera
+{
+    public class CaptureImageArgs : EventArgs
+    {
+    }
+}
