@@ -12,6 +12,12 @@ using Velvetra.Device.Engine.Unity.Audio;
 using Velvetra.Device.Engine.Unity.Content;
 using Velvetra.Device.Engine.Unity.Hardware;
 using Velvetra.Device.Engine.Unity.Location;
+using Velvetra.Device.Engine.Unity.Chat;
+using Velvetra.Device.Engine.Unity.Cryptography;
+using Velvetra.Device.Engine.Unity.Facebook;
+using Velvetra.Device.Engine.Unity.IO;
+using Velvetra.Device.Engine.Unity.Network;
+using Velvetra.Device.Engine.Unity.Serialization;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -60,12 +66,16 @@ namespace Velvetra.App.Engine.Unity
             AudioManager aud_man = new AudioManager();
             GeolocationManager geo_man = new GeolocationManager(false);
             aud_man.SetContentManager(cnt_man);
+            NetworkManager net_man = new NetworkManager();
+            SerializationManager ser_man = new SerializationManager();
+            HardwareManager hw_man = new HardwareManager(this);
             
-            ManagerHelper.Initialize(null, null, null,
-                                     null, null,
-                                     geo_man, null, null,
-                                     loc_man, null, cnt_man,
-                                     aud_man, null);
+            ManagerHelper.Initialize(new FileManager(hw_man.ID, this, EvritroConstants.DeviceTypeCode), ser_man, new CryptographyManager(),
+                                     net_man, geo_man,
+                                     hw_man, null, loc_man,
+                                     new FacebookLogin(null, EvritroConstants.VelvetraServicesVersion, net_man, ser_man, EvritroConstants.DeviceTypeCode, EvritroConstants.ProductKey, hw_man.ID, geo_man, EvritroConstants.ClientVersion), cnt_man,
+                                     aud_man, new MicrophoneManager(), new ChatManager(), null);
+            ManagerHelper.VelvetraScore.NetworkManager = net_man;
 
             ManagerHelper.Configuration.OnLoadCompleted += new ConfigurationManager.LoadCompleted(Configuration_OnLoadCompleted);
             ManagerHelper.Configuration.LoadFromFile();
@@ -100,6 +110,18 @@ namespace Velvetra.App.Engine.Unity
         }
 
         public virtual void LoginWithFacebook(string scope)
+        {
+        }
+
+        public virtual void RequestPayment(string productID)
+        {
+        }
+
+        public virtual void InitializeInAppPurchases(string productIDs)
+        {
+        }
+
+        public virtual void RequestProductInfo()
         {
         }
 

@@ -17,6 +17,8 @@ namespace Velvetra.Device.Engine.Facebook
         AuthExpired,
         FacebookNeedReuth,
         Waiting = 14,
+        Ok = Sucess,
+        Error = -1,
     }
 
     public interface IFacebookLogin

@@ -2,7 +2,6 @@ using System;
 using Velvetra.Device.Engine.Chat.Model;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Shared.Chat;
-using Velvetra.Device.Engine.Shared.Chat.Model;
 
 namespace Velvetra.Device.Engine.Unity.Chat {
 	public class ChatManager : IChatManager {

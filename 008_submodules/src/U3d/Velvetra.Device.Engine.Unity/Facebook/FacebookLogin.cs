@@ -1,4 +1,3 @@
-using Velvetra.Device.Engine.Shared.Device.Model;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
 using Velvetra.Device.Engine.Facebook;

@@ -2,7 +2,7 @@ namespace Velvetra.Device.Engine.Content
 {
     public delegate void BundleLoaded(object sender, LoadBundleArgs e);
 
-    public enum ContentType { Texture, Sound, Music, Text}
+    public enum ContentType { Texture, Sound, Music, Text, video, picture = Texture, sound = Sound, String = Text }
 
     public interface IContentManager
     {

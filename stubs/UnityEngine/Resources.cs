@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.Resources: a silent clip for "Sounds/..." and a blank texture for other paths, named by the path's last part.
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        public static object Load(string path)
+        {
+            string name = path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1);
+            if (path.StartsWith("Sounds/"))
+                return new AudioClip { name = name, frequency = 44100, samples = 44100, channels = 1 };
+            return new Texture { name = name };
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            return new AsyncOperation();
+        }
+    }
+}
