@@ -117,6 +117,7 @@ namespace Velvetra.Device.Engine.Services
         {
             ManagerHelper.Network.OnGetStringCompleted -= Network_Confirm_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= Network_Confirm_OnGetStringError;
+            if (_confirmOrderCompleted != null) _confirmOrderCompleted(this, false);
         }
 
         private void Network_OnGetStringCompleted(object sender, GetStringArgs e)
@@ -139,6 +140,7 @@ namespace Velvetra.Device.Engine.Services
         {
             ManagerHelper.Network.OnGetStringCompleted -= Network_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= Network_OnGetStringError;
+            if (_createOrderCompleted != null) _createOrderCompleted(this, new CreateOrderResponseArgs { ReturnCode = -1 });
         }
     }
 }

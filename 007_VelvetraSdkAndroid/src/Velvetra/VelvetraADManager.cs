@@ -118,7 +118,7 @@ namespace Velvetra.Device.Engine.Services
         /// </summary>
         private void _networkManager_OnGetStringError(object sender, GetStringArgs e)
         {
-            _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
+            ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
 
             
             if (_getAdError != null)
@@ -135,20 +135,16 @@ namespace Velvetra.Device.Engine.Services
         /// </summary>
         private void _networkManager_OnGetStringCompleted(object sender, GetStringArgs e)
         {
-            _networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
-            _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
-
             if (e.Url != _lastUrl)
             {
                 return;
             }
+            ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+            ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
 
 
             if (!string.IsNullOrEmpty(e.Value) && e.Value.Contains("AdReturn"))
             {
-
-                _networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
-                _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
 
                 if (_getAdCompleted != null && !string.IsNullOrEmpty(e.Value))
                 {

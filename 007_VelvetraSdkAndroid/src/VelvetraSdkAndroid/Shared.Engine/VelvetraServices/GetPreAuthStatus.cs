@@ -78,7 +78,6 @@ namespace Velvetra.Device.Engine.Services
                     ManagerHelper.File.SaveAsync("auth.evritro", Encoding.UTF8.GetBytes(ManagerHelper.Cryptography.EncryptString(e.Value)));
                     break;
                 default:
-                    _getPreAuthToken(this, responseArgs);
                     break;
             }
 

@@ -116,6 +116,7 @@ namespace Velvetra.Device.Engine.Friend
 
         private void OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            _networkManager.OnGetStringCompleted -= new GetStringCompleted(OnGetStringCompleted);
             if (_getFriendsCompleted != null)
             {
                 if (!string.IsNullOrEmpty(e.Value))

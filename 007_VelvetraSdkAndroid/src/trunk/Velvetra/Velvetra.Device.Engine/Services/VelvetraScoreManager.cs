@@ -152,6 +152,8 @@ namespace Velvetra.Device.Engine.Services
 
                 if(scoreCode != 0 && _submitScoreError != null)
                     _submitScoreError.Invoke(this, new SubmitScoreArgs() {Message = message, ScoreReturnCode = scoreCode });
+                if (scoreCode != 0)
+                    return;
 
                 var args = new SubmitScoreArgs() { ScoreReturnCode = scoreCode, Message = message};
 
