@@ -12,7 +12,6 @@ using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.IO;
 using System.Text;
 using Velvetra.Book.Engine.Shared.Elements;
-using Velvetra.Game.Engine.Shared.Time;
 
 namespace Velvetra.Book.Engine
 {

@@ -96,5 +96,9 @@ namespace Velvetra.Game.Engine.Shared
         public virtual void WarnBackButtonPressed()
         {
         }
+
+        public virtual void WarnEnterPressed()
+        {
+        }
     }
 }

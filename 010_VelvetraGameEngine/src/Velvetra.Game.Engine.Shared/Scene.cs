@@ -165,8 +165,15 @@ namespace Velvetra.Game.Engine.Shared
             }
         }
 
+        /// <summary>
+        /// The return key: passed to the modal element, else to the visible elements (a form sends itself).
+        /// </summary>
         public virtual void WarnElementsOfEnter()
         {
+            foreach (var element in InputTargets().Where(e => e != this && e.IsVisible))
+            {
+                element.WarnEnterPressed();
+            }
         }
 
         public override void WarnBackButtonPressed()

@@ -4,11 +4,8 @@ using System;
 using Velvetra.Book.Engine.Shared;
 using Velvetra.Book.Engine.Shared.Metro.Elements;
 using Velvetra.Device.Engine;
-using Velvetra.Device.Engine.Book;
-using Velvetra.Device.Engine.Utils;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
-using Velvetra.Game.Engine.Shared.Xna;
 
 #endregion
 

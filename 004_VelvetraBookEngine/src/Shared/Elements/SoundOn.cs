@@ -1,6 +1,5 @@
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
-using Velvetra.Device.Engine.Logger;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 

@@ -1,7 +1,6 @@
 using System;
 using Velvetra.Book.Engine.Scenes;
 using Velvetra.Game.Engine.Shared;
-using Velvetra.Game.Engine.Shared.Elements;
 using Velvetra.Game.Engine.Shared.Position;
 
 namespace Velvetra.Book.Engine.Shared.Elements

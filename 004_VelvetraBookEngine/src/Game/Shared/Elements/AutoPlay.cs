@@ -1,8 +1,5 @@
 using Velvetra.Book.Engine.Scenes;
 using Velvetra.Device.Engine;
-using Velvetra.Device.Engine.Device;
-using Velvetra.Device.Engine.ErrorReporting;
-using Velvetra.Device.Engine.Games;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 

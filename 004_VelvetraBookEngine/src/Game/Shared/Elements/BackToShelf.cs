@@ -1,7 +1,6 @@
 using Velvetra.Book.Engine.Scenes;
 using Velvetra.Device.Engine;
 using Velvetra.Game.Engine.Shared;
-using Velvetra.Game.Engine.Shared.Elements;
 using Velvetra.Game.Engine.Shared.Position;
 
 namespace Velvetra.Book.Engine.Shared.Elements

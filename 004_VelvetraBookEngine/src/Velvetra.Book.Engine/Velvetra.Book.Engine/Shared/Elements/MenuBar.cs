@@ -7,6 +7,7 @@ using Velvetra.Game.Engine.Shared.Position;
 using Velvetra.Device.Engine.IO;
 using Velvetra.Device.Engine.Audio;
 using Velvetra.Game.Engine.Shared.Helpers;
+using Position = Velvetra.Game.Engine.Shared.Position;
 
 namespace Velvetra.Book.Engine.Shared.Elements
 {
