@@ -1,9 +1,8 @@
 using Velvetra.Game.Engine;
-using Velvetra.Game.Engine.Shared.Unity;
 using Velvetra.App.Engine.Unity;
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Shared;
-using Velvetra.Device.Engine.Shared.Hardware;
+using Velvetra.Device.Engine.Hardware;
 using Velvetra.Device.Engine.Unity.Hardware;
 using UnityEngine;
 using Velvetra.Game.Engine.Shared;

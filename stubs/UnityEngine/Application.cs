@@ -23,6 +23,13 @@ namespace UnityEngine
             }
         }
 
+        public static int loadedLevel;
+
+        public static string dataPath
+        {
+            get { return Directory.GetCurrentDirectory(); }
+        }
+
         public static string streamingAssetsPath
         {
             get { return Path.Combine(Directory.GetCurrentDirectory(), "StreamingAssets"); }
@@ -31,6 +38,11 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Record("OpenURL " + url);
+        }
+
+        public static void LoadLevel(int index)
+        {
+            Record("LoadLevel " + index);
         }
 
         public static void Quit()

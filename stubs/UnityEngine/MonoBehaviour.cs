@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         private static readonly List<IEnumerator> Coroutines = new List<IEnumerator>();
 
+        public bool useGUILayout = true;
+
         public void StartCoroutine(IEnumerator routine)
         {
             if (Step(routine))

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Resources: a silent clip for "Sounds/..." and a blank texture for other paths, named by the path's last part.
+// Stand-in for UnityEngine.Resources: a silent clip for "Sounds/...", a font for "Fonts/..." and a blank texture for
+// other paths, named by the path's last part.
 namespace UnityEngine
 {
     public static class Resources
@@ -8,6 +9,8 @@ namespace UnityEngine
             string name = path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1);
             if (path.StartsWith("Sounds/"))
                 return new AudioClip { name = name, frequency = 44100, samples = 44100, channels = 1 };
+            if (path.StartsWith("Fonts/"))
+                return new Font { name = name };
             return new Texture { name = name };
         }
 

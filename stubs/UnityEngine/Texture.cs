@@ -9,12 +9,8 @@ namespace UnityEngine
 
         public static Texture FromImage(string name, byte[] data)
         {
-            Texture texture = new Texture { name = name };
-            if (data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-            {
-                texture.width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-                texture.height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-            }
+            Texture2D texture = new Texture2D(64, 64, TextureFormat.RGBA32, false) { name = name };
+            texture.LoadImage(data);
             return texture;
         }
     }

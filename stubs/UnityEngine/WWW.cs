@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.WWW: fetches http(s) (HttpClient; a POST when postData is given) and file URLs for real.
+// Stand-in for UnityEngine.WWW: fetches http(s) (HttpClient; a POST when postData is given) and file URLs for real;
+// the host may wait for the fetches in flight (WaitForPending) so that runs repeat.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
@@ -10,6 +12,7 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         private static readonly HttpClient Client = new HttpClient();
+        private static readonly List<Task> Pending = new List<Task>();
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         private readonly Task _fetch;
 
@@ -21,6 +24,24 @@ namespace UnityEngine
         {
             this.url = url;
             _fetch = Fetch(postData);
+            lock (Pending)
+                Pending.Add(_fetch);
+        }
+
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            return new WWW(url);
+        }
+
+        /// <summary>Waits up to the timeout for the fetches started so far to finish.</summary>
+        public static void WaitForPending(TimeSpan timeout)
+        {
+            Task[] tasks;
+            lock (Pending)
+                tasks = Pending.ToArray();
+            Task.WhenAll(tasks).Wait(timeout);
+            lock (Pending)
+                Pending.RemoveAll(t => t.IsCompleted);
         }
 
         public string url { get; private set; }
@@ -30,6 +51,17 @@ namespace UnityEngine
         public bool isDone
         {
             get { return _fetch.IsCompleted; }
+        }
+
+        /// <summary>The image fetched, named by its URL; 8x8 when the body is no image (as Unity's error texture).</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                Texture2D texture = new Texture2D(8, 8, TextureFormat.RGBA32, false) { name = url };
+                texture.LoadImage(bytes);
+                return texture;
+            }
         }
 
         public AssetBundle assetBundle

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Velvetra.Game.Engine.Shared;
-using Velvetra.Game.Engine.Shared.Device;
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
 using Velvetra.Game.ButtonSoccer.Logic.Elements.Game;
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Velvetra.Game.ButtonSoccer.Logic.Elements;
 using Velvetra.Game.ButtonSoccer.Logic.Elements.Game;
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
+using Player = Velvetra.Game.ButtonSoccer.Logic.Scenes.Player;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Helpers;
 using Velvetra.Game.Engine.Shared.Position;

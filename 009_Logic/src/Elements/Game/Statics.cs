@@ -1,5 +1,4 @@
 using System;
-using Velvetra.Device.Resource;
 using Velvetra.Game.Engine;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;

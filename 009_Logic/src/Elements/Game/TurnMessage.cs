@@ -1,4 +1,3 @@
-using Velvetra.Device.Resource;
 using Velvetra.Game.Engine;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;

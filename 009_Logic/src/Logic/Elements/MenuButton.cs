@@ -3,7 +3,6 @@ using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 using System;
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
-using Velvetra.Game.Engine.Shared.Graphics;
 
 namespace Velvetra.Game.ButtonSoccer.Logic
 {

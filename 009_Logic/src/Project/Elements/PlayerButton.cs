@@ -1,5 +1,6 @@
 using Velvetra.Game.ButtonSoccer.Logic.Elements.Game;
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
+using Player = Velvetra.Game.ButtonSoccer.Logic.Scenes.Player;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Helpers;
 using Velvetra.Game.Engine.Shared.Position;
@@ -25,7 +26,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
         public Vector2D StartPosition { get; set; }
         public bool IsSpriteDragging { get; set; }
         public bool HasColision { get; set; }
-        public GameScene GameScene { get; set; }
+        public Scenes.GameScene GameScene { get; set; }
         public HowToPlayScene HowToPlayScene { get; set; }
         public double Speed { get; set; }
         public bool IsMoving { get { return _isMoving; } set { _isMoving = value; } }
@@ -134,11 +135,11 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
 
             if (IsSpriteDragging)
             {
-                if (GameScene != null && GameScene.GameState == GameState.ButtonPlace)
+                if (GameScene != null && GameScene.GameState == GameState.PlayerPosition)
                 {
                     SetCurrentPosition(position);
                 }
-                else if (HowToPlayScene != null && HowToPlayScene.GameState == GameState.ButtonPlace)
+                else if (HowToPlayScene != null && HowToPlayScene.GameState == GameState.PlayerPosition)
                 {
                     SetCurrentPosition(position);
                 }
@@ -207,7 +208,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
         {
             if (IsSpriteDragging)
             {
-                if (GameScene != null && GameScene.GameState == GameState.ButtonPlace)
+                if (GameScene != null && GameScene.GameState == GameState.PlayerPosition)
                 {
                     Vector2D _TempVector = new Vector2D(position.X - (Sprites[0].Width / 2), position.Y - (Sprites[0].Height / 2), Sprites[0].CurrentPosition.Z);
 
@@ -223,7 +224,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
                         _shadow.CurrentPosition = new Vector2D(StartPosition.X + 5, StartPosition.Y + 5, StartPosition.Z + 1);
                     }
                 }
-                else if (HowToPlayScene != null && HowToPlayScene.GameState == GameState.ButtonPlace)
+                else if (HowToPlayScene != null && HowToPlayScene.GameState == GameState.PlayerPosition)
                 {
                     Vector2D _TempVector = new Vector2D(position.X - (Sprites[0].Width / 2), position.Y - (Sprites[0].Height / 2), Sprites[0].CurrentPosition.Z);
 

@@ -1,6 +1,4 @@
-using Velvetra.Game.ButtonSoccer.Logic.Sounds;
 using Velvetra.Game.Engine.Shared;
-using Velvetra.Game.Engine.Shared.IAPManager;
 using Velvetra.Game.Engine.Shared.Interfaces;
 using Velvetra.Game.Engine.Shared.Position;
 

@@ -1,5 +1,4 @@
 using Velvetra.Game.ButtonSoccer.Logic.Elements.WinScreen;
-using Velvetra.Game.ButtonSoccer.Logic.Sounds;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 using System;

@@ -1,4 +1,3 @@
-using Velvetra.App.Engine.Unity.Control;
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Unity;
 using UnityEngine;

@@ -15,6 +15,11 @@ namespace Velvetra.Device.Engine
         public static bool ProductHasInfo { get; set; }
         public static double DefaultNetworkTimeout { get; set; }
 		public static int BadQualityResponseThreshold { get; set; }
+
+        public static class DeviceType
+        {
+            public const int Desktop_NoTouch = 2;
+        }
     }
 
     public enum ServicesState{

@@ -1,3 +1,4 @@
+using Velvetra.Game.ButtonSoccer.Logic.Elements;
 using Velvetra.Game.ButtonSoccer.Logic.Elements.TeamSelection;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Helpers;

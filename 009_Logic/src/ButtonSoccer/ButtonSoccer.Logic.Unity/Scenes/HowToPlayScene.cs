@@ -5,10 +5,10 @@ using Velvetra.Game.ButtonSoccer.Logic.Elements.Game;
 using Velvetra.Game.ButtonSoccer.Logic.Elements.HowToPlay;
 using Velvetra.Game.ButtonSoccer.Logic.Elements.TeamSelection;
 using Velvetra.Game.Engine.Shared;
-using Velvetra.Game.Engine.Shared.Consts;
 using Velvetra.Game.Engine.Shared.Helpers;
 using Velvetra.Game.Engine.Shared.Interfaces;
 using Velvetra.Game.Engine.Shared.Position;
+using MessageBox = Velvetra.Game.ButtonSoccer.Logic.Elements.HowToPlay.MessageBox;
 
 namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 {

@@ -1,4 +1,5 @@
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
+using Player = Velvetra.Game.ButtonSoccer.Logic.Scenes.Player;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 using System;

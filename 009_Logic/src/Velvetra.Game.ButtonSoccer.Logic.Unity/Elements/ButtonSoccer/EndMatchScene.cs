@@ -23,7 +23,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 
             IsAppBarEnabled = true;
 
-            if ( ((ButtonSoccerController)Controller.Instance).GameModeEnum != ButtonSoccerController.GameMode.Tournament )
+            if ( ((ButtonSoccerController)Controller.Instance).GameModeEnum != ButtonSoccerController.GameMode.Single )
             {
                 Elements.Add(new ButtonPlayAgain());
                 Elements.Add(new ButtonMenu());

@@ -1,4 +1,3 @@
-using Velvetra.Game.ButtonSoccer.Logic.Sounds;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 

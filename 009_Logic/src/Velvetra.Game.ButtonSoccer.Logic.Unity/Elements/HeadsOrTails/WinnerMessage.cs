@@ -44,7 +44,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.HeadsOrTails
 
                 if (_time > 4)
                 {
-                    Controller.Instance.ChangeScene(new GameScene(ButtonSoccerConstants.ISSINGLEPLAYER));
+                    Controller.Instance.ChangeScene(new Scenes.GameScene(ButtonSoccerConstants.ISSINGLEPLAYER));
                 }
             }
         }

@@ -21,6 +21,7 @@ using Color = UnityEngine.Color;
 using Flip = Velvetra.Game.Engine.Shared.Flip;
 using KeyCode = UnityEngine.KeyCode;
 using Sprite = Velvetra.Game.Engine.Shared.Sprite;
+using VerticalAlignment = Velvetra.Game.Engine.Shared.VerticalAlignment;
 
 namespace Velvetra.Game.Engine.Unity
 {

@@ -2,7 +2,6 @@ using System;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
-using Velvetra.Game.Engine.Shared.Audio;
 using Velvetra.Game.Engine.Shared.Position;
 
 namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Main

@@ -35,7 +35,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Main
 
             ManagerHelper.Audio.Play(new Sound("03-002-05-008"));
             ButtonSoccerConstants.ISSINGLEPLAYER = true;
-            Controller.Instance.Players = new List<Player>();
+            Controller.Instance.Players = new List<Velvetra.Game.Engine.Shared.Player>();
             Controller.Instance.Players.Add(new ButtonSoccerPlayer());
             Controller.Instance.ChangeScene(new TeamSelectionScene(1));
         }

@@ -2,7 +2,6 @@ using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
-using Velvetra.Game.Engine.Shared.Scenes;
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
 
 namespace Velvetra.Game.ButtonSoccer.Logic.Elements.EndGame

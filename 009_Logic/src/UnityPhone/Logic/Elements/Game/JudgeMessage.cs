@@ -4,7 +4,6 @@ using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
 using Velvetra.Game.Engine.Shared.Animations;
 using Velvetra.Game.Engine.Shared.Position;
-using Velvetra.Game.Engine.Shared.StateMachine;
 using Velvetra.Game.ButtonSoccer.Logic;
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
 

@@ -1,5 +1,4 @@
 using Velvetra.Game.Engine.Shared;
-using Velvetra.Game.Engine.Shared.DataContracts;
 using Velvetra.Game.Engine.Shared.Interfaces;
 using Velvetra.Game.Engine.Shared.Position;
 using System;

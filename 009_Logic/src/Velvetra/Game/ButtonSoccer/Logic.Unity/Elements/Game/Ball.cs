@@ -1,8 +1,6 @@
 using System;
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
-using Velvetra.Device.Engine.Graphics;
-using Velvetra.Device.Engine.Helpers.Extensions;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 

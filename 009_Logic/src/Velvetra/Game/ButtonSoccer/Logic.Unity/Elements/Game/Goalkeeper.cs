@@ -2,6 +2,7 @@ using System;
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
 using Velvetra.Game.ButtonSoccer.Logic.Scenes;
+using Player = Velvetra.Game.ButtonSoccer.Logic.Scenes.Player;
 using Velvetra.Game.Engine.Shared;
 using Velvetra.Game.Engine.Shared.Position;
 

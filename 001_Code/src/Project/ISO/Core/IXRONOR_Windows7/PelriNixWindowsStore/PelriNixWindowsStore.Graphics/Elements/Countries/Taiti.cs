@@ -1,5 +1,4 @@
 using Velvetra.Game.Engine.Shared.Position;
-using Velvetra.Game.Engine.Shared.Resource;
 namespace Velvetra.Game.PelriNix.Logic.WindowsStore.Countries
 {
     /// <summary>

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.GUISettings: the text cursor colour.
+namespace UnityEngine
+{
+    public class GUISettings
+    {
+        public Color cursorColor = Color.black;
+    }
+}
