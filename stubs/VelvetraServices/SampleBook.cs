@@ -86,8 +86,8 @@ namespace VelvetraServices
                 {
                     int count = (int?)sprite.Element("Count") ?? 0;
                     foreach (string id in sprite.Elements("Resource").Concat(sprite.Elements("ChangeResource")).SelectMany(Ids))
-                        for (int i = count > 1 ? 1 : 0; i <= count; i++)
-                            entries[(count > 1 ? id + "-" + i.ToString("000") : id) + ".png"] = image;
+                        foreach (string frame in count > 1 ? Enumerable.Range(1, count).Select(i => id + "-" + i.ToString("000")) : new[] { id })
+                            entries[frame + ".png"] = image;
                 }
             }
         }

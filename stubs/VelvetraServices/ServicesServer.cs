@@ -77,7 +77,7 @@ namespace VelvetraServices
 
         static readonly Book[] Catalogue =
         {
-            new Book("1", 1, "The Magic Farm", 0, "USD", 1),
+            new Book("1", 1, "The Magic Farm", 0, "USD", 16), // 000 + cover, 12 story pages, end page, credits (Book/Pages.xml)
             new Book("2", 2, "The Magic Farm 2", 1.99, "USD", 1),
         };
 
@@ -94,6 +94,7 @@ namespace VelvetraServices
         readonly HashSet<(string UserKey, string Item)> _purchases = new HashSet<(string, string)>();
         readonly Dictionary<string, string> _preAuth = new Dictionary<string, string>();
         readonly byte[] _blankPng = Png.Blank(4, 4);
+        SampleBook _sampleBook;
         HttpListener _listener;
 
         /// <summary>Feedback texts received ("name &lt;email&gt; [type]: text").</summary>
@@ -236,11 +237,14 @@ namespace VelvetraServices
         }
 
         /// <summary>
-        /// The files of a book under its PackageUrl (Texts.zip, NNN.zip). Book content is not served yet: null answers 404.
+        /// The files of a book under its PackageUrl (Texts.zip, NNN.unity3d): book 1 is the sample of the Book folder; null answers 404.
         /// </summary>
         protected virtual byte[] BookContent(string bookId, string file)
         {
-            return null;
+            if (bookId != "1")
+                return null;
+            _sampleBook = _sampleBook ?? new SampleBook(Path.Combine(AppContext.BaseDirectory, "Book"));
+            return _sampleBook.File(file);
         }
 
         #endregion
