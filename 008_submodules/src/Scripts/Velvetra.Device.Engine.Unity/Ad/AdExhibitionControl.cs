@@ -113,6 +113,11 @@ namespace Velvetra.Device.Engine.Unity.Ad
             if (string.IsNullOrEmpty(download.error))
             {
                 _image = download.texture;
+                if (_rectangle.width == 0 && _rectangle.height == 0)
+                {
+                    _rectangle.width = _image.width;
+                    _rectangle.height = _image.height;
+                }
             }
         }
 
