@@ -38,7 +38,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.WinScreen {
                     difference = 0; //Make sure we don't have negative scores
                 }
 
-                if (Scenes.LoseScene.Instance != null) {
+                if (Scenes.LoseScene.Instance == Controller.Instance.ActiveScene) {
                     if (Scenes.LoseScene.Instance.ScoreManager != null) {
                         Scenes.LoseScene.Instance.ScoreManager.Submit(difference);
                         submited = true;
