@@ -1,12 +1,17 @@
 // Stand-in for the Unity player's loop: builds the app's GameScene as Unity does (new, on the MainCamera, Awake, Start,
 // focus), then per frame at 30 frames a second of game time: input script, Update, coroutines, OnGUI (a KeyDown pass for
-// a key, then Repaint). Prints each scene change, and what GUI drew in the frames to dump.
+// a key, then Repaint), as fast as it can, or frames of the realtime range at 30 a second of wall clock as Unity does.
+// Prints each scene change, each change of the music playing, and what GUI drew in the frames to dump.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
+using Velvetra.Device.Engine;
+using Velvetra.Device.Engine.Audio;
 using Velvetra.Game.Engine.Shared;
 
 namespace UnityPlayer
@@ -16,8 +21,9 @@ namespace UnityPlayer
         /// <summary>
         /// Runs the app (assembly name) for the frames (numbered from 0) or until Application.Quit. Input lines:
         /// "FRAME click|down|drag|up X Y", "FRAME type TEXT", "FRAME key escape|return"; X, Y in game coordinates, top left.
+        /// Frames in the realtime range take at least 1/30 s of wall clock each.
         /// </summary>
-        public static void Run(string app, IEnumerable<string> input, int frames, ICollection<int> dumps, TextWriter output)
+        public static void Run(string app, IEnumerable<string> input, int frames, ICollection<int> dumps, TextWriter output, Range realtime = default)
         {
             ILookup<int, string[]> script = input.Where(l => l.Trim().Length > 0)
                 .Select(l => l.Trim().Split(new[] { ' ' }, 3)).ToLookup(a => int.Parse(a[0]));
@@ -31,9 +37,14 @@ namespace UnityPlayer
             Send(page, "OnApplicationFocus", output, -1);
 
             bool held = false, releaseNext = false;
-            string scene = null;
+            string scene = null, music = "none";
+            Stopwatch clock = Stopwatch.StartNew();
             for (int frame = 0; frame < frames && !Application.Calls.Contains("Quit"); frame++)
             {
+                TimeSpan rest = TimeSpan.FromSeconds(1 / 30.0) - clock.Elapsed;
+                if (frame >= realtime.Start.GetOffset(frames) && frame < realtime.End.GetOffset(frames) && rest > TimeSpan.Zero)
+                    Thread.Sleep(rest);
+                clock.Restart();
                 Time.Advance(1 / 30f);
                 Input.MouseDown = false;
                 Input.MouseUp = releaseNext;
@@ -69,6 +80,10 @@ namespace UnityPlayer
                 Scene active = Controller.Instance == null ? null : Controller.Instance.ActiveScene;
                 if (active != null && active.GetType().Name != scene)
                     output.WriteLine("frame " + frame + " scene " + (scene = active.GetType().Name));
+                Sound current = ManagerHelper.Audio == null ? null : ManagerHelper.Audio.CurrentMusic;
+                string playing = current != null && ManagerHelper.Audio.IsPlayingSound(current.Resource) ? current.Resource : "none";
+                if (playing != music)
+                    output.WriteLine("frame " + frame + " music " + (music = playing));
                 if (dumps.Contains(frame))
                     output.WriteLine("frame " + frame + " drew:" + string.Concat(GUI.Drawn.Select(d => Environment.NewLine + "  " + d)));
             }

@@ -27,7 +27,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
             
             Background = "03-002-02-003";
 
-            if (currentPlayer == 0)
+            if (currentPlayer == 1)
                 MusicResource = "03-002-04-002";
 
             String resource= String.Empty;

@@ -28,7 +28,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic
 
         void _sprite_OnClick(Object sender, EventArgs e)
         {
-            Controller.Instance.ChangeScene(new MainScene());
+            _mainMenuClick(this);
         }
 
         public override void Click(Vector2D position)

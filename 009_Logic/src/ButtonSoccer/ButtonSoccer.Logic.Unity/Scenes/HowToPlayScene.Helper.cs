@@ -111,7 +111,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
                 foreach (var eButton in Buttons)
                 {
                     if (eButton.Owner == CurrentPlayer && eButton.ID != button.ID)
-                        if (button.IsPositioned)
+                        if (eButton.IsPositioned)
                             available = !(nSprite.CurrentPosition.X + nSprite.Width >=
                                           eButton.Sprites[0].CurrentPosition.X &&
                                           nSprite.CurrentPosition.X <= eButton.Sprites[0].CurrentPosition.X +

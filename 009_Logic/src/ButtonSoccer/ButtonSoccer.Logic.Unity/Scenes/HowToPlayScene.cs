@@ -185,7 +185,6 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
                 Buttons[i].PowerIndicator = PowerIndicator;
                 Elements.Add(Buttons[i]);
                 RegisterForUpdate(Buttons[i]);
-                Elements.Add(Buttons[i]);
             }
 
             var adSprite = new Sprite("", this) {AdIndex = 2,

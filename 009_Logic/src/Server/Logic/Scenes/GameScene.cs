@@ -1289,7 +1289,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
                 foreach (PlayerButton playerButton in _buttons)
                 {
                     //Don't match the same button and controls buttons that already are available and is not the same button Key
-                    if (playerButton.Owner == CurrentPlayer && playerButton.ID != button.ID && button.IsPositioned)
+                    if (playerButton.Owner == CurrentPlayer && playerButton.ID != button.ID && playerButton.IsPositioned)
                         positionAvailable = !(s.CurrentPosition.X + s.Width >= playerButton.Sprites[0].CurrentPosition.X &&
                             s.CurrentPosition.X <= playerButton.Sprites[0].CurrentPosition.X + playerButton.Sprites[0].Width &&
                             s.CurrentPosition.Y + s.Height >= playerButton.Sprites[0].CurrentPosition.Y &&

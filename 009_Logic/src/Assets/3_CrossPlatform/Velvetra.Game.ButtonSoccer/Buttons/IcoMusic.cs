@@ -44,7 +44,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Main
             else
                 ManagerHelper.Audio.ResumeMusic();
 
-            int volume_Effect = Convert.ToInt32(_config.Split(';')[1]);
+            int volume_Effect = Convert.ToInt32(_userPrefs.LoadConfig().Split(';')[1]);
             int volume_Music;
 
             if (ManagerHelper.Audio.IsMuted == false)

@@ -239,7 +239,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Shared
 
             for (int i = 0; i < Controller.Instance.ActiveScene.Elements.Count; i++)
             {
-                if (!(Controller.Instance.ActiveScene.Elements[i] is ModalDialog))
+                if (Controller.Instance.ActiveScene.Elements[i] is ModalDialog)
                 {
                     Controller.Instance.ActiveScene.Elements.RemoveAt(i);
                 }
@@ -403,7 +403,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Shared
 
             for (int i = 0; i < Controller.Instance.ActiveScene.Elements.Count; i++)
             {
-                if (!(Controller.Instance.ActiveScene.Elements[i] is ModalDialog))
+                if (Controller.Instance.ActiveScene.Elements[i] is ModalDialog)
                 {
                     Controller.Instance.ActiveScene.Elements.RemoveAt(i);
                 }
