@@ -130,7 +130,7 @@ namespace Velvetra.Book.Engine.Scenes
 
             _currentPackage = -1;
 
-            if (isDownloadingBook)
+            if (isDownloadingBook && isCurrentVersion)
             {
                 _currentPackage = Convert.ToInt32(values[string.Format("{0}{1}", CurrentPackageBookKeyPrefix, _volume)]);
             }
@@ -264,6 +264,8 @@ namespace Velvetra.Book.Engine.Scenes
                 ManagerHelper.Configuration.AddValue(string.Format("{0}{1}", DownloadingBookKeyPrefix, _volume), "0");
                 ManagerHelper.Configuration.SaveToFile();
                 ManagerHelper.File.OnDecompressFileCompleted -= File_OnDecompressFileCompleted;
+                ManagerHelper.Network.OnDownloadCompleted -= Network_OnDownloadCompleted;
+                ManagerHelper.Network.OnDownloadError -= Network_OnDownloadError;
                 Controller.Instance.ChangeScene(new PageContainerScene(_volume));
                 return;
             }

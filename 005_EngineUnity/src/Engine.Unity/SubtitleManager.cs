@@ -79,9 +79,9 @@ namespace Velvetra.Book.Engine.Unity
                Subs.Add(new Subtitle
                {
                   Sequence = Convert.ToInt32(match.Groups["sequence"].Value),
-                  Text = match.Groups["text"].Value.Replace("\r", "").Replace("\n",""),
-                  Start = (int)TimeSpan.Parse(match.Groups["start"].Value.Replace(",", ".")).TotalSeconds,
-                  End = (int) TimeSpan.Parse(match.Groups["end"].Value.Replace(",", ".")).TotalSeconds
+                  Text = match.Groups["text"].Value.Trim().Replace("\r\n", " "),
+                  Start = (int)TimeSpan.Parse(match.Groups["start"].Value.Replace(",", ".")).TotalMilliseconds,
+                  End = (int) TimeSpan.Parse(match.Groups["end"].Value.Replace(",", ".")).TotalMilliseconds
                });
             }
         }

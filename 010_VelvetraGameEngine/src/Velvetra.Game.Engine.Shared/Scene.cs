@@ -154,6 +154,7 @@ namespace Velvetra.Game.Engine.Shared
             {
                 element.Drag(position);
             }
+            ChildScenes.Where(c => c != null && ModalElement == null).ToList().ForEach(c => c.WarnElementsOfDrag(position));
         }
 
         public virtual void WarnElementsOfRelease(Vector2D position)
@@ -163,6 +164,7 @@ namespace Velvetra.Game.Engine.Shared
                 element.Release(position);
                 element.IsDragging = false;
             }
+            ChildScenes.Where(c => c != null && ModalElement == null).ToList().ForEach(c => c.WarnElementsOfRelease(position));
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
     {
         private Sprite _sprite;
 
-        private bool _soundOn = true;
+        private bool _soundOn = !ManagerHelper.Audio.IsMuted;
 
         public SoundOn(Sprite sprite)
         {

@@ -655,10 +655,6 @@ namespace Velvetra.Book.Engine.Scenes
                 {
                     NavigationOption = NavigationOptions.READ_TO_ME;
                 }
-                else
-                {
-                    this._engineScene.WarnElementsOfClick(position);
-                }
             }
         }
 
@@ -812,7 +808,7 @@ namespace Velvetra.Book.Engine.Scenes
             {
                 return;
             }
-            if (ManagerHelper.Audio.IsPlayingSound(CurrentSpeech.Resource.Split('\\')[1]))
+            if (ManagerHelper.Audio.IsPlayingSound(CurrentSpeech.Resource.Split('\\').Last()))
             {
                 return;
             }

@@ -131,7 +131,7 @@ namespace Velvetra.Book.Engine.Unity
         {
             if (_manager.CurrentSubs.Count <= 0) return;
 
-            double currentTime = ManagerHelper.Audio.CurrentPosition;
+            double currentTime = ManagerHelper.Audio.CurrentPosition * 1000;
 
             Vector2 position;
 

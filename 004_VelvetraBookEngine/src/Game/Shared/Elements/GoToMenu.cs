@@ -12,7 +12,6 @@ namespace Velvetra.Book.Engine.Shared.Elements
 		public GoToMenu(Sprite sprite) : base()
 		{
 			_sprite = sprite;
-			_sprite.OnClick += _sprite_OnClick;
 			Sprites.Add(_sprite);
 		}
 

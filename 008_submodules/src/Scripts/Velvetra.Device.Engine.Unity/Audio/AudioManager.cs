@@ -103,9 +103,13 @@ namespace Velvetra.Device.Engine.Unity.Audio
             Clip(sound);
         }
 
+        /// <summary>
+        /// The clip of a sound; a book's speech id "{chapter}\{id}" is found by its id.
+        /// </summary>
         private AudioClip Clip(Sound sound)
         {
-            return _content.GetResource(sound.Resource, ContentType.Sound) as AudioClip;
+            string id = sound.Resource.Substring(sound.Resource.LastIndexOfAny(new[] { '\\', '/' }) + 1);
+            return _content.GetResource(id, ContentType.Sound) as AudioClip;
         }
 
         public void MuteSounds()
