@@ -12,6 +12,7 @@ using System.Threading;
 using UnityEngine;
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
+using Velvetra.Device.Engine.Services;
 using Velvetra.Game.Engine.Shared;
 
 namespace UnityPlayer
@@ -27,6 +28,10 @@ namespace UnityPlayer
         {
             ILookup<int, string[]> script = input.Where(l => l.Trim().Length > 0)
                 .Select(l => l.Trim().Split(new[] { ' ' }, 3)).ToLookup(a => int.Parse(a[0]));
+            // A new launch: the device managers of an earlier run in this process go, as they would with the process.
+            foreach (FieldInfo manager in typeof(ManagerHelper).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                manager.SetValue(null, null);
+            VelvetraIDManager.HasReportedUsage = false;
             MonoBehaviour page = (MonoBehaviour)Activator.CreateInstance(Assembly.Load(app).GetType("GameScene", true));
             List<MonoBehaviour> components = GameObject.FindWithTag("MainCamera").Components;
             components.Clear();

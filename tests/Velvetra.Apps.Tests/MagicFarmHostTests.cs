@@ -44,15 +44,6 @@ namespace Velvetra.Apps.Tests
         {
             Environment.SetEnvironmentVariable("VELVETRA_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
             Environment.SetEnvironmentVariable("VELVETRA_SERVICES_URL", servicesUrl);
-            // The device managers outlive a run in this process: start each run as a new launch, logged out, whose
-            // hardware manager has the new page as its login broker.
-            VelvetraIDManager.HasReportedUsage = false;
-            ManagerHelper.Hardware = null;
-            if (ManagerHelper.VelvetraID != null)
-            {
-                ManagerHelper.VelvetraID.CurrentUser = null;
-                ManagerHelper.VelvetraID.Providers.Clear();
-            }
             output = output ?? new StringWriter();
             UnityPlayer.Host.Run("MagicFarm", input, frames, dumps, output);
             Assert.DoesNotContain("failed:", output.ToString());

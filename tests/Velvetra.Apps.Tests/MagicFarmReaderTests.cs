@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Velvetra.Book.Engine;
 using Velvetra.Book.Engine.Unity;
@@ -51,21 +50,11 @@ namespace Velvetra.Apps.Tests
         {
             Environment.SetEnvironmentVariable("VELVETRA_DATA_PATH", data);
             Environment.SetEnvironmentVariable("VELVETRA_SERVICES_URL", server.BaseAddress);
-            VelvetraIDManager.HasReportedUsage = false;
-            NewLaunch();
             UnityPlayer.Host.Run("MagicFarm", input.Prepend(OpenBook), frames, dumps.Split(',').Select(int.Parse).ToArray(), output);
             UnityEngine.WWW.WaitForPending(TimeSpan.FromSeconds(5));
             UnityEngine.MonoBehaviour.RunCoroutines();
-            NewLaunch();
             Assert.DoesNotContain("failed:", output.ToString());
             return output.ToString();
-        }
-
-        /// <summary>The device managers (and the data folder their files read) are made again by the next launch; the last run's stay readable.</summary>
-        private static void NewLaunch()
-        {
-            foreach (FieldInfo manager in typeof(ManagerHelper).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-                manager.SetValue(null, null);
         }
 
         private static string Drawn(string output, int frame)

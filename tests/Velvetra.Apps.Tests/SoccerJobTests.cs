@@ -26,9 +26,9 @@ namespace Velvetra.Apps.Tests
         // Kicks: P2 and P1 buttons that miss the ball; P1's shot from (490,386) through the ball into the right goal.
         private static readonly int[] MissP2 = { 1000, 200, 950, 200 }, MissP1 = { 300, 200, 350, 200 }, Shot = { 490, 386, 190, 351 };
 
-        internal static string Run(int frames, IEnumerable<string> input, int[] dumps, Range realtime = default)
+        internal static string Run(int frames, IEnumerable<string> input, int[] dumps, Range realtime = default, string data = null)
         {
-            Environment.SetEnvironmentVariable("VELVETRA_DATA_PATH", Directory.CreateTempSubdirectory().FullName);
+            Environment.SetEnvironmentVariable("VELVETRA_DATA_PATH", data ?? Directory.CreateTempSubdirectory().FullName);
             Environment.SetEnvironmentVariable("VELVETRA_SERVICES_URL", null);
             StringWriter output = new StringWriter();
             UnityPlayer.Host.Run("ButtonSoccer", input, frames, dumps, output, realtime);
@@ -75,15 +75,13 @@ namespace Velvetra.Apps.Tests
         [Fact]
         public void MusicAndSoundAreMutedSavedAndReadBackOnTheNextStart()
         {
-            // The device managers of the first run in the process stay (its folder too): the game's UserPreferences reads Config.txt.
-            Run(1, new string[0], new int[0]);
-            new UserPreferences().SavingConfig(1, 1);
-            string output = Run(270, new[] { "250 click 141 52", "260 click 51 52" }, new[] { 269 });
+            string data = Directory.CreateTempSubdirectory().FullName;
+            string output = Run(270, new[] { "250 click 141 52", "260 click 51 52" }, new[] { 269 }, default, data);
             Assert.Contains("frame 260 music none", output);
             Assert.Contains("texture 03-002-03-189 100,10 ", Drawn(output, 269));
             Assert.Equal("0;0", new UserPreferences().LoadConfig());
 
-            output = Run(830, ToMultiplayerMatch.Concat(new[] { "800 click 1225 55", "810 click 640 414", "820 click 640 514" }), new[] { 245, 805, 829 });
+            output = Run(830, ToMultiplayerMatch.Concat(new[] { "800 click 1225 55", "810 click 640 414", "820 click 640 514" }), new[] { 245, 805, 829 }, default, data);
             Assert.Contains("texture 03-002-03-187 10,10 ", Drawn(output, 245));
             Assert.Contains("texture 03-002-03-189 100,10 ", Drawn(output, 245));
             Assert.DoesNotContain(" music 03-", output.Substring(0, output.IndexOf("frame 805 drew:")));

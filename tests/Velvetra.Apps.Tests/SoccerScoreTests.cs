@@ -26,8 +26,6 @@ namespace Velvetra.Apps.Tests
         public SoccerScoreTests()
         {
             _server.Start(0);
-            if (ManagerHelper.VelvetraID != null)
-                ManagerHelper.VelvetraID.Logout();
         }
 
         public void Dispose()
@@ -53,9 +51,6 @@ namespace Velvetra.Apps.Tests
         private static IEnumerator AtTheMenu(int goalsFor, int goalsAgainst, Func<Scene>[] ends)
         {
             yield return null;
-            // The device managers are static: a later start in this process keeps the first start's network, so the
-            // score client, given the new start's network by EvritroMonoBehaviour, is put back on the one the page runs.
-            ManagerHelper.VelvetraScore.NetworkManager = ManagerHelper.Network;
             foreach (Func<Scene> end in ends)
             {
                 while (!(Controller.Instance.ActiveScene is MainScene))
@@ -111,9 +106,6 @@ namespace Velvetra.Apps.Tests
             string lost = Run(1, 0, new Func<Scene>[] { () => new LoseScene() }, 440, new[] { 420 }, input.ToArray());
             Assert.Contains("label \"1. bia   9\"", lost.Substring(lost.IndexOf("frame 420 drew:")));
 
-            // A new start loads the saved user (ManagerHelper.Initialize does it once a process).
-            ManagerHelper.VelvetraID.CurrentUser = null;
-            ManagerHelper.VelvetraID.LoadAuthFile();
             string output = Run(16, 4, new Func<Scene>[] { () => new WinScene() }, 420, new[] { 410 });
             Assert.DoesNotContain("LoginEmail", output);
             Assert.Contains("label \"1. bia   12\"", output.Substring(output.IndexOf("frame 410 drew:")));
