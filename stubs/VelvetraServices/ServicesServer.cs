@@ -169,7 +169,12 @@ namespace VelvetraServices
                 HttpListenerContext context;
                 try { context = _listener.GetContext(); }
                 catch { return; }
-                ThreadPool.QueueUserWorkItem(_ => Serve(context));
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    // A client that went away (a call given up, a test ended) must not end the process.
+                    try { Serve(context); }
+                    catch (Exception) { context.Response.Abort(); }
+                });
             }
         }
 
