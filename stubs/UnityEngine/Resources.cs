@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.Resources: a silent clip for "Sounds/...", a font for "Fonts/..." and a blank texture for
-// other paths, named by the path's last part.
+// Stand-in for UnityEngine.Resources: a sound saved under the app's Resources folder (<persistentDataPath>/Resources),
+// else a silent clip for "Sounds/...", a font for "Fonts/..." and a blank texture for other paths, named by the path's last part.
+using System.IO;
+
 namespace UnityEngine
 {
     public static class Resources
@@ -7,6 +9,9 @@ namespace UnityEngine
         public static object Load(string path)
         {
             string name = path.Substring(path.LastIndexOfAny(new[] { '/', '\\' }) + 1);
+            string saved = Path.Combine(Application.persistentDataPath, "Resources", path + ".wav");
+            if (path.StartsWith("Sounds/") && File.Exists(saved))
+                return AudioClip.FromWav(name, File.ReadAllBytes(saved));
             if (path.StartsWith("Sounds/"))
                 return new AudioClip { name = name, frequency = 44100, samples = 44100, channels = 1 };
             if (path.StartsWith("Fonts/"))

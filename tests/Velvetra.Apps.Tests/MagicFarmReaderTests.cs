@@ -214,12 +214,13 @@ namespace Velvetra.Apps.Tests
                 server.Start(0);
                 // Record 3 s on page 1 and use it; then the menu's thumbnails, scrolled to the last, lead to the end page, its menu and autoplay.
                 string[] scroll = Enumerable.Range(0, 7).Select(i => 690 + 10 * i + " click 1253 77").ToArray();
-                string output = Run(server, 1100, "460,579,1099", scroll.Concat(new[] { ReadToMe, Menu, "380 click 590 60", "430 click 424 66",
+                string output = Run(server, 1100, "460,579,610,1099", scroll.Concat(new[] { ReadToMe, Menu, "380 click 590 60", "430 click 424 66",
                     "520 click 424 66", "560 click 859 66", "600 click 300 150", "620 click 618 40", "640 click 292 60", "790 click 1230 130",
                     "850 click 290 605", "900 click 990 605" }).ToArray());
                 Assert.Contains("texture 02-999-03-031 ", Drawn(output, 460));
                 Assert.Contains("texture 02-999-03-033 ", Drawn(output, 579));
                 Assert.Contains(" speech VoiceVolume1Page1 ", Drawn(output, 579));
+                Assert.Contains(" speech VoiceVolume1Page1 at 1.", Drawn(output, 610));
                 string recording = Path.Combine(UnityEngine.Application.persistentDataPath, "Resources/Sounds/VoiceVolume1Page1.wav");
                 Assert.Equal(3, Math.Round((new FileInfo(recording).Length - 44) / 88200.0));
                 Assert.True(Page(output, 1099) > 1);
