@@ -20,6 +20,11 @@ namespace UnityEngine
             this.a = a;
         }
 
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.##},{1:0.##},{2:0.##}", r, g, b);
+        }
+
         public static Color black
         {
             get { return new Color(0, 0, 0); }

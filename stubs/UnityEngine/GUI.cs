@@ -112,6 +112,8 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style)
         {
             Label(position, text);
+            if (IsRepaint)
+                Drawn[Drawn.Count - 1] += " color " + style.normal.textColor;
         }
 
         public static void Box(Rect position, string text)

@@ -99,12 +99,15 @@ namespace Velvetra.Apps.Tests
             using (ServicesServer server = new ServicesServer())
             {
                 server.Start(0);
-                string output = Run(server, 560, "345,420,549", ReadToMe, "430" + Next);
+                string output = Run(server, 560, "345,380,420,549", ReadToMe, "430" + Next);
                 Assert.Equal(1, Page(output, 345));
                 Assert.Contains(Line1, Drawn(output, 345));
                 Assert.Contains("label \"Every morning the hen sang to wake everyone up.\"", Drawn(output, 345));
                 Assert.Contains(" speech 01-001-05-001 at 0.", Drawn(output, 345));
                 Assert.Contains(" speech 01-001-05-001 at 2.", Drawn(output, 420));
+                // The line under way is highlighted as the narration moves.
+                Assert.Contains(Line1 + " 140,683.75 1000x16.25 color 1,0.35,0", Drawn(output, 380));
+                Assert.Contains("label \"Every morning the hen sang to wake everyone up.\" 140,700 1000x16.25 color 1,0.35,0", Drawn(output, 420));
                 Assert.Equal(2, Page(output, 549));
                 Assert.Contains("label \"The sun rose slowly over the hills.\"", Drawn(output, 549));
                 Assert.Contains(" speech 01-001-05-002 ", Drawn(output, 549));
