@@ -1,5 +1,4 @@
-using System.Collections.Generic;
-using System.Text;
+using Velvetra.Device.Engine.Configuration;
 using Velvetra.Device.Engine.Criptography;
 using Velvetra.Device.Engine.IO;
 using Velvetra.Device.Engine.Serialization;
@@ -7,37 +6,22 @@ using Velvetra.Device.Engine.Serialization;
 namespace Velvetra.Device.Engine.Cache
 {
     /// <summary>
-    /// Local cache of service replies, kept encrypted in one file.
+    /// Local cache of service replies, kept encrypted in one file by a store like the settings'.
     /// </summary>
     public class CacheManager
     {
         public const string FileName = "cache.evritro";
 
-        private readonly IFileManager _file;
-        private readonly ISerializationManager _serialization;
-        private readonly ICryptographyManager _cryptography;
-        private Dictionary<string, string> _entries = new Dictionary<string, string>();
+        private readonly ConfigurationManager _entries;
 
         public CacheManager(IFileManager file, ISerializationManager serialization, ICryptographyManager cryptography)
         {
-            _file = file;
-            _serialization = serialization;
-            _cryptography = cryptography;
+            _entries = new ConfigurationManager(file, cryptography, serialization, FileName);
         }
 
         public void Load()
         {
-            _file.OnLoadFileCompleted += File_OnLoadFileCompleted;
-            _file.LoadAsync(FileName);
-        }
-
-        private void File_OnLoadFileCompleted(object sender, LoadFileArgs e)
-        {
-            if (e.FileName != FileName)
-                return;
-            _file.OnLoadFileCompleted -= File_OnLoadFileCompleted;
-            if (e.FileStream != null)
-                _entries = _serialization.XmlDeserialize(_cryptography.DecryptString(Encoding.UTF8.GetString(e.FileStream)));
+            _entries.LoadFromFile();
         }
     }
 }

@@ -9,7 +9,7 @@ using Velvetra.Device.Engine.Serialization;
 namespace Velvetra.Device.Engine.Configuration
 {
     /// <summary>
-    /// Settings store: string keys and values, saved encrypted in one file.
+    /// Settings store: string keys and values, saved encrypted in one file (config.evritro, or the file given).
     /// </summary>
     public class ConfigurationManager : IConfigurationManager
     {
@@ -20,15 +20,22 @@ namespace Velvetra.Device.Engine.Configuration
         private readonly IFileManager _file;
         private readonly ICryptographyManager _cryptography;
         private readonly ISerializationManager _serialization;
+        private readonly string _fileName;
         private readonly Dictionary<string, string> _values = new Dictionary<string, string>();
 
         public event LoadCompleted OnLoadCompleted;
 
         public ConfigurationManager(IFileManager file, ICryptographyManager cryptography, ISerializationManager serialization)
+            : this(file, cryptography, serialization, FileName)
+        {
+        }
+
+        public ConfigurationManager(IFileManager file, ICryptographyManager cryptography, ISerializationManager serialization, string fileName)
         {
             _file = file;
             _cryptography = cryptography;
             _serialization = serialization;
+            _fileName = fileName;
         }
 
         public void AddValues(List<ConfigurationModel> values)
@@ -58,18 +65,18 @@ namespace Velvetra.Device.Engine.Configuration
         public void SaveToFile()
         {
             string text = _cryptography.EncryptString(_serialization.XmlSerialize(_values));
-            _file.SaveAsync(FileName, Encoding.UTF8.GetBytes(text));
+            _file.SaveAsync(_fileName, Encoding.UTF8.GetBytes(text));
         }
 
         public void LoadFromFile()
         {
             _file.OnLoadFileCompleted += File_OnLoadFileCompleted;
-            _file.LoadAsync(FileName);
+            _file.LoadAsync(_fileName);
         }
 
         private void File_OnLoadFileCompleted(object sender, LoadFileArgs e)
         {
-            if (e.FileName != FileName)
+            if (e.FileName != _fileName)
                 return;
             _file.OnLoadFileCompleted -= File_OnLoadFileCompleted;
 
