@@ -83,10 +83,10 @@ namespace UnityEngine
                 .Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
         }
 
-        private static void Record(string kind, Rect position, string what)
+        private static void Record(string kind, Rect position, string what, string after = "")
         {
             if (IsRepaint)
-                Drawn.Add(kind + " " + what + " " + ToScreen(position));
+                Drawn.Add(kind + " " + what + " " + ToScreen(position) + after);
         }
 
         private static string Name(Texture image)
@@ -111,9 +111,7 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text, GUIStyle style)
         {
-            Label(position, text);
-            if (IsRepaint)
-                Drawn[Drawn.Count - 1] += " color " + style.normal.textColor;
+            Record("label", position, "\"" + text + "\"", " color " + style.normal.textColor);
         }
 
         public static void Box(Rect position, string text)
