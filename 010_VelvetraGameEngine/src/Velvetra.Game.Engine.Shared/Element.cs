@@ -56,10 +56,11 @@ namespace Velvetra.Game.Engine.Shared
         }
 
         /// <summary>
-        /// Raises OnClick of the visible sprites under the pointer.
+        /// Raises OnClick of the visible sprites under the pointer; an element that can drag gets the drag that follows.
         /// </summary>
         public virtual void Click(Vector2D position)
         {
+            IsDragging = IsDragging || CanDrag;
             foreach (var sprite in Sprites.Where(s => s.Contains(position)).ToList())
             {
                 sprite.Click();
