@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.GUI: records what each Repaint pass draws (textures by name, labels, text fields) with its
 // rectangle on the screen (groups, scroll views and the GUI matrix applied); text fields take the focus from a click
-// and the text typed (Input.inputString); a button answers a click released on it.
+// and the text typed (Input.inputString); a button answers a click released on it, one button a click in a pass.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,6 +14,7 @@ namespace UnityEngine
         private static float _a = 1, _b, _c, _d = 1, _tx, _ty;
         private static string _nextControlName = "";
         private static string _focused = "";
+        private static bool _clickTaken;
 
         /// <summary>What the last Repaint pass drew, one line a call.</summary>
         public static readonly List<string> Drawn = new List<string>();
@@ -40,6 +41,7 @@ namespace UnityEngine
             if (e.type != EventType.Repaint)
                 return;
             Drawn.Clear();
+            _clickTaken = false;
             if (Input.MouseDown)
                 _focused = "";
         }
@@ -122,7 +124,9 @@ namespace UnityEngine
         public static bool Button(Rect position, Texture image, GUIStyle style)
         {
             Record("button", position, Name(image));
-            return IsRepaint && Input.MouseUp && UnderMouse(position);
+            bool clicked = IsRepaint && Input.MouseUp && !_clickTaken && UnderMouse(position);
+            _clickTaken |= clicked;
+            return clicked;
         }
 
         public static string TextField(Rect position, string text, GUIStyle style)

@@ -66,8 +66,8 @@ namespace Velvetra.Apps.Tests
                 int intro = output.IndexOf(" scene Intro"), shelf = output.IndexOf(" scene Shelf");
                 Assert.True(intro >= 0 && shelf > intro, output);
                 string drawn = Drawn(output, 299);
-                Assert.Contains("texture Cover1.png 258,340 ", drawn);
-                Assert.Contains("texture Cover2.png 421,340 ", drawn);
+                Assert.Contains("texture " + server.BaseAddress + "/Content/Cover1.png 258,340 ", drawn);
+                Assert.Contains("texture " + server.BaseAddress + "/Content/Cover2.png 421,340 ", drawn);
                 Assert.Contains(Logo, drawn);
             }
         }
@@ -90,7 +90,8 @@ namespace Velvetra.Apps.Tests
         {
             using (ServicesServer server = Started())
             {
-                string output = Run(server.BaseAddress, 300, new[] { 299 }, new[] { "250 click 1180 54", "260 click 485 685" });
+                string output = Run(server.BaseAddress, 300, new[] { 259, 299 }, new[] { "250 click 1180 54", "260 click 485 685" });
+                Assert.Contains("texture " + server.BaseAddress + "/ID/Provider/Facebook.png 340,650 ", Drawn(output, 259));
                 Assert.True(FB.IsLoggedIn);
                 Assert.Contains("label \"Facebook\"", Drawn(output, 299));
             }

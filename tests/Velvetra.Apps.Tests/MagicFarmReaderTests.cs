@@ -121,8 +121,10 @@ namespace Velvetra.Apps.Tests
             {
                 server.Start(0);
                 // The cover's music off stays off (its icon too) when the cover is shown again; page 9's music lasts to page 13.
+                // The end page's ad (drawn twice: the container keeps the earlier copy of the page) opens its target once.
                 string output = Run(server, 2960, "2590,2690,2790,2890", "280 click 1205 75", "300 click 990 605", "2600" + Next, "2660" + Next,
-                    "2700 click 640 605", "2800 click 440 605", "2900 click 75 75");
+                    "2695 click 641 790", "2700 click 640 605", "2800 click 440 605", "2900 click 75 75");
+                Assert.Single(UnityEngine.Application.Calls, "OpenURL " + server.BaseAddress + "/Ad/Target/2");
                 Assert.Equal(new[] { 12, 13, 14, 0 }, new[] { 2590, 2690, 2790, 2890 }.Select(f => Page(output, f)));
                 Assert.Contains("texture 01-001-03-010 1160,30 ", Drawn(output, 2890));
                 Assert.Equal(new[] { "200", "201", "200", "none" }, Regex.Matches(output, @" music (?:01-001-05-)?(\w+)").Select(m => m.Groups[1].Value));
