@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -41,6 +42,25 @@ namespace Velvetra.Device.Engine.Tests
             _files.DecompressFile("Texts.zip", "2", "Content\\2");
             Assert.True(decompressed);
             Assert.Equal("<Pages/>", File.ReadAllText(Path.Combine(_folder, "2", "Pages.xml")));
+        }
+
+        [Fact]
+        public void OnlyCacheFilesOlderThanTheirDaysAreErased()
+        {
+            EvritroConstants.DaysToExpireCache = 7;
+            string[] fresh = { Path.Combine(_folder, "cache-fresh"), Path.Combine(_folder, "fresh.cache") };
+            string[] old = { Path.Combine(_folder, "cache-old"), Path.Combine(_folder, "old.cache") };
+            foreach (string file in fresh)
+                File.WriteAllText(file, "");
+            foreach (string file in old)
+            {
+                File.WriteAllText(file, "");
+                File.SetCreationTime(file, DateTime.Now.AddDays(-360));
+            }
+            _files.ClearCacheByDate();
+            _files.EraseFilesInPath("*.cache");
+            Assert.All(fresh, file => Assert.True(File.Exists(file)));
+            Assert.All(old, file => Assert.False(File.Exists(file)));
         }
 
         [Fact]

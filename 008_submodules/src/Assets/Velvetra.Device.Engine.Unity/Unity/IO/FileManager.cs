@@ -134,7 +134,7 @@ namespace Velvetra.Device.Engine.Unity.IO {
 				fileBundle = new FileInfo (file);
                 DateTime today = DateTime.Now;
 
-                if (today.DayOfYear - fileBundle.CreationTime.DayOfYear <= EvritroConstants.DaysToExpireCache)
+                if ((today.Date - fileBundle.CreationTime.Date).Days >= EvritroConstants.DaysToExpireCache)
                 {
 					if (string.IsNullOrEmpty(fileBundle.Extension)) {
 						Debug.Log ("Apagar o cache antigo");
@@ -327,7 +327,7 @@ namespace Velvetra.Device.Engine.Unity.IO {
 				foreach (string file in files) {
 					fileBundle = new FileInfo (file);
                     DateTime today = DateTime.Now;
-                    if (today.DayOfYear - fileBundle.CreationTime.DayOfYear >= EvritroConstants.DaysToExpireCache)
+                    if ((today.Date - fileBundle.CreationTime.Date).Days >= EvritroConstants.DaysToExpireCache)
                     {
 						if (string.IsNullOrEmpty(fileBundle.Extension)) {
 							Debug.Log ("Apagar o cache antigo");
@@ -341,7 +341,7 @@ namespace Velvetra.Device.Engine.Unity.IO {
 					fileBundle = new FileInfo (file);
                     DateTime today = DateTime.Now;
 
-                    if (today.DayOfYear - fileBundle.CreationTime.DayOfYear <= EvritroConstants.DaysToExpireCache)
+                    if ((today.Date - fileBundle.CreationTime.Date).Days >= EvritroConstants.DaysToExpireCache)
                     {
                         Debug.Log ("Apagar o cache antigo");
                         File.Delete (fileBundle.FullName);
