@@ -30,18 +30,27 @@ namespace Velvetra.Device.Engine.Tests
         }
 
         [Fact]
-        public void ABookZipIsDecompressedIntoItsFolder()
+        public void ABookZipIsDecompressedIntoItsFoldersAndAMissingOneFails()
         {
             MemoryStream zip = new MemoryStream();
             using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-            using (StreamWriter entry = new StreamWriter(archive.CreateEntry("Pages.xml").Open()))
-                entry.Write("<Pages/>");
+            {
+                using (StreamWriter entry = new StreamWriter(archive.CreateEntry("Pages.xml").Open()))
+                    entry.Write("<Pages/>");
+                archive.CreateEntry("Sounds/");
+                using (StreamWriter entry = new StreamWriter(archive.CreateEntry("Sounds/en-US/sub.txt").Open()))
+                    entry.Write("1");
+            }
             _files.SaveAsync("2\\Texts.zip", zip.ToArray());
             bool decompressed = false;
             _files.OnDecompressFileCompleted += (s, e) => decompressed = e.DecompressionOK;
             _files.DecompressFile("Texts.zip", "2", "Content\\2");
             Assert.True(decompressed);
             Assert.Equal("<Pages/>", File.ReadAllText(Path.Combine(_folder, "2", "Pages.xml")));
+            Assert.Equal("1", File.ReadAllText(Path.Combine(_folder, "2", "Sounds", "en-US", "sub.txt")));
+
+            _files.DecompressFile("Missing.zip", "2", "Content\\2");
+            Assert.False(decompressed);
         }
 
         [Fact]

@@ -279,6 +279,7 @@ namespace Velvetra.Device.Engine.Unity.IO {
 		string sourceFile = this._localPath + "/" + localFolder + "/" + file;
 
 		destinationFolder = destinationFolder.Split (new char[]{ '\\' })[1];
+		bool decompressionOK = true;
 		try {
 			string filePath = sourceFile;
 			string destinationPath = Path.GetFullPath (this._localPath + "/" + destinationFolder);
@@ -292,6 +293,10 @@ namespace Velvetra.Device.Engine.Unity.IO {
 				if (fileName != String.Empty){
 					string outputPath = Path.GetFullPath (destinationPath + "/" + fileName);
 					if (!outputPath.StartsWith (destinationRoot, StringComparison.Ordinal)) {
+						continue;
+					}
+					Directory.CreateDirectory (Path.GetDirectoryName (outputPath));
+					if (theEntry.IsDirectory) {
 						continue;
 					}
 				    int size;
@@ -310,9 +315,10 @@ namespace Velvetra.Device.Engine.Unity.IO {
 			}
 		} catch (Exception e) {
 			Debug.Log (e.Message);
+			decompressionOK = false;
 		}
 		this._decompressFileCompleted(null, new DecompressFileArgs() {
-			DecompressionOK = true
+			DecompressionOK = decompressionOK
 		});
 	}
 
