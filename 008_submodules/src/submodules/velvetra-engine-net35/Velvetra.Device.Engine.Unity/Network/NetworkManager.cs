@@ -150,8 +150,8 @@ namespace Velvetra.Device.Engine.Unity.Network
                 if (call.Caller.isDone || timedOut)
                 {
                     _calls.Remove(call);
-                    call.Caller.Dispose();
                     Finish(call, timedOut ? "Timeout" : call.Caller.error);
+                    call.Caller.Dispose();
                 }
             }
         }
