@@ -29,6 +29,11 @@ namespace UnityEngine
             return found;
         }
 
+        public T AddComponent<T>() where T : new()
+        {
+            return new T();
+        }
+
         public T[] GetComponents<T>()
         {
             return Components.OfType<T>().ToArray();

@@ -13,8 +13,8 @@ namespace Velvetra.Device.Engine.Unity.Audio
     public class AudioManager : IAudioManager
     {
         private IContentManager _content;
-        private readonly AudioSource _music = new AudioSource();
-        private readonly AudioSource _speech = new AudioSource();
+        private readonly AudioSource _music = new GameObject().AddComponent<AudioSource>();
+        private readonly AudioSource _speech = new GameObject().AddComponent<AudioSource>();
         private readonly List<AudioSource> _sounds = new List<AudioSource>();
         private bool _isMuted;
         private bool _isSpeechMuted;
@@ -89,7 +89,8 @@ namespace Velvetra.Device.Engine.Unity.Audio
                 _sounds.RemoveAll(s => !s.isPlaying);
                 if (!IsMultiSound)
                     StopAllSounds();
-                source = new AudioSource { mute = _isSoundMuted };
+                source = new GameObject().AddComponent<AudioSource>();
+                source.mute = _isSoundMuted;
                 _sounds.Add(source);
             }
             source.clip = clip;
