@@ -15,7 +15,7 @@ namespace Velvetra.Device.Engine.Tests
         {
             Dictionary<string, object> reply = (Dictionary<string, object>)_serialization.JsonDeserialize(
                 "{\"BookReturnCode\":0,\"Price\":1.5,\"Ok\":true,\"Message\":null,\"Books\":[{\"Volume\":1}],\"Friends\":[],\"VelvetraIdInfo\":{\"Name\":\"Ana\"},\"Tags\":[\"a\"]}");
-            Assert.Equal(0, Convert.ToInt32(reply["BookReturnCode"]));
+            Assert.Equal(0L, Assert.IsType<long>(reply["BookReturnCode"]));
             Assert.Equal(1.5, Convert.ToDouble(reply["Price"]));
             Assert.True(Convert.ToBoolean(reply["Ok"].ToString()));
             Assert.Null(reply["Message"]);

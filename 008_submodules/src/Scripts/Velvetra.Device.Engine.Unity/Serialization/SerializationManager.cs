@@ -34,7 +34,7 @@ namespace Velvetra.Device.Engine.Unity.Serialization
                     return element.GetString();
                 case JsonValueKind.Number:
                     long number;
-                    return element.TryGetInt64(out number) ? number : element.GetDouble();
+                    return element.TryGetInt64(out number) ? (object)number : element.GetDouble();
                 case JsonValueKind.True:
                 case JsonValueKind.False:
                     return element.GetBoolean();
