@@ -79,8 +79,8 @@ namespace Velvetra.Device.Engine.Unity.Location
 
         public void Geolocation(string position)
         {
-            var lat = System.Convert.ToDouble(position.Split(';')[0]);
-            var lon = System.Convert.ToDouble(position.Split(';')[1]);
+            var lat = System.Convert.ToDouble(position.Split(';')[0], System.Globalization.CultureInfo.InvariantCulture);
+            var lon = System.Convert.ToDouble(position.Split(';')[1], System.Globalization.CultureInfo.InvariantCulture);
 
             _position.Latitude = lat;
             _position.Longitude = lon;
