@@ -99,6 +99,19 @@ namespace Velvetra.Services.Tests
         }
 
         [Fact]
+        public void AFacebookLoginShownTwiceCompletesOnceEachTime()
+        {
+            int completed = 0;
+            ManagerHelper.FacebookLogin.OnLoginCompleted += (s, e) => completed++;
+            Velvetra.Device.Engine.Unity.Facebook.FacebookLogin.AccessToken = "facebook-token-" + Guid.NewGuid();
+            ManagerHelper.FacebookLogin.ShowFacebookLogin();
+            Pump(() => completed == 1);
+            ManagerHelper.FacebookLogin.ShowFacebookLogin();
+            Pump(() => completed >= 2);
+            Assert.Equal(2, completed);
+        }
+
+        [Fact]
         public void ScoresAreSubmittedAndRankedHighestFirst()
         {
             VelvetraIDInfo low = SignIn();

@@ -42,6 +42,7 @@ namespace Velvetra.Device.Engine.Unity.Facebook {
 		}
 		
 		public void ShowFacebookLogin() {
+			_manager.OnAuthenticateFacebookCompleted -= OnAuthenticateFacebookCompleted;
 			_manager.OnAuthenticateFacebookCompleted += OnAuthenticateFacebookCompleted;
 			_manager.AuthenticateFacebook(new AuthenticateFacebookRequest() { AuthFacebook = AccessToken });
 			
