@@ -64,6 +64,11 @@ namespace UnityEngine
             }
         }
 
+        public AudioClip audioClip
+        {
+            get { return AudioClip.FromWav(Path.GetFileNameWithoutExtension(url), bytes); }
+        }
+
         public AssetBundle assetBundle
         {
             get { return AssetBundle.CreateFromMemory(bytes).assetBundle; }

@@ -186,14 +186,16 @@ namespace Velvetra.Device.Engine.Unity.Content {
 			_loadedAssets.Add(file, null);
 
 			WWW www = new WWW("file://" + Application.persistentDataPath + "/" + file + ".wav");
-			_scene.StartCoroutine(LoadFromDisk(www));
+			_scene.StartCoroutine(LoadFromDisk(www, file));
 		}
 		
-		private IEnumerator LoadFromDisk(WWW www) {
+		private IEnumerator LoadFromDisk(WWW www, string file) {
 			yield return www;
 
 			if (!string.IsNullOrEmpty(www.error)) {
 				Debug.Log("Error when load data: " + www.error + ":" + www.url);
+			} else {
+				_loadedAssets[file] = www.audioClip;
 			}
 		}
 
