@@ -18,8 +18,11 @@ namespace Velvetra.Device.Engine.Unity.Network
         private MonoBehaviour _scene;
         private string _fileName;
         private WWW _downloader;
+        private string _url;
 
         public int TotalFilesForDownload { get; set; }
+
+        public event GetStringCompleted OnGetStringCompleted;
 
         #endregion
 
@@ -48,6 +51,7 @@ namespace Velvetra.Device.Engine.Unity.Network
         {
             Debug.Log("Get String do Fake");
             ManagerHelper.File.OnLoadFileCompleted += _fileManager_OnLoadFileCompleted;
+            _url = url;
 
             Debug.Log("URL: " + url + ":" + url.Substring(url.LastIndexOf("/") + 1) + ".txt");
             string path = url.Substring(url.LastIndexOf("/") + 1) + ".txt";
@@ -64,6 +68,10 @@ namespace Velvetra.Device.Engine.Unity.Network
             string json = reader.ReadToEnd();
             Debug.Log(json);
             reader.Close();
+            if (OnGetStringCompleted != null)
+            {
+                OnGetStringCompleted(this, new GetStringArgs { Url = _url, Value = json });
+            }
         }
 
         //Method download file
@@ -72,18 +80,18 @@ namespace Velvetra.Device.Engine.Unity.Network
             _fileName = file;
             Debug.Log("Download File: " + url);
             _downloader = new WWW(url);
-            _scene.StartCoroutine(DownloadFile());
+            _scene.StartCoroutine(DownloadFile(_downloader, _fileName));
         }
 
         //Method Download file CoRoutine
-        private IEnumerator DownloadFile()
+        private IEnumerator DownloadFile(WWW downloader, string fileName)
         {
-            yield return _downloader;
-            if (_downloader.error != null)
+            yield return downloader;
+            if (downloader.error != null)
             {
-                throw new System.Exception("WWW download had an error:" + _downloader.error);
+                throw new System.Exception("WWW download had an error:" + downloader.error);
             }
-            ManagerHelper.File.SaveAsync(_fileName, _downloader.bytes);
+            ManagerHelper.File.SaveAsync(fileName, downloader.bytes);
         }
 
         private void file_OnLoadFileCompleted(object sender, LoadFileArgs e)
@@ -114,6 +122,7 @@ namespace Velvetra.Device.Engine.Unity.Network
         {
             Debug.Log("Get cached string");
             ManagerHelper.File.OnLoadFileCompleted += _fileManager_OnLoadFileCompleted;
+            _url = url;
             string path = url.Substring(url.LastIndexOf("/") + 1) + ".txt";
             ManagerHelper.File.LoadAsync(path);
         }
