@@ -119,6 +119,7 @@ namespace Velvetra.Device.Engine.Unity.Ad
                     _rectangle.height = _image.height;
                 }
             }
+            download.Dispose();
         }
 
         #endregion
