@@ -182,11 +182,13 @@ namespace Velvetra.Apps.Tests
         {
             string output = Run(430, new[] { "250 click 1038 373", "260 click 637 261", "290 click 637 261", "400 click 637 261",
                 "420 click 637 261" }.Concat(Drags(266, 167, 759, 300, 250, 267, 759, 300, 250, 267, 759, 300, 400, 367, 759, 300, 550))
-                .Concat(Drags(300, 177, 309, 77, 309)).Concat(Drags(410, 72, 399, 90, 360)), new[] { 255, 273, 285, 395, 411, 415 });
+                .Concat(Drags(296, 177, 309, 162, 309)).Concat(Drags(300, 177, 309, 77, 309)).Concat(Drags(410, 72, 399, 90, 360)),
+                new[] { 255, 273, 285, 299, 395, 411, 415 });
             Assert.Contains("First, you will need to position", Drawn(output, 255));
             Assert.Equal(6, Buttons(output, 255).Length);
             Assert.Equal("223,715", Buttons(output, 273)[1]);
             Assert.Contains("Well done.", Drawn(output, 285));
+            Assert.Equal("132.5,264.5", Buttons(output, 299)[0]);
             Assert.Contains("During your turn, you can move your goalkeeper", Drawn(output, 395));
             Assert.Contains("texture 03-002-03-053 72.5,314.5 ", Drawn(output, 411));
             Assert.Contains("texture 03-002-03-053 72.5,314.5 ", Drawn(output, 415));

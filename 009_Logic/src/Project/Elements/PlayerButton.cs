@@ -267,6 +267,8 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
 
                     var distance = MathHelper.DistanceBetweenPoints(position, new Vector2D(Sprites[0].CurrentPosition.X + (Sprites[0].Width / 2), Sprites[0].CurrentPosition.Y + (Sprites[0].Height / 2)));
 
+                    if (PowerIndicator.Stage != StagePower.off)
+                    {
                         PowerIndicator.RotationAngle =
                             MathHelper.CalculateAngle(
                                 new Vector2D(
@@ -286,7 +288,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
                         CurrentDirection = MathHelper.NormalizeVector(CurrentDirection);
 
                         IsMoving = true;
-
+                    }
                 }
 
                 IsSpriteDragging = false;

@@ -311,7 +311,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
                         }
                     }
                 }
-                else if (HowToPlayScene != null && HowToPlayScene.CurrentPlayer == _playerThatStarted)
+                else if (HowToPlayScene != null && HowToPlayScene.CurrentPlayer == _playerThatStarted && PowerIndicator.Stage != StagePower.off)
                 {
 
                     SetMovementStart();
