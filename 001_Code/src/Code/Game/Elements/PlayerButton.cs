@@ -338,7 +338,8 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
                     IsMoving = true;
                     if (this.SpriteResource == "03-002-03-098")
                     {
-                        GameScene.IsFiat = true;
+                        if (GameScene != null)
+                            GameScene.IsFiat = true;
                         ManagerHelper.Audio.Play(new Sound("03-002-05-010"));
 
                     }
