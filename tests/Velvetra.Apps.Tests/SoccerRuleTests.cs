@@ -118,5 +118,17 @@ namespace Velvetra.Apps.Tests
             controller.GameStageEnum = ButtonSoccerController.GameStage.SemiFinal;
             Assert.IsType<LoseScene>(endMatch(1, 1));
         }
+
+        [Fact]
+        public void TheOtherSemiFinalIsPlayedAndAFarStrongerTeamWinsIt()
+        {
+            ButtonSoccerController controller = Controller();
+            controller.Initialize1PlayerGame(Countries.Brazil);
+            controller.InitializeQuarterFinal();
+            controller.AuxMatchTeam = new List<Countries> { Countries.Argentina, Countries.Italy, Countries.Nigeria };
+            controller.InitializeSemiFinal();
+            controller.InitializeFinal();
+            Assert.Equal(new[] { Countries.Brazil, Countries.Italy }, controller.Final);
+        }
     }
 }

@@ -152,6 +152,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic
         // Initializes the Semifinal phase
         public void InitializeSemiFinal()
         {
+            Random random = new Random();
             SemiFinal = new List<ButtonSoccerConstants.Countries>();
             SemiFinal.Add(((ButtonSoccerPlayer)Players[0]).SelectedCountry);
             for (int i = 0; i < AuxMatchTeam.Count; i++)
@@ -162,7 +163,19 @@ namespace Velvetra.Game.ButtonSoccer.Logic
                 }
                 if (i > 1 && i % 2 == 0)
                 {
-                   NextMatchTeams.Add(AuxMatchTeam[i]);
+                    int bestTeam = i - 1;
+                    int worstTeam = i;
+                    if (AuxMatchTeam[i - 1].IdentifiesCountry().WinFactor < AuxMatchTeam[i].IdentifiesCountry().WinFactor)
+                    {
+                        bestTeam = i;
+                        worstTeam = i - 1;
+                    }
+                    if ((AuxMatchTeam[bestTeam].IdentifiesCountry().WinFactor - AuxMatchTeam[worstTeam].IdentifiesCountry().WinFactor) * 10 + 50 > random.Next(1, 100))
+                    {
+                        NextMatchTeams.Add(AuxMatchTeam[bestTeam]);
+                    }
+                    else
+                        NextMatchTeams.Add(AuxMatchTeam[worstTeam]);
                 }
 
                 SemiFinal.Add(AuxMatchTeam[i]);

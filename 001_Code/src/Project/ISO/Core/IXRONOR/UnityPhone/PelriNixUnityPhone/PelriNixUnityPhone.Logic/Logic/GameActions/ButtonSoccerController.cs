@@ -342,7 +342,16 @@ namespace Velvetra.Game.ButtonSoccer.Logic
                 }
                 if ((i > 1) && (i % 2 == 0))
                 {
-                    NextMatchTeams.Add(AuxMatchTeam[i]);
+                    int random1 = r.Next(0, Velvetra.Game.ButtonSoccer.Logic.Elements.Game.Statics.IdentifiesCountry(AuxMatchTeam[i - 1]).WinFactor * 10);
+                    int random2 = r.Next(0, Velvetra.Game.ButtonSoccer.Logic.Elements.Game.Statics.IdentifiesCountry(AuxMatchTeam[i]).WinFactor * 10);
+                    if (random1 > random2)
+                    {
+                        NextMatchTeams.Add(AuxMatchTeam[i - 1]);
+                    }
+                    else
+                    {
+                        NextMatchTeams.Add(AuxMatchTeam[i]);
+                    }
                 }
 				SemiFinal.Add(AuxMatchTeam[i]);
             }
