@@ -199,7 +199,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic
             List<int> lisRandom = new List<int>();
             Final8 = new List<ButtonSoccerConstants.Countries> { selectedCountry };
             int countList=0;
-            for (int a = 1; a <= 16; a++)
+            for (int a = 1; a <= 8; a++)
             {
                 if (a != (int)selectedCountry)
                 {
