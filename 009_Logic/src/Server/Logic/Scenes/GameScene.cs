@@ -294,7 +294,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
         private void MainMenuClicked(object sender)
         {
             _resumeButton.ResumeGame = true;            
-            ModalDialog.Show(string.Empty, CloseModal, MessageOptions.OK);
+            ModalDialog.Show(string.Empty, CloseModal, MessageOptions.Confirm_Cancel);
         }
 
         /// <summary>

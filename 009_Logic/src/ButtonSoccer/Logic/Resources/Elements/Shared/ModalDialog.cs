@@ -43,7 +43,10 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Shared
             _background.Type = SpriteType.Modal;
             Sprites.Add(_background);
 
-            ConfirmCancelMenu(inc);
+            if (desiredOption == MessageOptions.OK)
+                SimpleMenu(inc);
+            else
+                ConfirmCancelMenu(inc);
         }
 
         private void ConfirmCancelMenu(int inc)
