@@ -302,7 +302,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic
             {
                 if(IsFoul)
                 {
-                    bestButton.ButtonIndex = 4;
+                    bestButton = _myButtons.First(cpuButton => cpuButton.ButtonIndex == 4);
                 }
 
                 //Take ball forward when the ball is on the attacking field
@@ -339,7 +339,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic
             var bestButton = ChooseBestButton();
             if(IsFoul)
             {
-                bestButton.ButtonIndex = 4;
+                bestButton = _myButtons.First(cpuButton => cpuButton.ButtonIndex == 4);
             }
             MoveButtonToBall(_buttons[bestButton.ButtonIndex], bestButton.DistanceToBall, bestButton.DistanceToGoal);
             
