@@ -125,8 +125,8 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game {
         /// </summary>
         public static bool VerifyAreaCollision(Vector2D posObj, double widthObj, double heightObj, Vector2D posArea, double widthArea, double heightArea) {
 
-            if (posObj.X < posArea.X && posObj.X + widthObj > posArea.X + widthArea ||
-            posObj.Y < posArea.Y && posObj.Y + heightObj > posArea.Y + heightArea) {
+            if (posObj.X < posArea.X || posObj.X + widthObj > posArea.X + widthArea ||
+            posObj.Y < posArea.Y || posObj.Y + heightObj > posArea.Y + heightArea) {
 
                 return true;
 
@@ -186,20 +186,20 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game {
 
             if (center1.Y < center2.Y) {
 
-                newY = center1.Y + (float)(Math.Cos(Math.Abs(center1.Y - center2.Y) / hipotenusa) * hipotenusaToReduce);
+                newY = center1.Y + (float)(Math.Abs(center1.Y - center2.Y) / hipotenusa * hipotenusaToReduce);
 
             } else {
 
-                newY = center1.Y - (float)(Math.Cos(Math.Abs(center1.Y - center2.Y) / hipotenusa) * hipotenusaToReduce);
+                newY = center1.Y - (float)(Math.Abs(center1.Y - center2.Y) / hipotenusa * hipotenusaToReduce);
             }
 
             if (center1.X < center2.X) {
 
-                newX = center1.X + (float)(Math.Cos(Math.Abs(center1.X - center2.X) / hipotenusa) * hipotenusaToReduce);
+                newX = center1.X + (float)(Math.Abs(center1.X - center2.X) / hipotenusa * hipotenusaToReduce);
 
             } else {
 
-                newX = center1.X - (float)(Math.Cos(Math.Abs(center1.X - center2.X) / hipotenusa) * hipotenusaToReduce);
+                newX = center1.X - (float)(Math.Abs(center1.X - center2.X) / hipotenusa * hipotenusaToReduce);
 
             }
 
@@ -221,7 +221,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game {
 
         public static Vector2D ReflectDirection(Vector2D collisionPoint, Vector2D objCenter) {
 
-            double angle = Math.Tanh(Math.Abs(collisionPoint.X - objCenter.X) / Math.Abs(collisionPoint.Y - objCenter.Y));
+            double angle = Math.Atan(Math.Abs(collisionPoint.X - objCenter.X) / Math.Abs(collisionPoint.Y - objCenter.Y));
 
             float cossenoAlfa = (float)Math.Cos(angle);
             float senoAlfa = (float)Math.Sin(angle);

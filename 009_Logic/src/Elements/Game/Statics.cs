@@ -97,8 +97,8 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static bool VerifyAreaCollision(Vector2D posObj, double widthObj, double heightObj, Vector2D posArea, double widthArea, double heightArea)
         {
-            if ((posObj.X < posArea.X && posObj.X + widthObj > posArea.X + widthArea) ||
-                (posObj.Y < posArea.Y && posObj.Y + heightObj > posArea.Y + heightArea))
+            if ((posObj.X < posArea.X || posObj.X + widthObj > posArea.X + widthArea) ||
+                (posObj.Y < posArea.Y || posObj.Y + heightObj > posArea.Y + heightArea))
             {
                 return true;
             }
@@ -143,20 +143,20 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
             double Y;
             if (center1.Y < center2.Y)
             {
-                Y = center1.Y + (float)(Math.Cos(Math.Abs(center1.Y - center2.Y) / distancia) * x);
+                Y = center1.Y + (float)(Math.Abs(center1.Y - center2.Y) / distancia * x);
             }
             else
             {
-                Y = center1.Y - (float)(Math.Cos(Math.Abs(center1.Y - center2.Y) / distancia) * x);
+                Y = center1.Y - (float)(Math.Abs(center1.Y - center2.Y) / distancia * x);
             }
             double X;
             if (center1.X < center2.X)
             {
-                X = center1.X + (float)(Math.Cos(Math.Abs(center1.X - center2.X) / distancia) * x);
+                X = center1.X + (float)(Math.Abs(center1.X - center2.X) / distancia * x);
             }
             else
             {
-                X = center1.X - (float)(Math.Cos(Math.Abs(center1.X - center2.X) / distancia) * x);
+                X = center1.X - (float)(Math.Abs(center1.X - center2.X) / distancia * x);
             }
 
             return new Vector2D(X, Y);
@@ -171,7 +171,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static Vector2D ReflectDirection(Vector2D collisionPoint, Vector2D objCenter)
         {
-            double angle = Math.Tanh(Math.Abs(collisionPoint.X - objCenter.X) / Math.Abs(collisionPoint.Y - objCenter.Y));
+            double angle = Math.Atan(Math.Abs(collisionPoint.X - objCenter.X) / Math.Abs(collisionPoint.Y - objCenter.Y));
             float vX = (float)Math.Cos(angle);
             float vY = (float)Math.Sin(angle);
 
