@@ -14,7 +14,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.TeamSelection
             s1.IsVisible = false;
             this.Sprites.Add(s1);
 
-            Sprite s2 = new Sprite(flagResource, this);
+            Sprite s2 = new Sprite(glowResource, this);
             s2.Width = 650;
             s2.Height = 606;
             s2.CurrentPosition = new Vector2D(53, 442);

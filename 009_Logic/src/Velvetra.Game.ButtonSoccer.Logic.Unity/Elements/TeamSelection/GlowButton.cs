@@ -11,7 +11,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.TeamSelection {
             glowSprite.Height = 344;
             glowSprite.IsVisible = false;
             this.Sprites.Add(glowSprite);
-            Sprite unglowedSprite = new Sprite(flagResource, this);
+            Sprite unglowedSprite = new Sprite(glowResource, this);
             unglowedSprite.Width = 650;
             unglowedSprite.Height = 606;
             unglowedSprite.CurrentPosition = new Vector2D(53, 442);
