@@ -78,7 +78,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
                 Taiti.Text,
                 Taiti.RoundFlag,
                 Taiti.ButtonUnderReflector,
-                new Vector2D(FIRST_WIDTH, FIRST_HEIGHT), Countries.Brazil.WorldDot, resource, this);
+                new Vector2D(FIRST_WIDTH, FIRST_HEIGHT), Taiti.WorldDot, resource, this);
 
             var italy = new CountryButton(ButtonSoccerConstants.Countries.Italy, 
                 Countries.Italy.Text,
