@@ -615,7 +615,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 			if (collisionLeft)
 			{
 				if (_ball.Speed > 0)
-					_goalKeeperRight.PlaySound();
+					_goalKeeperLeft.PlaySound();
 				_lastTouch = Player.Player1;
 
 				if (_ball.Sprites[0].CurrentPosition.Y <= positionOfGoalKeeperR.Y)

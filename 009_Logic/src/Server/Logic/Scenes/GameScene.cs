@@ -758,7 +758,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
             if (MathHelper.CheckRectangleCollision(_ball.Sprites[0].CurrentPosition, _ball.Sprites[0].Width,_ball.Sprites[0].Height, gk1_position, _goalKeeperLeft.Sprites[0].Width - 7, _goalKeeperLeft.Sprites[0].Height - 15))
             {
                 if (_ball.Speed > 0)
-                    _goalKeeperRight.PlaySound();
+                    _goalKeeperLeft.PlaySound();
 
                 _lastTouch = Player.Player1;
 
