@@ -39,6 +39,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic
 
         private void _fileManager_OnLoadFileCompleted(object sender, Device.Engine.IO.LoadFileArgs e)
         {
+            Device.Engine.ManagerHelper.File.OnLoadFileCompleted -= _fileManager_OnLoadFileCompleted;
             if (e.FileStream != null)
             {
 

@@ -42,6 +42,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic
 
         void _fileManager_OnLoadFileCompleted(object sender, LoadFileArgs e)
         {
+            ManagerHelper.File.OnLoadFileCompleted -= _fileManager_OnLoadFileCompleted;
             if (e.FileStream != null)
             {
                 _stream = new MemoryStream(e.FileStream);
