@@ -4,6 +4,7 @@ using System.Reflection;
 using Velvetra.Device.Engine;
 using Velvetra.Device.Engine.Audio;
 using Velvetra.Game.Engine.Shared;
+using Velvetra.Game.Engine.Shared.Helpers;
 using Velvetra.Game.Engine.Shared.Interfaces;
 using Velvetra.Game.Engine.Shared.Position;
 using Xunit;
@@ -119,6 +120,16 @@ namespace Velvetra.Game.Engine.Tests
             Assert.Equal(new[] { "001001", "002002", "002002", "003001", "003001", "002002", "002002", "001001", "001001", "001002" }, shown);
             Assert.False(goal.CanAnimate);
             Assert.True(fans.CanAnimate);
+        }
+
+        [Fact]
+        public void TheContactPointOfTwoCirclesIsOnTheLineOfTheirCentres()
+        {
+            var contact = MathHelper.PointBetweenCircleCenters(new Vector2D(0, 0), 10, new Vector2D(30, 40), 40);
+            var same = MathHelper.PointBetweenCircleCenters(new Vector2D(5, 5), 10, new Vector2D(5, 5), 10);
+
+            Assert.Equal(new[] { 6.0, 8.0 }, new[] { Math.Round(contact.X, 6), Math.Round(contact.Y, 6) });
+            Assert.Equal(new[] { 5.0, 5.0 }, new[] { same.X, same.Y });
         }
 
         private static void AddSprite(Element element, Sprite sprite, List<string> clicks)

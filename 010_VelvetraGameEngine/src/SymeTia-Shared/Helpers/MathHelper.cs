@@ -155,9 +155,9 @@ namespace Velvetra.Game.Engine.Shared.Helpers
 
 		public static Vector2D PointBetweenCircleCenters (Vector2D firstCenter, double firstRadius, Vector2D secondCenter, double secondRadius)
 		{
-			double distance = DistanceBetweenPoints(
-				new Vector2D (firstCenter.X + firstRadius, firstCenter.Y + firstRadius),
-				new Vector2D (secondCenter.X + secondRadius, secondCenter.Y + secondRadius));
+			double distance = DistanceBetweenPoints (firstCenter, secondCenter);
+			if (distance == 0)
+				return new Vector2D (firstCenter.X, firstCenter.Y);
 
 			double gap = Math.Abs (distance - (firstRadius + secondRadius));
 			double middle = gap / 2;
@@ -166,17 +166,17 @@ namespace Velvetra.Game.Engine.Shared.Helpers
 			double py;
 
 			if (firstCenter.Y < secondCenter.Y) {
-				py = firstCenter.Y + Math.Cos (Math.Abs (firstCenter.Y - secondCenter.Y) / distance) * collisionRadius;
+				py = firstCenter.Y + Math.Abs (firstCenter.Y - secondCenter.Y) / distance * collisionRadius;
 			} else {
-				py = firstCenter.Y - Math.Cos (Math.Abs (firstCenter.Y - secondCenter.Y) / distance) * collisionRadius;
+				py = firstCenter.Y - Math.Abs (firstCenter.Y - secondCenter.Y) / distance * collisionRadius;
 			}
 
 			double px;
 
 			if (firstCenter.X < secondCenter.X) {
-				px = firstCenter.X + Math.Cos (Math.Abs (firstCenter.X - secondCenter.X) / distance) * collisionRadius;
+				px = firstCenter.X + Math.Abs (firstCenter.X - secondCenter.X) / distance * collisionRadius;
 			} else {
-				px = firstCenter.X - Math.Cos (Math.Abs (firstCenter.X - secondCenter.X) / distance) * collisionRadius;
+				px = firstCenter.X - Math.Abs (firstCenter.X - secondCenter.X) / distance * collisionRadius;
 			}
 
 
