@@ -76,6 +76,21 @@ namespace Velvetra.Game.Engine.Tests
         }
 
         [Fact]
+        public void AChildScenesElementTakesTheClickAndTheDragThatFollows()
+        {
+            var scene = new Scene();
+            var child = new Scene();
+            var pressed = new DragProbe { CanDrag = true, Width = 10, Height = 10 };
+            child.Elements.Add(pressed);
+            scene.ChildScenes.Add(child);
+
+            scene.WarnElementsOfClick(new Vector2D(5, 5));
+            scene.WarnElementsOfDrag(new Vector2D(30, 30));
+
+            Assert.Equal(1, pressed.Drags);
+        }
+
+        [Fact]
         public void PauseShowsThePauseMenuAndStopsTheUpdates()
         {
             var scene = new Scene();

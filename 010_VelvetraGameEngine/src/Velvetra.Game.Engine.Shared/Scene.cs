@@ -146,6 +146,7 @@ namespace Velvetra.Game.Engine.Shared
                 element.IsDragging = element.CanDrag;
                 element.Click(position);
             }
+            ChildScenes.Where(c => c != null && ModalElement == null).ToList().ForEach(c => c.WarnElementsOfClick(position));
         }
 
         public virtual void WarnElementsOfDrag(Vector2D position)
