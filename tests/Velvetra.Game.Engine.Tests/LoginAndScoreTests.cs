@@ -79,6 +79,13 @@ namespace Velvetra.Game.Engine.Tests
             }
         }
 
+        /// <summary>Waits for the reply to the call that runs: one call at a time on the network.</summary>
+        private static void WaitForTheReply()
+        {
+            var last = ManagerHelper.Network.LastActivityDate;
+            Pump(() => ManagerHelper.Network.LastActivityDate != last);
+        }
+
         private LoginManager ShowLogin(string email, string password)
         {
             var login = new LoginManager(false);
@@ -185,6 +192,34 @@ namespace Velvetra.Game.Engine.Tests
 
             Assert.True(_closed.LoginOK);
             Assert.StartsWith("fb", ManagerHelper.VelvetraID.CurrentUser.FacebookId);
+        }
+
+        [Fact]
+        public void FormsClosedDuringACallWorkWhenShownAgain()
+        {
+            string email = CreateThroughTheForm();
+            ManagerHelper.VelvetraID.Logout();
+            _closed = null;
+            var login = ShowLogin(email, "secret");
+            Click(login, "LoginButton");
+            Click(login, "CloseButton");
+            WaitForTheReply();
+            _closed = null;
+            login.ShowModal();
+            _scene.Elements.Add(login);
+            Click(login, "LoginButton");
+            Pump(() => _closed != null);
+            Assert.True(_closed != null && _closed.LoginOK);
+
+            var score = new ScoreManager(false);
+            _scene.Elements.Add(score);
+            score.Show();
+            Click(score, "ScoreClose");
+            WaitForTheReply();
+            score.Submit(7);
+            string own = ManagerHelper.VelvetraID.CurrentUser.UserName + "   7";
+            Pump(() => score.Sprites.Any(s => s.Text != null && s.Text.EndsWith(own)));
+            Assert.Contains(score.Sprites, s => s.Text != null && s.Text.EndsWith(own));
         }
 
         [Fact]

@@ -220,6 +220,7 @@ namespace Velvetra.Game.Engine.Shared
         private void Close()
         {
             StopListening();
+            _busy = false;
             Leave(this);
             if (OnLoginClosed != null)
             {

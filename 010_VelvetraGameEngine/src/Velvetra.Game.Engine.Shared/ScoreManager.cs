@@ -97,6 +97,7 @@ namespace Velvetra.Game.Engine.Shared
         private void Close()
         {
             StopListening();
+            _busy = false;
             LoginManager.Leave(this);
             if (OnScoreClose != null)
             {
