@@ -4,7 +4,7 @@ using Velvetra.Game.Engine.Shared.Position;
 namespace Velvetra.Game.Engine.Shared
 {
     /// <summary>
-    /// A scrolling list of sprites, drawn and scrolled by the page (one per scene).
+    /// A scrolling list of sprites, drawn and scrolled by the page (touch scrolls the scene's first).
     /// </summary>
     public class ScrollSprite : Sprite
     {

@@ -314,7 +314,7 @@ namespace Velvetra.Game.Engine.Unity
 
             if (Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new {e, s}).Where(e => e.s is ScrollSprite).Select(e => e.s).Any())
             {
-                var scrollSprite = (ScrollSprite)Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new { e, s }).Where(e => e.s is ScrollSprite).Select(e => e.s).Single();
+                var scrollSprite = (ScrollSprite)Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new { e, s }).Where(e => e.s is ScrollSprite).Select(e => e.s).First();
 
 
                 if (!((Sprite)scrollSprite).Name.Equals(_lastScrollName))
@@ -926,7 +926,7 @@ namespace Velvetra.Game.Engine.Unity
                         if (texture == null)
                         {
                             Debug.Log("Problemas ao carregar: " + scrollSprites[i].CurrentResource);
-                            return;
+                            continue;
                         }
 
                         GUI.SetNextControlName(elementSprite.Name);
