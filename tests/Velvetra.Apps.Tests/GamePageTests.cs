@@ -64,5 +64,17 @@ namespace Velvetra.Apps.Tests
             Assert.Contains("label \"after the image\" 100,150 300x40", drawn);
             Assert.Contains("label \"second list\" 700,100 300x40", drawn);
         }
+
+        [Fact]
+        public void AMaskBelowTheTopClipsASpriteAtTheMasksBottom()
+        {
+            string drawn = Run(() =>
+            {
+                Scene scene = new Scene { Mask = new Mask(0, 100, 1280, 300) };
+                scene.Sprites.Add(new Sprite("page", scene) { CurrentPosition = new Vector2D(0, 300), Width = 200, Height = 200 });
+                Controller.Instance.ChangeScene(scene);
+            });
+            Assert.Contains("texture page uv 0,0.5 1x0.5 0,300 200x100", drawn);
+        }
     }
 }

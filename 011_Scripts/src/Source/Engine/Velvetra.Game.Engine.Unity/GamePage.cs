@@ -783,14 +783,14 @@ namespace Velvetra.Game.Engine.Unity
             if (spriteX + spriteWidth > mask.Position.X && mask.Position.Y + mask.Height > spriteY)
             {
                 rectangleWidth = (float) (spriteX + spriteWidth - mask.Position.X);
-                rectangleHeight = (float) (spriteY + spriteHeight - mask.Height);
+                rectangleHeight = (float) (spriteY + spriteHeight - mask.Position.Y - mask.Height);
                 if (mask.Position.X >= spriteX)
                 {
                     rectangleWidth = spriteX + spriteWidth - (int) mask.Position.X;
                 }
                 if (mask.Position.Y + mask.Height < spriteY + spriteHeight)
                 {
-                    rectangleHeight = spriteY + spriteHeight - mask.Height;
+                    rectangleHeight = (float) (spriteY + spriteHeight - mask.Position.Y - mask.Height);
                 }
                 if (mask.Position.X < spriteX && mask.Position.Y + mask.Height > spriteY + spriteHeight)
                 {
