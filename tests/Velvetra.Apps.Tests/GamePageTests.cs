@@ -76,5 +76,12 @@ namespace Velvetra.Apps.Tests
             });
             Assert.Contains("texture page uv 0,0.5 1x0.5 0,300 200x100", drawn);
         }
+
+        [Fact]
+        public void WithoutAGameOrWithoutASceneThePageRunsOn()
+        {
+            Run(() => Controller.Instance = null);
+            Run(() => new Controller());
+        }
     }
 }

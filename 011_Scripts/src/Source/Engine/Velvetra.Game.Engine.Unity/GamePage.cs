@@ -161,7 +161,7 @@ namespace Velvetra.Game.Engine.Unity
                 AuthenticateWebUser();
             }
 
-            if (Controller.Instance != null)
+            if (Controller.Instance != null && Controller.Instance.ActiveScene != null)
             {
                 GameLoopRoutine();
             }
@@ -531,6 +531,11 @@ namespace Velvetra.Game.Engine.Unity
 
         private void OnGUI()
         {
+            if (Controller.Instance == null)
+            {
+                return;
+            }
+
             if (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Return)
             {
                 if (Controller.Instance.ActiveScene != null)
@@ -603,6 +608,11 @@ namespace Velvetra.Game.Engine.Unity
 
         protected virtual void Draw()
         {
+            if (Controller.Instance.ActiveScene == null)
+            {
+                return;
+            }
+
             //Desenhando as cenas
             DrawScene(Controller.Instance.ActiveScene);
             foreach (var scene in Controller.Instance.ActiveScene.ChildScenes)
