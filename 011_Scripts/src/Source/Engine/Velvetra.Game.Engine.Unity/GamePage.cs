@@ -350,13 +350,13 @@ namespace Velvetra.Game.Engine.Unity
 
                 if (posX < 0)
                 {
-                    scrollLastX = 0;
+                    posX = 0;
                     _amoughMoved.x = 0;
                 }
 
                 if (posX > limitX)
                 {
-                    scrollLastX = limitX;
+                    posX = limitX;
                     _amoughMoved.x = (float) limitX;
                 }
 
