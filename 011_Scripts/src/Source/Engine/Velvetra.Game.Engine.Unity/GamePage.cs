@@ -161,7 +161,7 @@ namespace Velvetra.Game.Engine.Unity
                 AuthenticateWebUser();
             }
 
-            if (Controller.Instance != null)
+            if (Controller.Instance != null && Controller.Instance.ActiveScene != null)
             {
                 GameLoopRoutine();
             }
@@ -314,7 +314,7 @@ namespace Velvetra.Game.Engine.Unity
 
             if (Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new {e, s}).Where(e => e.s is ScrollSprite).Select(e => e.s).Any())
             {
-                var scrollSprite = (ScrollSprite)Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new { e, s }).Where(e => e.s is ScrollSprite).Select(e => e.s).Single();
+                var scrollSprite = (ScrollSprite)Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new { e, s }).Where(e => e.s is ScrollSprite).Select(e => e.s).First();
 
 
                 if (!((Sprite)scrollSprite).Name.Equals(_lastScrollName))
@@ -350,13 +350,13 @@ namespace Velvetra.Game.Engine.Unity
 
                 if (posX < 0)
                 {
-                    scrollLastX = 0;
+                    posX = 0;
                     _amoughMoved.x = 0;
                 }
 
                 if (posX > limitX)
                 {
-                    scrollLastX = limitX;
+                    posX = limitX;
                     _amoughMoved.x = (float) limitX;
                 }
 
@@ -531,6 +531,11 @@ namespace Velvetra.Game.Engine.Unity
 
         private void OnGUI()
         {
+            if (Controller.Instance == null)
+            {
+                return;
+            }
+
             if (Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Return)
             {
                 if (Controller.Instance.ActiveScene != null)
@@ -603,6 +608,11 @@ namespace Velvetra.Game.Engine.Unity
 
         protected virtual void Draw()
         {
+            if (Controller.Instance.ActiveScene == null)
+            {
+                return;
+            }
+
             //Desenhando as cenas
             DrawScene(Controller.Instance.ActiveScene);
             foreach (var scene in Controller.Instance.ActiveScene.ChildScenes)
@@ -783,14 +793,14 @@ namespace Velvetra.Game.Engine.Unity
             if (spriteX + spriteWidth > mask.Position.X && mask.Position.Y + mask.Height > spriteY)
             {
                 rectangleWidth = (float) (spriteX + spriteWidth - mask.Position.X);
-                rectangleHeight = (float) (spriteY + spriteHeight - mask.Height);
+                rectangleHeight = (float) (spriteY + spriteHeight - mask.Position.Y - mask.Height);
                 if (mask.Position.X >= spriteX)
                 {
                     rectangleWidth = spriteX + spriteWidth - (int) mask.Position.X;
                 }
                 if (mask.Position.Y + mask.Height < spriteY + spriteHeight)
                 {
-                    rectangleHeight = spriteY + spriteHeight - mask.Height;
+                    rectangleHeight = (float) (spriteY + spriteHeight - mask.Position.Y - mask.Height);
                 }
                 if (mask.Position.X < spriteX && mask.Position.Y + mask.Height > spriteY + spriteHeight)
                 {
@@ -926,7 +936,7 @@ namespace Velvetra.Game.Engine.Unity
                         if (texture == null)
                         {
                             Debug.Log("Problemas ao carregar: " + scrollSprites[i].CurrentResource);
-                            return;
+                            continue;
                         }
 
                         GUI.SetNextControlName(elementSprite.Name);
