@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Velvetra.Book.Engine;
@@ -38,6 +39,32 @@ namespace Velvetra.Apps.Tests
                         + (ManagerHelper.Audio.IsSpeechMuted ? " speech muted" : "") + (ManagerHelper.Audio.IsSoundMuted ? " sounds muted" : "");
                 }
                 base.WriteLine(value);
+            }
+        }
+
+        /// <summary>The services stand-in with its sample book changed: Missing answers 404 once, Edit(name, text) rewrites the texts of Texts.zip.</summary>
+        private class ChangedBook : ServicesServer
+        {
+            public string Missing;
+            public Func<string, string, string> Edit = (name, text) => text;
+
+            protected override byte[] BookContent(string bookId, string file)
+            {
+                byte[] bytes = base.BookContent(bookId, file);
+                if (file == Missing)
+                {
+                    Missing = null;
+                    return null;
+                }
+                if (file != "Texts.zip")
+                    return bytes;
+                MemoryStream zip = new MemoryStream();
+                using (ZipArchive texts = new ZipArchive(new MemoryStream(bytes)), edited = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                    foreach (ZipArchiveEntry entry in texts.Entries)
+                        using (StreamReader reader = new StreamReader(entry.Open()))
+                        using (StreamWriter writer = new StreamWriter(edited.CreateEntry(entry.Name).Open()))
+                            writer.Write(Edit(entry.Name, reader.ReadToEnd()));
+                return zip.ToArray();
             }
         }
 
@@ -155,6 +182,18 @@ namespace Velvetra.Apps.Tests
                 string output = Run(server, 700, "399,459,519,579,699", ReadToMe, "335 click 56 760", "340" + Next, "400" + Next, "460 click 56 760",
                     "520 down 1250 30", "522 drag 900 300", "524 drag 400 400", "526 up 400 400", "580 click 618 40", "600 click 292 60", "650 click 861 80");
                 Assert.Equal(new[] { 2, 3, 2, 3, 4 }, new[] { 399, 459, 519, 579, 699 }.Select(f => Page(output, f)));
+            }
+        }
+
+        [Fact]
+        public void ABookWithoutNarrationOpensItsMenuAndShowsItsPageCorner()
+        {
+            using (ChangedBook server = new ChangedBook { Edit = (name, text) => Regex.Replace(text, "<SpeechResource>.*", "") })
+            {
+                server.Start(0);
+                string drawn = Drawn(Run(server, 400, "399", ReadIt, Menu), 399);
+                Assert.Contains("texture 02-999-03-056 0,0 ", drawn);
+                Assert.Contains("texture 02-999-03-001-001 1193,0 ", drawn);
             }
         }
 

@@ -68,7 +68,7 @@ namespace Velvetra.Book.Engine.Scenes
 
         private Scene _nextPageScene = new Scene();
 
-        private Dictionary<int, string> _speechResources;
+        private Dictionary<int, string> _speechResources = new Dictionary<int, string>();
 
         private Dictionary<int, SubtitleSequence> _pageSubtitles;
 
