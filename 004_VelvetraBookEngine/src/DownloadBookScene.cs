@@ -224,6 +224,7 @@ namespace Velvetra.Book.Engine.Scenes
 
         void Network_OnDownloadError(object sender, EventArgs e)
         {
+            ManagerHelper.File.OnDecompressFileCompleted -= File_OnDecompressFileCompleted;
             ManagerHelper.Network.OnDownloadCompleted -= Network_OnDownloadCompleted;
             ManagerHelper.Network.OnDownloadError -= Network_OnDownloadError;
 

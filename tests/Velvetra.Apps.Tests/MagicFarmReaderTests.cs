@@ -325,6 +325,21 @@ namespace Velvetra.Apps.Tests
         }
 
         [Fact]
+        public void AFailedDownloadGoesBackToTheShelfAndTheNextOneFetchesEachPackageOnce()
+        {
+            using (ChangedBook server = new ChangedBook { Missing = "Texts.zip" })
+            {
+                StringWriter log = new StringWriter();
+                server.Log = TextWriter.Synchronized(log);
+                server.Start(0);
+                string output = Run(server, 340, "255,339", "260 click 640 500", "280 click 340 440");
+                Assert.Contains("label \"" + GameConstants.DefaultErrorMessage + "\"", Drawn(output, 255));
+                Assert.Equal(0, Page(output, 339));
+                Assert.Equal(1, log.ToString().Split("/000.unity3d").Length - 1);
+            }
+        }
+
+        [Fact]
         public void SubtitleBlocksKeepTheirSequenceSpacedLinesAndMilliseconds()
         {
             Controller.Instance = new BookController();
