@@ -135,7 +135,7 @@ namespace Velvetra.Book.Engine.Scenes
                 _currentPackage = Convert.ToInt32(values[string.Format("{0}{1}", CurrentPackageBookKeyPrefix, _volume)]);
             }
 
-            if (!hasDownloadedBook)
+            if (!hasDownloadedBook || isDownloadingBook)
             {
                 DownloadBook();
             }

@@ -325,6 +325,25 @@ namespace Velvetra.Apps.Tests
         }
 
         [Fact]
+        public void AnInterruptedUpdateOfADownloadedBookResumesWhenTheBookIsOpenedAgain()
+        {
+            string data = Directory.CreateTempSubdirectory().FullName;
+            using (ServicesServer server = new ServicesServer())
+            {
+                StringWriter log = new StringWriter();
+                server.Log = TextWriter.Synchronized(log);
+                server.Start(0);
+                Run(server, data, new Narration(), 300, "299");
+                // Before the tap a newer version is on the server; the app is closed during its download.
+                Run(server, data, new Narration { Dumped = line => ManagerHelper.Configuration.AddValue("VersionBook1", "0") }, 256, "245");
+                log.GetStringBuilder().Clear();
+                Assert.Equal(0, Page(Run(server, data, new Narration(), 300, "299"), 299));
+                Assert.Contains("/015.unity3d", log.ToString());
+                Assert.DoesNotContain("/Texts.zip", log.ToString());
+            }
+        }
+
+        [Fact]
         public void AFailedDownloadGoesBackToTheShelfAndTheNextOneFetchesEachPackageOnce()
         {
             using (ChangedBook server = new ChangedBook { Missing = "Texts.zip" })
