@@ -279,7 +279,7 @@ namespace Velvetra.Apps.Tests
                 server.Start(0);
                 string[] turns = Enumerable.Range(0, 6).Select(i => 500 + 45 * i + Next).ToArray();
                 string output = Run(server, 880, "341,350,393,440,489,500,820,879", turns.Concat(new[] { ReadToMe, "340 click 800 450",
-                    "360" + Next, "450" + Next, "490 click 750 300", "830 down 900 400", "832 drag 700 400", "834 drag 400 400", "836 up 400 400" }).ToArray());
+                    "360" + Next, "450" + Next, "490 click 750 300", "830 down 900 400", "832 drag 700 400", "834 drag 400 400", "838 up 400 400" }).ToArray());
                 Assert.Contains(" speech 01-001-05-300 ", Drawn(output, 341));
                 Assert.NotEqual(Drawn(output, 341).Split("01-001-03-012-")[1][..3], Drawn(output, 350).Split("01-001-03-012-")[1][..3]);
                 Assert.DoesNotContain("01-001-03-014", Drawn(output, 393));
@@ -288,7 +288,7 @@ namespace Velvetra.Apps.Tests
                 Assert.DoesNotContain("texture 01-001-03-015 600,150 300x300", Drawn(output, 500));
                 Assert.Contains("texture 01-001-02-009 0,0 ", Drawn(output, 820));
                 Assert.Contains("texture 02-999-03-046-", Drawn(output, 820));
-                Assert.Contains("texture 01-001-02-109 ", Drawn(output, 879));
+                Assert.Contains("texture 01-001-02-109 800,0 ", Drawn(output, 879));
                 Assert.Contains("texture 01-001-03-021 ", Drawn(output, 879));
             }
         }

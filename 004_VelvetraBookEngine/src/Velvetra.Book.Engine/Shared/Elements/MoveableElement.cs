@@ -59,7 +59,6 @@ namespace Velvetra.Book.Engine.Shared.Elements
 			}
 
 			_animationSprite.CurrentPosition.X += difference;
-			_animationSprite.CurrentPosition.X += difference;
 			if (_animationSprite.CurrentPosition.X < _startX.Value - GameConstants.DefaultGameWidth)
 			{
 				_animationSprite.CurrentPosition.X = _startX.Value - GameConstants.DefaultGameWidth;
