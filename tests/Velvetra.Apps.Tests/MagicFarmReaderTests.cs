@@ -182,6 +182,9 @@ namespace Velvetra.Apps.Tests
                 string output = Run(server, 700, "399,459,519,579,699", ReadToMe, "335 click 56 760", "340" + Next, "400" + Next, "460 click 56 760",
                     "520 down 1250 30", "522 drag 900 300", "524 drag 400 400", "526 up 400 400", "580 click 618 40", "600 click 292 60", "650 click 861 80");
                 Assert.Equal(new[] { 2, 3, 2, 3, 4 }, new[] { 399, 459, 519, 579, 699 }.Select(f => Page(output, f)));
+                // Both arrows show their enabled image there.
+                Assert.Contains("texture 02-999-03-067-001 40,725 ", Drawn(output, 399));
+                Assert.Contains("texture 02-999-03-067-001 1237,715 ", Drawn(output, 399));
             }
         }
 

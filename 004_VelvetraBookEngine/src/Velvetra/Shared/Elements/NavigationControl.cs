@@ -399,14 +399,14 @@ namespace Velvetra.Book.Engine.Shared.Elements
                 _previousPage.CurrentResource = "02-999-03-067-002";
                 _previousPageTiny.CurrentResource = "02-999-03-067-002";
                 _lastPage = false;
-                _nextPage.CurrentResource = "02-999-03-067";
-                _nextPageTiny.CurrentResource = "02-999-03-067";
+                _nextPage.CurrentResource = _nextPage.Resources[0];
+                _nextPageTiny.CurrentResource = _nextPageTiny.Resources[0];
 
             }
             else
             {
-                _previousPage.CurrentResource = "02-999-03-067";
-                _previousPageTiny.CurrentResource = "02-999-03-067";
+                _previousPage.CurrentResource = _previousPage.Resources[0];
+                _previousPageTiny.CurrentResource = _previousPageTiny.Resources[0];
 
                 if (_parent.CurrentPage >= _parent.TotalPages)
                 {
@@ -422,8 +422,8 @@ namespace Velvetra.Book.Engine.Shared.Elements
                 else
                 {
                     _lastPage = false;
-                    _nextPage.CurrentResource = "02-999-03-067";
-                    _nextPageTiny.CurrentResource = "02-999-03-067";
+                    _nextPage.CurrentResource = _nextPage.Resources[0];
+                    _nextPageTiny.CurrentResource = _nextPageTiny.Resources[0];
                 }
             }
             if (_menuStates == MenuStates.wait)
