@@ -174,6 +174,19 @@ namespace Velvetra.Apps.Tests
         }
 
         [Fact]
+        public void SubtitlesWithLfLineBreaksAndNoBlankLineAtTheirEndAreShown()
+        {
+            // The subtitle files hold only the blocks of page 1.
+            using (ChangedBook server = new ChangedBook { Edit = (name, text) => name.StartsWith("sub-") ? text.Replace("\r\n", "\n").Split("\n\n3\n")[0] : text })
+            {
+                server.Start(0);
+                string drawn = Drawn(Run(server, 421, "420", ReadIt), 420);
+                Assert.Contains(Line1, drawn);
+                Assert.Contains("label \"Every morning the hen sang to wake everyone up.\"", drawn);
+            }
+        }
+
+        [Fact]
         public void PagesTurnByTheArrowsTheCornerAndTheThumbnails()
         {
             using (ServicesServer server = new ServicesServer())

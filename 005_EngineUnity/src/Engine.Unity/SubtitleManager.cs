@@ -15,7 +15,7 @@ namespace Velvetra.Book.Engine.Unity
     /// </summary>
     public class SubtitleManager
     {
-        private static Regex unit = new Regex(@"(?<sequence>\d+)\r\n(?<start>\d{2}\:\d{2}\:\d{2},\d{3}) --\> (?<end>\d{2}\:\d{2}\:\d{2},\d{3})\r\n(?<text>[\s\S]*?\r\n\r\n)", RegexOptions.ECMAScript);
+        private static Regex unit = new Regex(@"(?<sequence>\d+)\r?\n(?<start>\d{2}\:\d{2}\:\d{2},\d{3}) --\> (?<end>\d{2}\:\d{2}\:\d{2},\d{3})\r?\n(?<text>[\s\S]*?(\r?\n\r?\n|$))", RegexOptions.ECMAScript);
 
 
         public List<Subtitle> Subs { get; set; }
@@ -79,7 +79,7 @@ namespace Velvetra.Book.Engine.Unity
                Subs.Add(new Subtitle
                {
                   Sequence = Convert.ToInt32(match.Groups["sequence"].Value),
-                  Text = match.Groups["text"].Value.Trim().Replace("\r\n", " "),
+                  Text = match.Groups["text"].Value.Trim().Replace("\r", "").Replace("\n", " "),
                   Start = (int)TimeSpan.Parse(match.Groups["start"].Value.Replace(",", ".")).TotalMilliseconds,
                   End = (int) TimeSpan.Parse(match.Groups["end"].Value.Replace(",", ".")).TotalMilliseconds
                });
