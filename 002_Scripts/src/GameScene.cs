@@ -42,6 +42,12 @@ public class GameScene : BookPage
     private void Callback(FBResult result)
     {
         DebugManager.Instance.DebugLog.Add("resultado " + result.Error + ":" + result.Text); 
+        if (!FB.IsLoggedIn)
+        {
+            _isWaitingForLogin = false;
+            if (_loginCompleted != null)
+                _loginCompleted(this, new FacebookLoginArgs(){LoginOK=false});
+        }
     }
 
 	protected override void UpdateLoginStatus ()

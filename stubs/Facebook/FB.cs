@@ -1,4 +1,5 @@
-// Stand-in for the Facebook Unity SDK (a sign-in service, not rebuilt): FB.Login logs in at once with a token it makes.
+// Stand-in for the Facebook Unity SDK (a sign-in service, not rebuilt): FB.Login logs in at once with a token it makes, or is
+// cancelled as a user closes the login dialog when a test sets CancelNextLogin.
 using System;
 
 public delegate void InitDelegate();
@@ -21,8 +22,18 @@ public sealed class FB
             onInitComplete();
     }
 
+    public static bool CancelNextLogin { get; set; }
+
     public static void Login(string scope, FacebookDelegate callback)
     {
+        if (CancelNextLogin)
+        {
+            CancelNextLogin = IsLoggedIn = false;
+            AccessToken = null;
+            Console.WriteLine("FB.Login " + scope + " cancelled");
+            callback(new FBResult { Text = "{\"cancelled\":true}" });
+            return;
+        }
         AccessToken = "fb-" + Guid.NewGuid().ToString("N");
         IsLoggedIn = true;
         Console.WriteLine("FB.Login " + scope);

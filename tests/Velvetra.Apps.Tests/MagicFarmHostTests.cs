@@ -98,6 +98,18 @@ namespace Velvetra.Apps.Tests
         }
 
         [Fact]
+        public void ACancelledFacebookLoginSaysSoAndTheFormStillLogsIn()
+        {
+            using (ServicesServer server = Started())
+            {
+                FB.CancelNextLogin = true;
+                string output = Run(server.BaseAddress, 300, new[] { 259, 299 }, new[] { "250 click 1180 54", "258 click 485 685" }.Concat(CreateAnn).ToArray());
+                Assert.Contains("label \"The login was not completed\"", Drawn(output, 259));
+                Assert.Contains(Ann, Drawn(output, 299));
+            }
+        }
+
+        [Fact]
         public void AnUnpaidBookAsksForALoginThenOpensThePayPageAndStaysLocked()
         {
             using (ServicesServer server = Started())
