@@ -22,7 +22,7 @@ namespace Velvetra.Book.Engine.Elements
             _book = book;
 
 
-            book.CoverImageUrl.Replace("\\", "/");
+            book.CoverImageUrl = book.CoverImageUrl.Replace("\\", "/");
 
             _sprite = new Sprite(book.CoverImageUrl, this);
             _sprite.Name += (position.X + position.Y) + "book";
