@@ -1461,7 +1461,8 @@ namespace Velvetra.Book.Engine.Shared.Elements
         {
             _menuBar.CurrentPosition = new Position.Vector2D(_menuBar.CurrentPosition.X, _menuBar.CurrentPosition.Y + variation, _menuBar.CurrentPosition.Z);
             _readOnOff.CurrentPosition = new Position.Vector2D(_readOnOff.CurrentPosition.X, _readOnOff.CurrentPosition.Y + variation, _readOnOff.CurrentPosition.Z);
-            _languages.CurrentPosition.Y = _languages.CurrentPosition.Y + variation;
+            if (_languages != null)
+                _languages.CurrentPosition.Y = _languages.CurrentPosition.Y + variation;
             _tips.CurrentPosition.Y = _tips.CurrentPosition.Y + variation;
             _record.CurrentPosition.Y = _record.CurrentPosition.Y + variation;
             _pages.CurrentPosition.Y = _pages.CurrentPosition.Y + variation;
