@@ -78,7 +78,7 @@ namespace Velvetra.Book.Engine.Shared.Metro.Elements
             _turnSprite = new Sprite("02-999-03-001-001", this);
             _turnSprite.GenerateResources("02-999-03-001-", 1, frames);
             _turnSprite.CanAnimate = false;
-            _turnSprite.CurrentPosition = new Vector2D(0, 0, frames);
+            _turnSprite.CurrentPosition = new Vector2D(0, 0, 15);
             _turnSprite.Width = GameConstants.DefaultGameWidth;
             _turnSprite.Height = GameConstants.DefaultGameHeight;
             _turnSprite.IsVisible = false;
