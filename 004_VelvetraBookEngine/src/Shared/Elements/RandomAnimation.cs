@@ -39,7 +39,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
         public override void Update(TimeSpan elapsed)
         {
             base.Update(elapsed);
-            _time += elapsed.Milliseconds;
+            _time += elapsed.TotalMilliseconds;
             if (_time > _timeRandom)
             {
                 var i = _rdm.Next(1, 4);

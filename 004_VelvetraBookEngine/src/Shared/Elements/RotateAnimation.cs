@@ -58,7 +58,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                 _animationSprite.CurrentPosition = new Vector2D(_initialPosition.X, _initialPosition.Y,
                                                                 _initialPosition.Z);
             }
-            _time += elapsed.Milliseconds;
+            _time += (int)elapsed.TotalMilliseconds;
             switch (_rotationState)
             {
                 case RotationState.GOING:

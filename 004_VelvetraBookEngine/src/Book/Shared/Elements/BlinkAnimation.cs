@@ -35,7 +35,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
 
             if (_blinkStatus != BlinkStatus.WAIT)
             {
-                _time += elapsed.Milliseconds;
+                _time += (int)elapsed.TotalMilliseconds;
                 BlinkControl(_time);
             }
             else

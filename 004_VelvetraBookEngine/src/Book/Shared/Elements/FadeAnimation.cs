@@ -72,7 +72,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
 		{
 			if (_defaultTime > 0)
 			{
-				_time += elapsed.Milliseconds;
+				_time += elapsed.TotalMilliseconds;
 				if (_time > _defaultTime)
 				{
 					_animationSprite.IsVisible = true;

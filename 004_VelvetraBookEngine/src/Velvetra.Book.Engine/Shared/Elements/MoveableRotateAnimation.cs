@@ -69,7 +69,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
 		public override void Update(TimeSpan elapsed)
 		{
 			base.Update(elapsed);
-			_time += elapsed.Milliseconds;
+			_time += (int)elapsed.TotalMilliseconds;
 			switch (_rotationState)
 			{
 				case RotationState.GOING:
