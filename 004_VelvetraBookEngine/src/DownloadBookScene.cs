@@ -135,7 +135,7 @@ namespace Velvetra.Book.Engine.Scenes
                 _currentPackage = Convert.ToInt32(values[string.Format("{0}{1}", CurrentPackageBookKeyPrefix, _volume)]);
             }
 
-            if (!hasDownloadedBook)
+            if (!hasDownloadedBook || isDownloadingBook)
             {
                 DownloadBook();
             }
@@ -224,6 +224,7 @@ namespace Velvetra.Book.Engine.Scenes
 
         void Network_OnDownloadError(object sender, EventArgs e)
         {
+            ManagerHelper.File.OnDecompressFileCompleted -= File_OnDecompressFileCompleted;
             ManagerHelper.Network.OnDownloadCompleted -= Network_OnDownloadCompleted;
             ManagerHelper.Network.OnDownloadError -= Network_OnDownloadError;
 

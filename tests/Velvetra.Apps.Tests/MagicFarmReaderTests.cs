@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Velvetra.Book.Engine;
@@ -38,6 +39,32 @@ namespace Velvetra.Apps.Tests
                         + (ManagerHelper.Audio.IsSpeechMuted ? " speech muted" : "") + (ManagerHelper.Audio.IsSoundMuted ? " sounds muted" : "");
                 }
                 base.WriteLine(value);
+            }
+        }
+
+        /// <summary>The services stand-in with its sample book changed: Missing answers 404 once, Edit(name, text) rewrites the texts of Texts.zip.</summary>
+        private class ChangedBook : ServicesServer
+        {
+            public string Missing;
+            public Func<string, string, string> Edit = (name, text) => text;
+
+            protected override byte[] BookContent(string bookId, string file)
+            {
+                byte[] bytes = base.BookContent(bookId, file);
+                if (file == Missing)
+                {
+                    Missing = null;
+                    return null;
+                }
+                if (file != "Texts.zip")
+                    return bytes;
+                MemoryStream zip = new MemoryStream();
+                using (ZipArchive texts = new ZipArchive(new MemoryStream(bytes)), edited = new ZipArchive(zip, ZipArchiveMode.Create, true))
+                    foreach (ZipArchiveEntry entry in texts.Entries)
+                        using (StreamReader reader = new StreamReader(entry.Open()))
+                        using (StreamWriter writer = new StreamWriter(edited.CreateEntry(entry.Name).Open()))
+                            writer.Write(Edit(entry.Name, reader.ReadToEnd()));
+                return zip.ToArray();
             }
         }
 
@@ -147,6 +174,19 @@ namespace Velvetra.Apps.Tests
         }
 
         [Fact]
+        public void SubtitlesWithLfLineBreaksAndNoBlankLineAtTheirEndAreShown()
+        {
+            // The subtitle files hold only the blocks of page 1.
+            using (ChangedBook server = new ChangedBook { Edit = (name, text) => name.StartsWith("sub-") ? text.Replace("\r\n", "\n").Split("\n\n3\n")[0] : text })
+            {
+                server.Start(0);
+                string drawn = Drawn(Run(server, 421, "420", ReadIt), 420);
+                Assert.Contains(Line1, drawn);
+                Assert.Contains("label \"Every morning the hen sang to wake everyone up.\"", drawn);
+            }
+        }
+
+        [Fact]
         public void PagesTurnByTheArrowsTheCornerAndTheThumbnails()
         {
             using (ServicesServer server = new ServicesServer())
@@ -155,6 +195,21 @@ namespace Velvetra.Apps.Tests
                 string output = Run(server, 700, "399,459,519,579,699", ReadToMe, "335 click 56 760", "340" + Next, "400" + Next, "460 click 56 760",
                     "520 down 1250 30", "522 drag 900 300", "524 drag 400 400", "526 up 400 400", "580 click 618 40", "600 click 292 60", "650 click 861 80");
                 Assert.Equal(new[] { 2, 3, 2, 3, 4 }, new[] { 399, 459, 519, 579, 699 }.Select(f => Page(output, f)));
+                // Both arrows show their enabled image there.
+                Assert.Contains("texture 02-999-03-067-001 40,725 ", Drawn(output, 399));
+                Assert.Contains("texture 02-999-03-067-001 1237,715 ", Drawn(output, 399));
+            }
+        }
+
+        [Fact]
+        public void ABookWithoutNarrationOpensItsMenuAndShowsItsPageCorner()
+        {
+            using (ChangedBook server = new ChangedBook { Edit = (name, text) => Regex.Replace(text, "<SpeechResource>.*", "") })
+            {
+                server.Start(0);
+                string drawn = Drawn(Run(server, 400, "399", ReadIt, Menu), 399);
+                Assert.Contains("texture 02-999-03-056 0,0 ", drawn);
+                Assert.Contains("texture 02-999-03-001-001 1193,0 ", drawn);
             }
         }
 
@@ -240,7 +295,7 @@ namespace Velvetra.Apps.Tests
                 server.Start(0);
                 string[] turns = Enumerable.Range(0, 6).Select(i => 500 + 45 * i + Next).ToArray();
                 string output = Run(server, 880, "341,350,393,440,489,500,820,879", turns.Concat(new[] { ReadToMe, "340 click 800 450",
-                    "360" + Next, "450" + Next, "490 click 750 300", "830 down 900 400", "832 drag 700 400", "834 drag 400 400", "836 up 400 400" }).ToArray());
+                    "360" + Next, "450" + Next, "490 click 750 300", "830 down 900 400", "832 drag 700 400", "834 drag 400 400", "838 up 400 400" }).ToArray());
                 Assert.Contains(" speech 01-001-05-300 ", Drawn(output, 341));
                 Assert.NotEqual(Drawn(output, 341).Split("01-001-03-012-")[1][..3], Drawn(output, 350).Split("01-001-03-012-")[1][..3]);
                 Assert.DoesNotContain("01-001-03-014", Drawn(output, 393));
@@ -249,7 +304,7 @@ namespace Velvetra.Apps.Tests
                 Assert.DoesNotContain("texture 01-001-03-015 600,150 300x300", Drawn(output, 500));
                 Assert.Contains("texture 01-001-02-009 0,0 ", Drawn(output, 820));
                 Assert.Contains("texture 02-999-03-046-", Drawn(output, 820));
-                Assert.Contains("texture 01-001-02-109 ", Drawn(output, 879));
+                Assert.Contains("texture 01-001-02-109 800,0 ", Drawn(output, 879));
                 Assert.Contains("texture 01-001-03-021 ", Drawn(output, 879));
             }
         }
@@ -282,6 +337,40 @@ namespace Velvetra.Apps.Tests
                     Assert.Equal(version == "0", log.ToString().Contains("/" + (package - 1).ToString("000") + ".unity3d"));
                     Assert.Contains("/" + package.ToString("000") + ".unity3d", log.ToString());
                 }
+            }
+        }
+
+        [Fact]
+        public void AnInterruptedUpdateOfADownloadedBookResumesWhenTheBookIsOpenedAgain()
+        {
+            string data = Directory.CreateTempSubdirectory().FullName;
+            using (ServicesServer server = new ServicesServer())
+            {
+                StringWriter log = new StringWriter();
+                server.Log = TextWriter.Synchronized(log);
+                server.Start(0);
+                Run(server, data, new Narration(), 300, "299");
+                // Before the tap a newer version is on the server; the app is closed during its download.
+                Run(server, data, new Narration { Dumped = line => ManagerHelper.Configuration.AddValue("VersionBook1", "0") }, 256, "245");
+                log.GetStringBuilder().Clear();
+                Assert.Equal(0, Page(Run(server, data, new Narration(), 300, "299"), 299));
+                Assert.Contains("/015.unity3d", log.ToString());
+                Assert.DoesNotContain("/Texts.zip", log.ToString());
+            }
+        }
+
+        [Fact]
+        public void AFailedDownloadGoesBackToTheShelfAndTheNextOneFetchesEachPackageOnce()
+        {
+            using (ChangedBook server = new ChangedBook { Missing = "Texts.zip" })
+            {
+                StringWriter log = new StringWriter();
+                server.Log = TextWriter.Synchronized(log);
+                server.Start(0);
+                string output = Run(server, 340, "255,339", "260 click 640 500", "280 click 340 440");
+                Assert.Contains("label \"" + GameConstants.DefaultErrorMessage + "\"", Drawn(output, 255));
+                Assert.Equal(0, Page(output, 339));
+                Assert.Equal(1, log.ToString().Split("/000.unity3d").Length - 1);
             }
         }
 
