@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using Velvetra.Device.Engine.IO;
 using Velvetra.Device.Engine.Network;
@@ -175,8 +176,8 @@ namespace Velvetra.Device.Engine.Services
             postData.Add("email", request.Email);
             postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
             postData.Add("deviceString", ManagerHelper.Hardware.ID);
-            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
             postData.Add("clientVersion", EvritroConstants.ClientVersion);
             
             if (!string.IsNullOrEmpty(request.Password))
@@ -203,8 +204,8 @@ namespace Velvetra.Device.Engine.Services
                 postData.Add("feedbackTypeCode", request.FeedbackTypeCode.ToString());
                 postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
                 postData.Add("deviceString", ManagerHelper.Hardware.ID);
-                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
                 postData.Add("clientVersion", EvritroConstants.ClientVersion);
 
                 ManagerHelper.Network.GetStringAsync(Constants.URI_FEEDBACK_SEND.Replace("{0}", EvritroConstants.VelvetraServicesVersion.ToString()), "POST", postData);
@@ -461,8 +462,8 @@ namespace Velvetra.Device.Engine.Services
                     postData.Add("clientVersion", EvritroConstants.ClientVersion);
                     postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
                     postData.Add("deviceString", ManagerHelper.Hardware.ID);
-                    postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-                    postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+                    postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+                    postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
                     postData.Add("velvetraIDKey", velvetraIdKey);
                     postData.Add("count", ManagerHelper.Configuration.GetValue("TOTALUSES").Value);
                     if (EvritroConstants.ProductHasInfo)
@@ -520,8 +521,8 @@ namespace Velvetra.Device.Engine.Services
                 postData.Add("authToken", CurrentUser.AuthToken);
                 postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
                 postData.Add("deviceString", ManagerHelper.Hardware.ID);
-                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
                 postData.Add("clientVersion", EvritroConstants.ClientVersion);
 
                 ManagerHelper.Network.GetStringAsync(Constants.URI_ID_REAUTH.Replace("{0}", EvritroConstants.VelvetraServicesVersion.ToString()), "POST", postData);
@@ -622,8 +623,8 @@ namespace Velvetra.Device.Engine.Services
             postData.Add("accessToken", accesstoken);
             postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
             postData.Add("deviceString", ManagerHelper.Hardware.ID);
-            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
             postData.Add("clientVersion", EvritroConstants.ClientVersion);
             postData.Add("authProviderTypeCode", authProviderTypeCode.ToString());
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -238,6 +239,29 @@ namespace Velvetra.Services.Tests
             Pump(() => queue.QueueLength == 0);
             Assert.Equal(0, queue.QueueLength);
             Assert.False(queue.IsTransmitting);
+        }
+
+        [Fact]
+        public void APulseIsQueuedWithInvariantNumbersAndDateOnAnyDevice()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            UnityEngine.Input.location.lastData = new UnityEngine.LocationInfo { latitude = -23.5f, longitude = -46.25f };
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ManagerHelper.Pulse.Send(null, null, PulseMode.Direct);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                UnityEngine.Input.location.lastData = new UnityEngine.LocationInfo();
+            }
+            BackgroundNetworkManager queue = ManagerHelper.BackgroundNetwork;
+            string pulse = queue.BackgroundQueueItems.Last().Parameters["answerJson"];
+            queue.Flush();
+            Pump(() => queue.QueueLength == 0);
+            Assert.Contains("'Latitude':'-23.5','Longitude':'-46.25'", pulse);
+            Assert.Matches(@"'Date':'\d{4}/\d\d/\d\d \d\d:\d\d'", pulse);
         }
 
         [Fact]

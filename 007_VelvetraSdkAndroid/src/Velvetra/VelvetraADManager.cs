@@ -1,6 +1,7 @@
 using System;
 using Velvetra.Device.Engine;
 using System.Collections.Generic;
+using System.Globalization;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
 
@@ -77,8 +78,8 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("deviceString", request.DeviceString);
             parameters.Add("deviceWidth", request.DeviceWidth.ToString());
 			parameters.Add("deviceHeight", request.DeviceHeight.ToString());
-            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString());
-            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString());
+            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString(CultureInfo.InvariantCulture));
+            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString(CultureInfo.InvariantCulture));
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
@@ -105,8 +106,8 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("deviceString", request.DeviceString);
             parameters.Add("deviceWidth", request.DeviceWidth.ToString());
 			parameters.Add("deviceHeight", request.DeviceHeight.ToString());
-            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString());
-            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString());
+            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString(CultureInfo.InvariantCulture));
+            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString(CultureInfo.InvariantCulture));
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());

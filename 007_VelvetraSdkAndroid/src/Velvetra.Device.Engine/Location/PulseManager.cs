@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Velvetra.Device.Engine.Location
 {
@@ -34,9 +35,9 @@ namespace Velvetra.Device.Engine.Location
                 var p = new Dictionary<string, string>()
                 {           
                     {"BatteryInfo", ManagerHelper.Hardware.DeviceBatteryPercentage.ToString()},
-                    {"Latitude", ManagerHelper.Geolocation.Position.Latitude.ToString()},
-                    {"Longitude", ManagerHelper.Geolocation.Position.Longitude.ToString()},
-                    {"Date", DateTime.Now.ToUniversalTime().ToString("yyyy/MM/dd HH:mm")}
+                    {"Latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture)},
+                    {"Longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture)},
+                    {"Date", DateTime.Now.ToUniversalTime().ToString("yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture)}
                 };
 
                 return ManagerHelper.Serialization.JsonSerialize(p).Replace("\"", "'");

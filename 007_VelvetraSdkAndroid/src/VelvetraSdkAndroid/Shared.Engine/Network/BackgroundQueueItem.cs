@@ -24,7 +24,7 @@ namespace Velvetra.Device.Engine.Network
         {
             get
             {
-                return Url.Length + Parameters.Sum(o => o.Key.Length) + Parameters.Sum(o => o.Value.Length);
+                return Url.Length + (Parameters == null ? 0 : Parameters.Sum(o => o.Key.Length) + Parameters.Sum(o => (o.Value ?? string.Empty).Length));
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
 using Velvetra.Device.Engine.Location;
@@ -58,8 +59,8 @@ namespace Velvetra.Device.Engine.Facebook
             param.Add("accessToken", request.AuthFacebook);
             param.Add("deviceTypeCode", this._deviceTypeCode.ToString());
             param.Add("deviceString", this._deviceString);
-            param.Add("latitude", _geolocationManager.Position.Latitude.ToString());
-            param.Add("longitude", _geolocationManager.Position.Longitude.ToString());
+            param.Add("latitude", _geolocationManager.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+            param.Add("longitude", _geolocationManager.Position.Longitude.ToString(CultureInfo.InvariantCulture));
             param.Add("clientVersion", this._clientVersion);
 
             _networkManager.OnGetStringCompleted += new GetStringCompleted(_networkManager_OnGetStringCompleted);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
 using Velvetra.Device.Engine.Location;
@@ -71,8 +72,8 @@ namespace Velvetra.Device.Engine.Friend
             param.Add("deviceString", this._deviceString);
             if (this._geolocationManager != null && this._geolocationManager.Position != null)
             {
-                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString() ?? "");
-                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString() ?? "");
+                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString(CultureInfo.InvariantCulture) ?? "");
+                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString(CultureInfo.InvariantCulture) ?? "");
             }
             param.Add("nameToFind", request.NameToFind ?? "");
             param.Add("displayStart", request.DisplayStart.ToString());
@@ -96,8 +97,8 @@ namespace Velvetra.Device.Engine.Friend
             param.Add("deviceString", this._deviceString);
             if (this._geolocationManager != null && this._geolocationManager.Position != null)
             {
-                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString() ?? "");
-                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString() ?? "");
+                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString(CultureInfo.InvariantCulture) ?? "");
+                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString(CultureInfo.InvariantCulture) ?? "");
             }
             param.Add("nameToFind", request.NameToFind ?? "");
             param.Add("displayStart", request.DisplayStart.ToString());

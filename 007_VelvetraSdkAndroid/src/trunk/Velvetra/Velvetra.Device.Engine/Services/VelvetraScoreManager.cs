@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Velvetra.Device.Engine.Location;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
@@ -68,8 +69,8 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("score", request.Score.ToString());
             parameters.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());            
             parameters.Add("deviceString", ManagerHelper.Hardware.ID);
-            parameters.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-            parameters.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+            parameters.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+            parameters.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
             parameters.Add("clientVersion", EvritroConstants.ClientVersion);
 
             _manager.GetStringAsync(Constants.URI_SCORE_SUBMIT.Replace("{0}", EvritroConstants.VelvetraServicesVersion.ToString()),
