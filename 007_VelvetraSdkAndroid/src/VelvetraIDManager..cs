@@ -219,6 +219,7 @@ namespace Velvetra.Device.Engine.Services
         void _networkManager_SubmitFeedback_OnGetStringCompleted(object sender, GetStringArgs e)
             {
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_SubmitFeedback_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_SubmitFeedback_OnGetStringError;
 
             if (_submitFeedbackCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -235,6 +236,7 @@ namespace Velvetra.Device.Engine.Services
             {
             ManagerHelper.Network.OnGetStringError -= _networkManager_OnGetStringError;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_Authenticate_OnGetStringCompleted;
+            IsAuthenticating = false;
 
 
             if (_authenticateError != null)
@@ -244,6 +246,7 @@ namespace Velvetra.Device.Engine.Services
         }
         void _networkManager_SubmitFeedback_OnGetStringError(object sender, GetStringArgs e)
             {
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_SubmitFeedback_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_SubmitFeedback_OnGetStringError;
             if (_submitFeedbackError != null)
                 {
@@ -269,6 +272,7 @@ namespace Velvetra.Device.Engine.Services
         //evento de erro na criação do velvetra id
         void _networkManager_CreateSimple_OnGetStringError(object sender, GetStringArgs e)
             {
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_CreateSimple_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_CreateSimple_OnGetStringError;
             if (_createVelvetraIdError != null)
                 {
@@ -290,6 +294,7 @@ namespace Velvetra.Device.Engine.Services
         //evento de erro na atualiação do username
         void _networkManager_UpdateUsername_OnGetStringError(object sender, GetStringArgs e)
             {
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_UpdateUsername_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_UpdateUsername_OnGetStringError;
 
             if (_updateUserNameError != null)
@@ -309,6 +314,7 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_ResetPass_OnGetStringError(object sender, GetStringArgs e)
             {
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_ResetPass_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_ResetPass_OnGetStringError;
             if (_resetPasswordError != null)
                 {
@@ -318,6 +324,7 @@ namespace Velvetra.Device.Engine.Services
         void _networkManager_ResetPass_OnGetStringCompleted(object sender, GetStringArgs e)
             {
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_ResetPass_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_ResetPass_OnGetStringError;
 
             if (_resetPasswordCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -332,6 +339,7 @@ namespace Velvetra.Device.Engine.Services
         void _networkManager_UpdateUsername_OnGetStringCompleted(object sender, GetStringArgs e)
             {
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_UpdateUsername_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_UpdateUsername_OnGetStringError;
 
             if (_updateUserNameCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -347,6 +355,7 @@ namespace Velvetra.Device.Engine.Services
         void _networkManager_CreateSimple_OnGetStringCompleted(object sender, GetStringArgs e)
             {
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_CreateSimple_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_CreateSimple_OnGetStringError;
 
             if (_createVelvetraIdCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -538,6 +547,7 @@ namespace Velvetra.Device.Engine.Services
             {
             CurrentUser = null;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_Authenticate_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_OnGetStringError;
 
             Dictionary<string, object> JSONResponse = (Dictionary<string, Object>)ManagerHelper.Serialization.JsonDeserialize(e.Value);
 

@@ -312,7 +312,9 @@ namespace Velvetra.Services.Tests
         public void ADownServerRaisesTheErrorEvents()
         {
             SignIn();
-            AuthenticateEmailResponseArgs failed = null;
+            AuthenticateEmailResponseArgs failed = null, renewal = null;
+            VelvetraIDManager restarted = new VelvetraIDManager();
+            restarted.OnAuthenticateError += (s, e) => renewal = e;
             CreateOrderResponseArgs order = null;
             List<bool> confirmations = new List<bool>();
             ManagerHelper.VelvetraID.OnAuthenticateError += (s, e) => failed = e;
@@ -323,6 +325,8 @@ namespace Velvetra.Services.Tests
             {
                 ManagerHelper.VelvetraID.AuthenticateAsync(new AuthenticateRequest { Email = "ana@example.com", Password = "secret" });
                 Pump(() => failed != null);
+                restarted.LoadAuthFile();
+                Pump(() => renewal != null);
                 ManagerHelper.VelvetraPay.CreateOrder(1, 199, "2", "store");
                 Pump(() => order != null);
                 ManagerHelper.VelvetraPay.ConfirmOrder("order", "receipt");
@@ -333,9 +337,69 @@ namespace Velvetra.Services.Tests
                 _services.Server.Start(new Uri(_services.Server.BaseAddress).Port);
             }
             Assert.NotNull(failed);
+            Assert.False(restarted.IsAuthenticating);
             Assert.False(ManagerHelper.Network.HasConnection);
             Assert.NotEqual(0, order.ReturnCode);
             Assert.Equal(new[] { false }, confirmations);
+        }
+
+        [Fact]
+        public void EachRequestRaisesOneEventAfterAFailedOrAnAnsweredOne()
+        {
+            VelvetraIDInfo user = SignIn();
+            VelvetraIDManager id = ManagerHelper.VelvetraID;
+            VelvetraScoreManager score = ManagerHelper.VelvetraScore;
+            VelvetraBookManager books = new VelvetraBookManager();
+            RetrieveFriendListRequest friends = new RetrieveFriendListRequest { VelvetraIdKey = user.VelvetraIDKey, AuthToken = user.AuthToken, DisplayLenght = 10 };
+            List<string> events = new List<string>();
+            score.OnSubmitScoreCompleted += (s, e) => events.Add("submit"); score.OnSubmitScoreError += (s, e) => events.Add("submit");
+            score.OnRetrieveScoreCompleted += (s, e) => events.Add("ranking"); score.OnRetrieveScoreError += (s, e) => events.Add("ranking");
+            ManagerHelper.Friend.OnGetFriendCompleted += (s, e) => events.Add("friends"); ManagerHelper.Friend.OnGetFriendsError += (s, e) => events.Add("friends");
+            books.OnGetShelfCompleted += (s, e) => events.Add("shelf"); books.OnGetShelfError += (s, e) => events.Add("shelf");
+            books.OnGetBookCompleted += (s, e) => events.Add("book"); books.OnGetBookError += (s, e) => events.Add("book");
+            ManagerHelper.VelvetraAd.OnGetAdCompleted += (s, e) => events.Add("ad"); ManagerHelper.VelvetraAd.OnGetAdError += (s, e) => events.Add("ad");
+            id.OnAuthenticateEmailCompleted += (s, e) => events.Add("auth"); id.OnAuthenticateError += (s, e) => events.Add("auth");
+            id.OnCreateVelvetraIdCompleted += (s, e) => events.Add("create"); id.OnCreateVelvetraIdError += (s, e) => events.Add("create");
+            id.OnUpdateCompleted += (s, e) => events.Add("rename"); id.OnUpdateUsernameError += (s, e) => events.Add("rename");
+            id.OnResetPasswordCompleted += (s, e) => events.Add("reset"); id.OnResetPasswordError += (s, e) => events.Add("reset");
+            id.OnSubmitFeedbackCompleted += (s, e) => events.Add("feedback"); id.OnSubmitFeedbackError += (s, e) => events.Add("feedback");
+            Action[] requests =
+            {
+                () => score.SubmitScoreAsync(new SubmitScoreRequest { VelvetraID = user.VelvetraIDKey, AuthToken = user.AuthToken, Score = 1 }),
+                () => score.RetrieveScoreAsync(new RetrieveScoreRequest { VelvetraIDKey = user.VelvetraIDKey }),
+                () => ManagerHelper.Friend.GetFriendList(friends),
+                () => ManagerHelper.Friend.GetCombinedFriendList(friends, false),
+                () => books.GetShelfAsync(new GetShelfRequest { VelvetraIDKey = user.VelvetraIDKey, AuthToken = user.AuthToken }),
+                () => books.GetBookAsync(new GetBookRequest { BookID = "1", VelvetraIDKey = user.VelvetraIDKey, AuthToken = user.AuthToken }),
+                () => ManagerHelper.VelvetraAd.GetAdAsync(AdRequest(0)),
+                () => id.AuthenticateAsync(new AuthenticateRequest { Email = user.Email, Password = "secret" }),
+                () => id.CreateSimpleVelvetraIDAsync(new CreateVelvetraIDRequest { Email = Guid.NewGuid().ToString("N") + "@example.com", Password = "secret", Username = Guid.NewGuid().ToString("N") }),
+                () => id.UpdateUsernameAsync(new UpdateUsernameRequest { VelvetraIDKey = user.VelvetraIDKey, Username = Guid.NewGuid().ToString("N") }),
+                () => id.ResetPasswordAsync(new ResetPasswordRequest { Email = user.Email }),
+                () => id.SubmitFeedbackAsync(new SubmitFeedbackRequest { VelvetraIDKey = user.VelvetraIDKey, AuthToken = user.AuthToken, Text = "Hi", FeedbackTypeCode = 1 }),
+            };
+
+            foreach (bool down in new[] { true, false, true })
+            {
+                if (down)
+                    _services.Server.Dispose();
+                try
+                {
+                    foreach (Action request in requests)
+                    {
+                        int count = events.Count;
+                        request();
+                        Pump(() => events.Count > count);
+                    }
+                }
+                finally
+                {
+                    if (down)
+                        _services.Server.Start(new Uri(_services.Server.BaseAddress).Port);
+                }
+            }
+            ManagerHelper.Network.Update(0.05);
+            Assert.Equal(Enumerable.Repeat(events.Take(requests.Length), 3).SelectMany(e => e), events);
         }
     }
 }

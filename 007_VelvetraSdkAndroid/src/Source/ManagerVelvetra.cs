@@ -39,6 +39,7 @@ namespace Velvetra.Device.Engine.Services
 
         void Network_GetShelf_OnGetStringError(object sender, Network.GetStringArgs f)
         {
+            ManagerHelper.Network.OnGetStringCompleted -= Network_GetShelf_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= Network_GetShelf_OnGetStringError;
 
             if (String.IsNullOrEmpty(_shelfString))
@@ -109,6 +110,7 @@ namespace Velvetra.Device.Engine.Services
             {
                 _shelfString = null;
                 ManagerHelper.Network.OnGetStringCompleted -= Network_GetShelf_OnGetStringCompleted;
+                ManagerHelper.Network.OnGetStringError -= Network_GetShelf_OnGetStringError;
 
                 if (_getShelfCompleted != null && !String.IsNullOrEmpty(e.Value))
                 {
@@ -203,6 +205,7 @@ namespace Velvetra.Device.Engine.Services
 
         void Network_GetBook_OnGetStringError(object sender, Network.GetStringArgs e)
         {
+            ManagerHelper.Network.OnGetStringCompleted -= Network_GetBook_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= Network_GetBook_OnGetStringError;
 
             if (String.IsNullOrEmpty(_bookString))

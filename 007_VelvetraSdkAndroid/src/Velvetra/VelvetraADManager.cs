@@ -119,6 +119,7 @@ namespace Velvetra.Device.Engine.Services
         /// </summary>
         private void _networkManager_OnGetStringError(object sender, GetStringArgs e)
         {
+            ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
             ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
 
             

@@ -118,6 +118,7 @@ namespace Velvetra.Device.Engine.Friend
         private void OnGetStringCompleted(object sender, GetStringArgs e)
         {
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(OnGetStringCompleted);
+            _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
             if (_getFriendsCompleted != null)
             {
                 if (!string.IsNullOrEmpty(e.Value))
@@ -201,6 +202,8 @@ namespace Velvetra.Device.Engine.Friend
         void _networkManager_OnGetStringError(object sender, GetStringArgs e)
         {
 
+            _networkManager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_OnGetStringCompleted);
+            _networkManager.OnGetStringCompleted -= new GetStringCompleted(OnGetStringCompleted);
             _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
 
             if (_getFriendsError != null)
@@ -217,6 +220,7 @@ namespace Velvetra.Device.Engine.Friend
         void _networkManager_OnGetStringCompleted(object sender, GetStringArgs e)
         {
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_OnGetStringCompleted);
+            _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
 
             if (_getFriendsCompleted != null)
             {

@@ -80,6 +80,7 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_SubmitScore_OnGetStringError(object sender, GetStringArgs e)
         {
+            _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_SubmitScore_OnGetStringCompleted);
             _manager.OnGetStringError -= new GetStringError(_networkManager_SubmitScore_OnGetStringError); 
             if (_submitScoreError != null)
             {
@@ -102,6 +103,7 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_retrieveScore_OnGetStringError(object sender, GetStringArgs e)
         {
+            _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_retrieveScore_OnGetStringCompleted);
             _manager.OnGetStringError -= new GetStringError(_networkManager_retrieveScore_OnGetStringError); 
             if (_retrieveScoreError != null)
             {
@@ -112,6 +114,7 @@ namespace Velvetra.Device.Engine.Services
         void _networkManager_retrieveScore_OnGetStringCompleted(object sender, GetStringArgs e)
         {
 	    _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_retrieveScore_OnGetStringCompleted);
+	    _manager.OnGetStringError -= new GetStringError(_networkManager_retrieveScore_OnGetStringError);
             if (_retrieveScoreCompleted != null && !string.IsNullOrEmpty(e.Value))
             {
                 var json = (Dictionary<string, object>) ManagerHelper.Serialization.JsonDeserialize(e.Value);
@@ -145,6 +148,7 @@ namespace Velvetra.Device.Engine.Services
         void _networkManager_SubmitScore_OnGetStringCompleted(object sender, GetStringArgs e)
         {
 	    _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_SubmitScore_OnGetStringCompleted); 
+	    _manager.OnGetStringError -= new GetStringError(_networkManager_SubmitScore_OnGetStringError);
 	    if (_submitScoreCompleted != null && !string.IsNullOrEmpty(e.Value))
             {
                 var json = (Dictionary<string, object>) ManagerHelper.Serialization.JsonDeserialize(e.Value);
