@@ -218,6 +218,8 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_SubmitFeedback_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("SubmitFeedback"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_SubmitFeedback_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_SubmitFeedback_OnGetStringError;
 
@@ -234,6 +236,8 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("/ID/Authenticate") && !e.Url.Contains("/ID/ReAuthenticate"))
+                return;
             ManagerHelper.Network.OnGetStringError -= _networkManager_OnGetStringError;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_Authenticate_OnGetStringCompleted;
             IsAuthenticating = false;
@@ -246,6 +250,8 @@ namespace Velvetra.Device.Engine.Services
         }
         void _networkManager_SubmitFeedback_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("SubmitFeedback"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_SubmitFeedback_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_SubmitFeedback_OnGetStringError;
             if (_submitFeedbackError != null)
@@ -272,6 +278,8 @@ namespace Velvetra.Device.Engine.Services
         //evento de erro na criação do velvetra id
         void _networkManager_CreateSimple_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("CreateSimpleVelvetraID"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_CreateSimple_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_CreateSimple_OnGetStringError;
             if (_createVelvetraIdError != null)
@@ -294,6 +302,8 @@ namespace Velvetra.Device.Engine.Services
         //evento de erro na atualiação do username
         void _networkManager_UpdateUsername_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("UpdateUsername"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_UpdateUsername_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_UpdateUsername_OnGetStringError;
 
@@ -314,6 +324,8 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_ResetPass_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("ResetPassword"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_ResetPass_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_ResetPass_OnGetStringError;
             if (_resetPasswordError != null)
@@ -323,6 +335,8 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_ResetPass_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("ResetPassword"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_ResetPass_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_ResetPass_OnGetStringError;
 
@@ -338,6 +352,8 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_UpdateUsername_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("UpdateUsername"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_UpdateUsername_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_UpdateUsername_OnGetStringError;
 
@@ -354,6 +370,8 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_CreateSimple_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("CreateSimpleVelvetraID"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_CreateSimple_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_CreateSimple_OnGetStringError;
 
@@ -545,6 +563,8 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_Authenticate_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("/ID/Authenticate") && !e.Url.Contains("/ID/ReAuthenticate"))
+                return;
             CurrentUser = null;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_Authenticate_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_OnGetStringError;

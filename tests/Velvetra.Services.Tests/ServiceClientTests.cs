@@ -123,6 +123,30 @@ namespace Velvetra.Services.Tests
             Assert.Equal(Enumerable.Range(1, keys.Count), ranking.Items.Select(i => i.Position));
         }
 
+        [Fact]
+        public void RequestsInFlightTogetherEachGetTheirOwnReply()
+        {
+            VelvetraIDInfo user = SignIn();
+            VelvetraIDManager id = ManagerHelper.VelvetraID;
+            VelvetraScoreManager score = ManagerHelper.VelvetraScore;
+            List<string> events = new List<string>();
+            score.OnSubmitScoreCompleted += (s, e) => events.Add("submitted");
+            score.OnSubmitScoreError += (s, e) => events.Add("submit error " + e.ScoreReturnCode);
+            score.OnRetrieveScoreCompleted += (s, e) => events.Add("ranked " + e.ScoreReturnCode);
+            id.OnAuthenticateEmailCompleted += (s, e) => events.Add("renewed " + e.IdReturnCode);
+            id.OnSubmitFeedbackCompleted += (s, e) => events.Add("feedback " + e.IdReturnCode);
+
+            score.SubmitScoreAsync(new SubmitScoreRequest { VelvetraID = user.VelvetraIDKey, AuthToken = "stale", Score = 5 });
+            score.RetrieveScoreAsync(new RetrieveScoreRequest { VelvetraIDKey = user.VelvetraIDKey });
+            id.ReAuthenticate();
+            id.SubmitFeedbackAsync(new SubmitFeedbackRequest { VelvetraIDKey = user.VelvetraIDKey, AuthToken = "stale", Text = "Hi", FeedbackTypeCode = 1 });
+            Pump(() => events.Count >= 4);
+            ManagerHelper.Network.Update(0.05);
+
+            Assert.Equal(new[] { "feedback 10", "ranked 0", "renewed 0", "submit error 10" }, events.OrderBy(e => e));
+            Assert.Equal(user.VelvetraIDKey, id.CurrentUser.VelvetraIDKey);
+        }
+
         private static RetrieveAdRequest AdRequest(int index)
         {
             return new RetrieveAdRequest

@@ -119,6 +119,10 @@ namespace Velvetra.Device.Engine.Services
         /// </summary>
         private void _networkManager_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (e.Url != _lastUrl)
+            {
+                return;
+            }
             ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
             ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
 

@@ -69,6 +69,10 @@ namespace Velvetra.Device.Engine.Facebook
 
         void _networkManager_OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("AuthenticateFacebook"))
+            {
+                return;
+            }
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_OnGetStringCompleted);
 
             if (_authenticateFacebookCompleted != null)

@@ -117,6 +117,8 @@ namespace Velvetra.Device.Engine.Friend
 
         private void OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("GetCombinedFriendList"))
+                return;
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(OnGetStringCompleted);
             _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
             if (_getFriendsCompleted != null)
@@ -201,6 +203,8 @@ namespace Velvetra.Device.Engine.Friend
 
         void _networkManager_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("FriendList"))
+                return;
 
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_OnGetStringCompleted);
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(OnGetStringCompleted);
@@ -219,6 +223,8 @@ namespace Velvetra.Device.Engine.Friend
 
         void _networkManager_OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("GetFriendList"))
+                return;
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_OnGetStringCompleted);
             _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
 

@@ -80,6 +80,8 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_SubmitScore_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("SubmitScore"))
+                return;
             _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_SubmitScore_OnGetStringCompleted);
             _manager.OnGetStringError -= new GetStringError(_networkManager_SubmitScore_OnGetStringError); 
             if (_submitScoreError != null)
@@ -103,6 +105,8 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_retrieveScore_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("RetrieveScore"))
+                return;
             _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_retrieveScore_OnGetStringCompleted);
             _manager.OnGetStringError -= new GetStringError(_networkManager_retrieveScore_OnGetStringError); 
             if (_retrieveScoreError != null)
@@ -113,6 +117,8 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_retrieveScore_OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("RetrieveScore"))
+                return;
 	    _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_retrieveScore_OnGetStringCompleted);
 	    _manager.OnGetStringError -= new GetStringError(_networkManager_retrieveScore_OnGetStringError);
             if (_retrieveScoreCompleted != null && !string.IsNullOrEmpty(e.Value))
@@ -147,6 +153,8 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_SubmitScore_OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("SubmitScore"))
+                return;
 	    _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_SubmitScore_OnGetStringCompleted); 
 	    _manager.OnGetStringError -= new GetStringError(_networkManager_SubmitScore_OnGetStringError);
 	    if (_submitScoreCompleted != null && !string.IsNullOrEmpty(e.Value))
