@@ -253,6 +253,38 @@ namespace Velvetra.Services.Tests
         }
 
         [Fact]
+        public void PreAuthIgnoresAnotherRequestsErrorAndReportsItsOwn()
+        {
+            PreAuthToken preAuth = new PreAuthToken();
+            GetPreAuthStatus status = new GetPreAuthStatus();
+            List<PreAuthTokenArgs> tokens = new List<PreAuthTokenArgs>();
+            List<GetPreAuthTokenStatusArgs> statuses = new List<GetPreAuthTokenStatusArgs>();
+            preAuth.OnGetPreAuthTokenCompleted += (s, e) => tokens.Add(e);
+            status.OnGetPreAuthTokenStatus += (s, e) => statuses.Add(e);
+
+            ManagerHelper.Network.GetStringAsync(_services.Server.BaseAddress + "/v1/ID/Missing", "POST", new Dictionary<string, string>());
+            preAuth.GetPreAuthToken();
+            Thread.Sleep(500);
+            Pump(() => tokens.Count > 0);
+            _services.Server.Dispose();
+            try
+            {
+                preAuth.GetPreAuthToken();
+                Pump(() => tokens.Count > 1);
+                status.GetStatus(tokens[0].PreAuthToken);
+                Pump(() => statuses.Count > 0);
+            }
+            finally
+            {
+                _services.Server.Start(new Uri(_services.Server.BaseAddress).Port);
+            }
+
+            Assert.False(string.IsNullOrEmpty(tokens[0].PreAuthToken));
+            Assert.Equal(new[] { IdReturnCode.Sucess, IdReturnCode.Error }, tokens.Select(t => t.IdReturnCode));
+            Assert.Equal(IdReturnCode.Error, Assert.Single(statuses).IdReturnCode);
+        }
+
+        [Fact]
         public void QueuedPulsesAreSentByAFlush()
         {
             VelvetraIDInfo user = SignIn();

@@ -61,12 +61,17 @@ namespace Velvetra.Device.Engine.Services
         //event handler
         void Network_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("GetPreAuthToken"))
+            {
+                return;
+            }
+
             // dettach from network events.
             ManagerHelper.Network.OnGetStringCompleted -= Network_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= Network_OnGetStringError;
             if (_getPreAuthToken != null)
             {
-                _getPreAuthToken(this, new PreAuthTokenArgs());
+                _getPreAuthToken(this, new PreAuthTokenArgs { IdReturnCode = IdReturnCode.Error, Message = e.Value });
             }
         }
 

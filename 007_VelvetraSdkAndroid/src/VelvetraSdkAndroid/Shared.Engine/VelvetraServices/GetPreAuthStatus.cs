@@ -47,8 +47,16 @@ namespace Velvetra.Device.Engine.Services
 
         void Network_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("GetPreAuthStatus"))
+            {
+                return;
+            }
             ManagerHelper.Network.OnGetStringCompleted -= Network_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= Network_OnGetStringError; 
+            if (_getPreAuthToken != null)
+            {
+                _getPreAuthToken(this, new GetPreAuthTokenStatusArgs { IdReturnCode = IdReturnCode.Error, Message = e.Value });
+            }
         }
 
         void Network_OnGetStringCompleted(object sender, GetStringArgs e)
