@@ -180,6 +180,19 @@ namespace Velvetra.Services.Tests
         }
 
         [Fact]
+        public void TwoAdsAskedTogetherArriveOnceEachWithTheirIndex()
+        {
+            List<RetrieveAdArgs> ads = new List<RetrieveAdArgs>();
+            ManagerHelper.VelvetraAd.OnGetAdCompleted += (s, e) => ads.Add(e);
+            ManagerHelper.VelvetraAd.GetAdAsync(AdRequest(3));
+            ManagerHelper.VelvetraAd.GetAdAsync(AdRequest(4));
+            Pump(() => ads.Count >= 2);
+            ManagerHelper.Network.Update(0.05);
+            Assert.Equal(new[] { 3, 4 }, ads.Select(a => a.AdIndex));
+            Assert.All(ads, a => Assert.EndsWith("/Ad/Image/" + a.AdIndex + ".png", a.ImageUrl));
+        }
+
+        [Fact]
         public void AnOrderIsConfirmedOnlyOnceItIsPaid()
         {
             SignIn();

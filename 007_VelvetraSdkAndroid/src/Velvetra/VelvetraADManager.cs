@@ -40,6 +40,7 @@ namespace Velvetra.Device.Engine.Services
         #endregion
 
         private int _adIndex;
+        private List<KeyValuePair<INetworkManager, Dictionary<string, string>>> _adRequests = new List<KeyValuePair<INetworkManager, Dictionary<string, string>>>();
         private string _lastUrl;
 
         private INetworkManager _networkManager;
@@ -65,6 +66,8 @@ namespace Velvetra.Device.Engine.Services
         {
             _adIndex = request.AdIndex;
 
+            _networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+            _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
             _networkManager.OnGetStringCompleted += _networkManager_OnGetStringCompleted;
             _networkManager.OnGetStringError += _networkManager_OnGetStringError;
 
@@ -83,7 +86,10 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
-			_networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+            // one ad at a time on a network: the reply names no index, so the next is asked when this one is answered
+            _adRequests.Add(new KeyValuePair<INetworkManager, Dictionary<string, string>>(_networkManager, parameters));
+            if (_adRequests.FindAll(p => p.Key == _networkManager).Count == 1)
+                _networkManager.GetStringAsync(_lastUrl, "POST", parameters);
         }
 
         /// <summary>
@@ -93,6 +99,8 @@ namespace Velvetra.Device.Engine.Services
         {
             _adIndex = request.AdIndex;
 
+            networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+            networkManager.OnGetStringError -= _networkManager_OnGetStringError;
             networkManager.OnGetStringCompleted += _networkManager_OnGetStringCompleted;
             networkManager.OnGetStringError += _networkManager_OnGetStringError;
             
@@ -111,7 +119,10 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
-            networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+            // one ad at a time on a network: the reply names no index, so the next is asked when this one is answered
+            _adRequests.Add(new KeyValuePair<INetworkManager, Dictionary<string, string>>(networkManager, parameters));
+            if (_adRequests.FindAll(p => p.Key == networkManager).Count == 1)
+                networkManager.GetStringAsync(_lastUrl, "POST", parameters);
         }
 
         /// <summary>
@@ -123,8 +134,18 @@ namespace Velvetra.Device.Engine.Services
             {
                 return;
             }
-            ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
-            ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            KeyValuePair<INetworkManager, Dictionary<string, string>> asked = _adRequests.Find(p => p.Key == sender);
+            _adRequests.Remove(asked);
+            KeyValuePair<INetworkManager, Dictionary<string, string>> next = _adRequests.Find(p => p.Key == sender);
+            if (next.Key != null)
+            {
+                next.Key.GetStringAsync(_lastUrl, "POST", next.Value);
+            }
+            else
+            {
+                ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+                ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            }
 
             
             if (_getAdError != null)
@@ -145,8 +166,19 @@ namespace Velvetra.Device.Engine.Services
             {
                 return;
             }
-            ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
-            ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            KeyValuePair<INetworkManager, Dictionary<string, string>> asked = _adRequests.Find(p => p.Key == sender);
+            _adRequests.Remove(asked);
+            _adIndex = Convert.ToInt32(asked.Value["adIndex"]);
+            KeyValuePair<INetworkManager, Dictionary<string, string>> next = _adRequests.Find(p => p.Key == sender);
+            if (next.Key != null)
+            {
+                next.Key.GetStringAsync(_lastUrl, "POST", next.Value);
+            }
+            else
+            {
+                ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+                ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            }
 
 
             if (!string.IsNullOrEmpty(e.Value) && e.Value.Contains("AdReturn"))
@@ -207,7 +239,7 @@ namespace Velvetra.Device.Engine.Services
                         _getAdCompleted(this, new RetrieveAdArgs
                         {
                             AdIndex = _adIndex,
-                            AdReturnCode = 0,
+                            AdReturnCode = -1,
                             AdTargetType = 0,
                             AdSource = 0,
                             ImageUrl = string.Empty,
