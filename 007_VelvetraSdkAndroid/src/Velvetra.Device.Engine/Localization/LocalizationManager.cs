@@ -50,7 +50,7 @@ namespace Velvetra.Device.Engine.Localization
                 {
                     localizedString = _resourceCollection[identifier][ManagerHelper.Hardware.DeviceLanguage];
                 }
-                else
+                else if (_resourceCollection[identifier].ContainsKey(Languages.ENUS))
                 {
                     // The defualt language is inglish.
                     localizedString = _resourceCollection[identifier].Where(n => n.Key == Languages.ENUS).First().Value;

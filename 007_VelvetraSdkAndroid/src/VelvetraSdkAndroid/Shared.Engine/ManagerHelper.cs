@@ -356,7 +356,7 @@ namespace Velvetra.Device.Engine
             if (_network == null && networkManager != null)
             {
                 _network = networkManager;
-                _friendManager = new FriendManager(EvritroConstants.VelvetraServicesVersion, _network, _serialization, EvritroConstants.DeviceTypeCode, EvritroConstants.ProductKey, hardwareManager.ID, _geolocation, EvritroConstants.ClientVersion);
+                _friendManager = new FriendManager(EvritroConstants.VelvetraServicesVersion, _network, _serialization, EvritroConstants.DeviceTypeCode, EvritroConstants.ProductKey, _hardware.ID, _geolocation, EvritroConstants.ClientVersion);
                 _idManager = new VelvetraIDManager();
                 _idManager.LoadAuthFile();
             }

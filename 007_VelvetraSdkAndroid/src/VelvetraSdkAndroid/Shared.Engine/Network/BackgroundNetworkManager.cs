@@ -68,7 +68,15 @@ namespace Velvetra.Device.Engine.Network
                 return;
             }
             string value = Encoding.UTF8.GetString(e.FileStream, 0, e.FileStream.Length);
+            List<BackgroundQueueItem> added = _backgroundQueueItems;
             _backgroundQueueItems = ManagerHelper.Serialization.DeserializeObject<List<BackgroundQueueItem>>(ManagerHelper.Cryptography.DecryptString(value));
+            // items added while the saved queue was loading are kept after it, and saved with it
+            _backgroundQueueItems.AddRange(added.Where(o => _backgroundQueueItems.All(i => i.Tag != o.Tag)).ToList());
+            if (added.Count > 0)
+            {
+                SaveFailsafe();
+                return;
+            }
             if (_queueChanged != null)
             {
                 _queueChanged(this);
