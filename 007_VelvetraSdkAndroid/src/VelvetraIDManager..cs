@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using Velvetra.Device.Engine.IO;
 using Velvetra.Device.Engine.Network;
@@ -175,8 +176,8 @@ namespace Velvetra.Device.Engine.Services
             postData.Add("email", request.Email);
             postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
             postData.Add("deviceString", ManagerHelper.Hardware.ID);
-            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
             postData.Add("clientVersion", EvritroConstants.ClientVersion);
             
             if (!string.IsNullOrEmpty(request.Password))
@@ -203,8 +204,8 @@ namespace Velvetra.Device.Engine.Services
                 postData.Add("feedbackTypeCode", request.FeedbackTypeCode.ToString());
                 postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
                 postData.Add("deviceString", ManagerHelper.Hardware.ID);
-                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
                 postData.Add("clientVersion", EvritroConstants.ClientVersion);
 
                 ManagerHelper.Network.GetStringAsync(Constants.URI_FEEDBACK_SEND.Replace("{0}", EvritroConstants.VelvetraServicesVersion.ToString()), "POST", postData);
@@ -217,7 +218,10 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_SubmitFeedback_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("SubmitFeedback"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_SubmitFeedback_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_SubmitFeedback_OnGetStringError;
 
             if (_submitFeedbackCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -232,8 +236,11 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("/ID/Authenticate") && !e.Url.Contains("/ID/ReAuthenticate"))
+                return;
             ManagerHelper.Network.OnGetStringError -= _networkManager_OnGetStringError;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_Authenticate_OnGetStringCompleted;
+            IsAuthenticating = false;
 
 
             if (_authenticateError != null)
@@ -243,6 +250,9 @@ namespace Velvetra.Device.Engine.Services
         }
         void _networkManager_SubmitFeedback_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("SubmitFeedback"))
+                return;
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_SubmitFeedback_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_SubmitFeedback_OnGetStringError;
             if (_submitFeedbackError != null)
                 {
@@ -268,6 +278,9 @@ namespace Velvetra.Device.Engine.Services
         //evento de erro na criação do velvetra id
         void _networkManager_CreateSimple_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("CreateSimpleVelvetraID"))
+                return;
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_CreateSimple_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_CreateSimple_OnGetStringError;
             if (_createVelvetraIdError != null)
                 {
@@ -289,6 +302,9 @@ namespace Velvetra.Device.Engine.Services
         //evento de erro na atualiação do username
         void _networkManager_UpdateUsername_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("UpdateUsername"))
+                return;
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_UpdateUsername_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_UpdateUsername_OnGetStringError;
 
             if (_updateUserNameError != null)
@@ -308,6 +324,9 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_ResetPass_OnGetStringError(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("ResetPassword"))
+                return;
+            ManagerHelper.Network.OnGetStringCompleted -= _networkManager_ResetPass_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= _networkManager_ResetPass_OnGetStringError;
             if (_resetPasswordError != null)
                 {
@@ -316,7 +335,10 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_ResetPass_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("ResetPassword"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_ResetPass_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_ResetPass_OnGetStringError;
 
             if (_resetPasswordCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -330,7 +352,10 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_UpdateUsername_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("UpdateUsername"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_UpdateUsername_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_UpdateUsername_OnGetStringError;
 
             if (_updateUserNameCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -345,7 +370,10 @@ namespace Velvetra.Device.Engine.Services
             }
         void _networkManager_CreateSimple_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("CreateSimpleVelvetraID"))
+                return;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_CreateSimple_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_CreateSimple_OnGetStringError;
 
             if (_createVelvetraIdCompleted != null)
                 if (!string.IsNullOrEmpty(e.Value))
@@ -461,8 +489,8 @@ namespace Velvetra.Device.Engine.Services
                     postData.Add("clientVersion", EvritroConstants.ClientVersion);
                     postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
                     postData.Add("deviceString", ManagerHelper.Hardware.ID);
-                    postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-                    postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+                    postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+                    postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
                     postData.Add("velvetraIDKey", velvetraIdKey);
                     postData.Add("count", ManagerHelper.Configuration.GetValue("TOTALUSES").Value);
                     if (EvritroConstants.ProductHasInfo)
@@ -520,8 +548,8 @@ namespace Velvetra.Device.Engine.Services
                 postData.Add("authToken", CurrentUser.AuthToken);
                 postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
                 postData.Add("deviceString", ManagerHelper.Hardware.ID);
-                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+                postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+                postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
                 postData.Add("clientVersion", EvritroConstants.ClientVersion);
 
                 ManagerHelper.Network.GetStringAsync(Constants.URI_ID_REAUTH.Replace("{0}", EvritroConstants.VelvetraServicesVersion.ToString()), "POST", postData);
@@ -535,8 +563,11 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_Authenticate_OnGetStringCompleted(object sender, GetStringArgs e)
             {
+            if (!e.Url.Contains("/ID/Authenticate") && !e.Url.Contains("/ID/ReAuthenticate"))
+                return;
             CurrentUser = null;
             ManagerHelper.Network.OnGetStringCompleted -= _networkManager_Authenticate_OnGetStringCompleted;
+            ManagerHelper.Network.OnGetStringError -= _networkManager_OnGetStringError;
 
             Dictionary<string, object> JSONResponse = (Dictionary<string, Object>)ManagerHelper.Serialization.JsonDeserialize(e.Value);
 
@@ -622,8 +653,8 @@ namespace Velvetra.Device.Engine.Services
             postData.Add("accessToken", accesstoken);
             postData.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());
             postData.Add("deviceString", ManagerHelper.Hardware.ID);
-            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+            postData.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+            postData.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
             postData.Add("clientVersion", EvritroConstants.ClientVersion);
             postData.Add("authProviderTypeCode", authProviderTypeCode.ToString());
 

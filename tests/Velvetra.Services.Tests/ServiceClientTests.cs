@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -135,6 +136,30 @@ namespace Velvetra.Services.Tests
             Assert.Equal(Enumerable.Range(1, keys.Count), ranking.Items.Select(i => i.Position));
         }
 
+        [Fact]
+        public void RequestsInFlightTogetherEachGetTheirOwnReply()
+        {
+            VelvetraIDInfo user = SignIn();
+            VelvetraIDManager id = ManagerHelper.VelvetraID;
+            VelvetraScoreManager score = ManagerHelper.VelvetraScore;
+            List<string> events = new List<string>();
+            score.OnSubmitScoreCompleted += (s, e) => events.Add("submitted");
+            score.OnSubmitScoreError += (s, e) => events.Add("submit error " + e.ScoreReturnCode);
+            score.OnRetrieveScoreCompleted += (s, e) => events.Add("ranked " + e.ScoreReturnCode);
+            id.OnAuthenticateEmailCompleted += (s, e) => events.Add("renewed " + e.IdReturnCode);
+            id.OnSubmitFeedbackCompleted += (s, e) => events.Add("feedback " + e.IdReturnCode);
+
+            score.SubmitScoreAsync(new SubmitScoreRequest { VelvetraID = user.VelvetraIDKey, AuthToken = "stale", Score = 5 });
+            score.RetrieveScoreAsync(new RetrieveScoreRequest { VelvetraIDKey = user.VelvetraIDKey });
+            id.ReAuthenticate();
+            id.SubmitFeedbackAsync(new SubmitFeedbackRequest { VelvetraIDKey = user.VelvetraIDKey, AuthToken = "stale", Text = "Hi", FeedbackTypeCode = 1 });
+            Pump(() => events.Count >= 4);
+            ManagerHelper.Network.Update(0.05);
+
+            Assert.Equal(new[] { "feedback 10", "ranked 0", "renewed 0", "submit error 10" }, events.OrderBy(e => e));
+            Assert.Equal(user.VelvetraIDKey, id.CurrentUser.VelvetraIDKey);
+        }
+
         private static RetrieveAdRequest AdRequest(int index)
         {
             return new RetrieveAdRequest
@@ -165,6 +190,19 @@ namespace Velvetra.Services.Tests
             Pump(() => ads.Count >= 3, own);
             own.Update(0.05);
             Assert.Equal(new[] { 0, 1, 2 }, ads.Select(a => a.AdIndex));
+        }
+
+        [Fact]
+        public void TwoAdsAskedTogetherArriveOnceEachWithTheirIndex()
+        {
+            List<RetrieveAdArgs> ads = new List<RetrieveAdArgs>();
+            ManagerHelper.VelvetraAd.OnGetAdCompleted += (s, e) => ads.Add(e);
+            ManagerHelper.VelvetraAd.GetAdAsync(AdRequest(3));
+            ManagerHelper.VelvetraAd.GetAdAsync(AdRequest(4));
+            Pump(() => ads.Count >= 2);
+            ManagerHelper.Network.Update(0.05);
+            Assert.Equal(new[] { 3, 4 }, ads.Select(a => a.AdIndex));
+            Assert.All(ads, a => Assert.EndsWith("/Ad/Image/" + a.AdIndex + ".png", a.ImageUrl));
         }
 
         [Fact]
@@ -241,6 +279,38 @@ namespace Velvetra.Services.Tests
         }
 
         [Fact]
+        public void PreAuthIgnoresAnotherRequestsErrorAndReportsItsOwn()
+        {
+            PreAuthToken preAuth = new PreAuthToken();
+            GetPreAuthStatus status = new GetPreAuthStatus();
+            List<PreAuthTokenArgs> tokens = new List<PreAuthTokenArgs>();
+            List<GetPreAuthTokenStatusArgs> statuses = new List<GetPreAuthTokenStatusArgs>();
+            preAuth.OnGetPreAuthTokenCompleted += (s, e) => tokens.Add(e);
+            status.OnGetPreAuthTokenStatus += (s, e) => statuses.Add(e);
+
+            ManagerHelper.Network.GetStringAsync(_services.Server.BaseAddress + "/v1/ID/Missing", "POST", new Dictionary<string, string>());
+            preAuth.GetPreAuthToken();
+            Thread.Sleep(500);
+            Pump(() => tokens.Count > 0);
+            _services.Server.Dispose();
+            try
+            {
+                preAuth.GetPreAuthToken();
+                Pump(() => tokens.Count > 1);
+                status.GetStatus(tokens[0].PreAuthToken);
+                Pump(() => statuses.Count > 0);
+            }
+            finally
+            {
+                _services.Server.Start(new Uri(_services.Server.BaseAddress).Port);
+            }
+
+            Assert.False(string.IsNullOrEmpty(tokens[0].PreAuthToken));
+            Assert.Equal(new[] { IdReturnCode.Sucess, IdReturnCode.Error }, tokens.Select(t => t.IdReturnCode));
+            Assert.Equal(IdReturnCode.Error, Assert.Single(statuses).IdReturnCode);
+        }
+
+        [Fact]
         public void QueuedPulsesAreSentByAFlush()
         {
             VelvetraIDInfo user = SignIn();
@@ -251,6 +321,29 @@ namespace Velvetra.Services.Tests
             Pump(() => queue.QueueLength == 0);
             Assert.Equal(0, queue.QueueLength);
             Assert.False(queue.IsTransmitting);
+        }
+
+        [Fact]
+        public void APulseIsQueuedWithInvariantNumbersAndDateOnAnyDevice()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            UnityEngine.Input.location.lastData = new UnityEngine.LocationInfo { latitude = -23.5f, longitude = -46.25f };
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ManagerHelper.Pulse.Send(null, null, PulseMode.Direct);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                UnityEngine.Input.location.lastData = new UnityEngine.LocationInfo();
+            }
+            BackgroundNetworkManager queue = ManagerHelper.BackgroundNetwork;
+            string pulse = queue.BackgroundQueueItems.Last().Parameters["answerJson"];
+            queue.Flush();
+            Pump(() => queue.QueueLength == 0);
+            Assert.Contains("'Latitude':'-23.5','Longitude':'-46.25'", pulse);
+            Assert.Matches(@"'Date':'\d{4}/\d\d/\d\d \d\d:\d\d'", pulse);
         }
 
         [Fact]
@@ -301,7 +394,9 @@ namespace Velvetra.Services.Tests
         public void ADownServerRaisesTheErrorEvents()
         {
             SignIn();
-            AuthenticateEmailResponseArgs failed = null;
+            AuthenticateEmailResponseArgs failed = null, renewal = null;
+            VelvetraIDManager restarted = new VelvetraIDManager();
+            restarted.OnAuthenticateError += (s, e) => renewal = e;
             CreateOrderResponseArgs order = null;
             List<bool> confirmations = new List<bool>();
             ManagerHelper.VelvetraID.OnAuthenticateError += (s, e) => failed = e;
@@ -312,6 +407,8 @@ namespace Velvetra.Services.Tests
             {
                 ManagerHelper.VelvetraID.AuthenticateAsync(new AuthenticateRequest { Email = "ana@example.com", Password = "secret" });
                 Pump(() => failed != null);
+                restarted.LoadAuthFile();
+                Pump(() => renewal != null);
                 ManagerHelper.VelvetraPay.CreateOrder(1, 199, "2", "store");
                 Pump(() => order != null);
                 ManagerHelper.VelvetraPay.ConfirmOrder("order", "receipt");
@@ -322,9 +419,69 @@ namespace Velvetra.Services.Tests
                 _services.Server.Start(new Uri(_services.Server.BaseAddress).Port);
             }
             Assert.NotNull(failed);
+            Assert.False(restarted.IsAuthenticating);
             Assert.False(ManagerHelper.Network.HasConnection);
             Assert.NotEqual(0, order.ReturnCode);
             Assert.Equal(new[] { false }, confirmations);
+        }
+
+        [Fact]
+        public void EachRequestRaisesOneEventAfterAFailedOrAnAnsweredOne()
+        {
+            VelvetraIDInfo user = SignIn();
+            VelvetraIDManager id = ManagerHelper.VelvetraID;
+            VelvetraScoreManager score = ManagerHelper.VelvetraScore;
+            VelvetraBookManager books = new VelvetraBookManager();
+            RetrieveFriendListRequest friends = new RetrieveFriendListRequest { VelvetraIdKey = user.VelvetraIDKey, AuthToken = user.AuthToken, DisplayLenght = 10 };
+            List<string> events = new List<string>();
+            score.OnSubmitScoreCompleted += (s, e) => events.Add("submit"); score.OnSubmitScoreError += (s, e) => events.Add("submit");
+            score.OnRetrieveScoreCompleted += (s, e) => events.Add("ranking"); score.OnRetrieveScoreError += (s, e) => events.Add("ranking");
+            ManagerHelper.Friend.OnGetFriendCompleted += (s, e) => events.Add("friends"); ManagerHelper.Friend.OnGetFriendsError += (s, e) => events.Add("friends");
+            books.OnGetShelfCompleted += (s, e) => events.Add("shelf"); books.OnGetShelfError += (s, e) => events.Add("shelf");
+            books.OnGetBookCompleted += (s, e) => events.Add("book"); books.OnGetBookError += (s, e) => events.Add("book");
+            ManagerHelper.VelvetraAd.OnGetAdCompleted += (s, e) => events.Add("ad"); ManagerHelper.VelvetraAd.OnGetAdError += (s, e) => events.Add("ad");
+            id.OnAuthenticateEmailCompleted += (s, e) => events.Add("auth"); id.OnAuthenticateError += (s, e) => events.Add("auth");
+            id.OnCreateVelvetraIdCompleted += (s, e) => events.Add("create"); id.OnCreateVelvetraIdError += (s, e) => events.Add("create");
+            id.OnUpdateCompleted += (s, e) => events.Add("rename"); id.OnUpdateUsernameError += (s, e) => events.Add("rename");
+            id.OnResetPasswordCompleted += (s, e) => events.Add("reset"); id.OnResetPasswordError += (s, e) => events.Add("reset");
+            id.OnSubmitFeedbackCompleted += (s, e) => events.Add("feedback"); id.OnSubmitFeedbackError += (s, e) => events.Add("feedback");
+            Action[] requests =
+            {
+                () => score.SubmitScoreAsync(new SubmitScoreRequest { VelvetraID = user.VelvetraIDKey, AuthToken = user.AuthToken, Score = 1 }),
+                () => score.RetrieveScoreAsync(new RetrieveScoreRequest { VelvetraIDKey = user.VelvetraIDKey }),
+                () => ManagerHelper.Friend.GetFriendList(friends),
+                () => ManagerHelper.Friend.GetCombinedFriendList(friends, false),
+                () => books.GetShelfAsync(new GetShelfRequest { VelvetraIDKey = user.VelvetraIDKey, AuthToken = user.AuthToken }),
+                () => books.GetBookAsync(new GetBookRequest { BookID = "1", VelvetraIDKey = user.VelvetraIDKey, AuthToken = user.AuthToken }),
+                () => ManagerHelper.VelvetraAd.GetAdAsync(AdRequest(0)),
+                () => id.AuthenticateAsync(new AuthenticateRequest { Email = user.Email, Password = "secret" }),
+                () => id.CreateSimpleVelvetraIDAsync(new CreateVelvetraIDRequest { Email = Guid.NewGuid().ToString("N") + "@example.com", Password = "secret", Username = Guid.NewGuid().ToString("N") }),
+                () => id.UpdateUsernameAsync(new UpdateUsernameRequest { VelvetraIDKey = user.VelvetraIDKey, Username = Guid.NewGuid().ToString("N") }),
+                () => id.ResetPasswordAsync(new ResetPasswordRequest { Email = user.Email }),
+                () => id.SubmitFeedbackAsync(new SubmitFeedbackRequest { VelvetraIDKey = user.VelvetraIDKey, AuthToken = user.AuthToken, Text = "Hi", FeedbackTypeCode = 1 }),
+            };
+
+            foreach (bool down in new[] { true, false, true })
+            {
+                if (down)
+                    _services.Server.Dispose();
+                try
+                {
+                    foreach (Action request in requests)
+                    {
+                        int count = events.Count;
+                        request();
+                        Pump(() => events.Count > count);
+                    }
+                }
+                finally
+                {
+                    if (down)
+                        _services.Server.Start(new Uri(_services.Server.BaseAddress).Port);
+                }
+            }
+            ManagerHelper.Network.Update(0.05);
+            Assert.Equal(Enumerable.Repeat(events.Take(requests.Length), 3).SelectMany(e => e), events);
         }
     }
 }

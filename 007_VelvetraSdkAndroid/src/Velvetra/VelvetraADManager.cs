@@ -1,6 +1,7 @@
 using System;
 using Velvetra.Device.Engine;
 using System.Collections.Generic;
+using System.Globalization;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
 
@@ -39,6 +40,7 @@ namespace Velvetra.Device.Engine.Services
         #endregion
 
         private int _adIndex;
+        private List<KeyValuePair<INetworkManager, Dictionary<string, string>>> _adRequests = new List<KeyValuePair<INetworkManager, Dictionary<string, string>>>();
         private string _lastUrl;
 
         private INetworkManager _networkManager;
@@ -64,6 +66,8 @@ namespace Velvetra.Device.Engine.Services
         {
             _adIndex = request.AdIndex;
 
+            _networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+            _networkManager.OnGetStringError -= _networkManager_OnGetStringError;
             _networkManager.OnGetStringCompleted += _networkManager_OnGetStringCompleted;
             _networkManager.OnGetStringError += _networkManager_OnGetStringError;
 
@@ -77,12 +81,15 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("deviceString", request.DeviceString);
             parameters.Add("deviceWidth", request.DeviceWidth.ToString());
 			parameters.Add("deviceHeight", request.DeviceHeight.ToString());
-            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString());
-            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString());
+            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString(CultureInfo.InvariantCulture));
+            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString(CultureInfo.InvariantCulture));
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
-			_networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+            // one ad at a time on a network: the reply names no index, so the next is asked when this one is answered
+            _adRequests.Add(new KeyValuePair<INetworkManager, Dictionary<string, string>>(_networkManager, parameters));
+            if (_adRequests.FindAll(p => p.Key == _networkManager).Count == 1)
+                _networkManager.GetStringAsync(_lastUrl, "POST", parameters);
         }
 
         /// <summary>
@@ -92,6 +99,8 @@ namespace Velvetra.Device.Engine.Services
         {
             _adIndex = request.AdIndex;
 
+            networkManager.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+            networkManager.OnGetStringError -= _networkManager_OnGetStringError;
             networkManager.OnGetStringCompleted += _networkManager_OnGetStringCompleted;
             networkManager.OnGetStringError += _networkManager_OnGetStringError;
             
@@ -105,12 +114,15 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("deviceString", request.DeviceString);
             parameters.Add("deviceWidth", request.DeviceWidth.ToString());
 			parameters.Add("deviceHeight", request.DeviceHeight.ToString());
-            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString());
-            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString());
+            parameters.Add("latitude", request.GeolocationPosition.Latitude.ToString(CultureInfo.InvariantCulture));
+            parameters.Add("longitude", request.GeolocationPosition.Longitude.ToString(CultureInfo.InvariantCulture));
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
-            networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+            // one ad at a time on a network: the reply names no index, so the next is asked when this one is answered
+            _adRequests.Add(new KeyValuePair<INetworkManager, Dictionary<string, string>>(networkManager, parameters));
+            if (_adRequests.FindAll(p => p.Key == networkManager).Count == 1)
+                networkManager.GetStringAsync(_lastUrl, "POST", parameters);
         }
 
         /// <summary>
@@ -118,7 +130,22 @@ namespace Velvetra.Device.Engine.Services
         /// </summary>
         private void _networkManager_OnGetStringError(object sender, GetStringArgs e)
         {
-            ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            if (e.Url != _lastUrl)
+            {
+                return;
+            }
+            KeyValuePair<INetworkManager, Dictionary<string, string>> asked = _adRequests.Find(p => p.Key == sender);
+            _adRequests.Remove(asked);
+            KeyValuePair<INetworkManager, Dictionary<string, string>> next = _adRequests.Find(p => p.Key == sender);
+            if (next.Key != null)
+            {
+                next.Key.GetStringAsync(_lastUrl, "POST", next.Value);
+            }
+            else
+            {
+                ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+                ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            }
 
             
             if (_getAdError != null)
@@ -139,8 +166,19 @@ namespace Velvetra.Device.Engine.Services
             {
                 return;
             }
-            ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
-            ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            KeyValuePair<INetworkManager, Dictionary<string, string>> asked = _adRequests.Find(p => p.Key == sender);
+            _adRequests.Remove(asked);
+            _adIndex = Convert.ToInt32(asked.Value["adIndex"]);
+            KeyValuePair<INetworkManager, Dictionary<string, string>> next = _adRequests.Find(p => p.Key == sender);
+            if (next.Key != null)
+            {
+                next.Key.GetStringAsync(_lastUrl, "POST", next.Value);
+            }
+            else
+            {
+                ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+                ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
+            }
 
 
             if (!string.IsNullOrEmpty(e.Value) && e.Value.Contains("AdReturn"))
@@ -201,7 +239,7 @@ namespace Velvetra.Device.Engine.Services
                         _getAdCompleted(this, new RetrieveAdArgs
                         {
                             AdIndex = _adIndex,
-                            AdReturnCode = 0,
+                            AdReturnCode = -1,
                             AdTargetType = 0,
                             AdSource = 0,
                             ImageUrl = string.Empty,

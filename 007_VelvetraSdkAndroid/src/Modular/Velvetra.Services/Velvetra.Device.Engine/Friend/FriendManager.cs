@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
 using Velvetra.Device.Engine.Location;
@@ -71,8 +72,8 @@ namespace Velvetra.Device.Engine.Friend
             param.Add("deviceString", this._deviceString);
             if (this._geolocationManager != null && this._geolocationManager.Position != null)
             {
-                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString() ?? "");
-                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString() ?? "");
+                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString(CultureInfo.InvariantCulture) ?? "");
+                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString(CultureInfo.InvariantCulture) ?? "");
             }
             param.Add("nameToFind", request.NameToFind ?? "");
             param.Add("displayStart", request.DisplayStart.ToString());
@@ -96,8 +97,8 @@ namespace Velvetra.Device.Engine.Friend
             param.Add("deviceString", this._deviceString);
             if (this._geolocationManager != null && this._geolocationManager.Position != null)
             {
-                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString() ?? "");
-                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString() ?? "");
+                param.Add("latitude", this._geolocationManager.Position.Latitude.ToString(CultureInfo.InvariantCulture) ?? "");
+                param.Add("longitude", this._geolocationManager.Position.Longitude.ToString(CultureInfo.InvariantCulture) ?? "");
             }
             param.Add("nameToFind", request.NameToFind ?? "");
             param.Add("displayStart", request.DisplayStart.ToString());
@@ -116,7 +117,10 @@ namespace Velvetra.Device.Engine.Friend
 
         private void OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("GetCombinedFriendList"))
+                return;
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(OnGetStringCompleted);
+            _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
             if (_getFriendsCompleted != null)
             {
                 if (!string.IsNullOrEmpty(e.Value))
@@ -199,7 +203,11 @@ namespace Velvetra.Device.Engine.Friend
 
         void _networkManager_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("FriendList"))
+                return;
 
+            _networkManager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_OnGetStringCompleted);
+            _networkManager.OnGetStringCompleted -= new GetStringCompleted(OnGetStringCompleted);
             _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
 
             if (_getFriendsError != null)
@@ -215,7 +223,10 @@ namespace Velvetra.Device.Engine.Friend
 
         void _networkManager_OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("GetFriendList"))
+                return;
             _networkManager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_OnGetStringCompleted);
+            _networkManager.OnGetStringError -= new GetStringError(_networkManager_OnGetStringError);
 
             if (_getFriendsCompleted != null)
             {

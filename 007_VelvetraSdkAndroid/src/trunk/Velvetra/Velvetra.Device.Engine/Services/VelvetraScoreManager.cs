@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Velvetra.Device.Engine.Location;
 using Velvetra.Device.Engine.Network;
 using Velvetra.Device.Engine.Serialization;
@@ -68,8 +69,8 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("score", request.Score.ToString());
             parameters.Add("deviceTypeCode", EvritroConstants.DeviceTypeCode.ToString());            
             parameters.Add("deviceString", ManagerHelper.Hardware.ID);
-            parameters.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString());
-            parameters.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString());
+            parameters.Add("latitude", ManagerHelper.Geolocation.Position.Latitude.ToString(CultureInfo.InvariantCulture));
+            parameters.Add("longitude", ManagerHelper.Geolocation.Position.Longitude.ToString(CultureInfo.InvariantCulture));
             parameters.Add("clientVersion", EvritroConstants.ClientVersion);
 
             _manager.GetStringAsync(Constants.URI_SCORE_SUBMIT.Replace("{0}", EvritroConstants.VelvetraServicesVersion.ToString()),
@@ -79,6 +80,9 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_SubmitScore_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("SubmitScore"))
+                return;
+            _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_SubmitScore_OnGetStringCompleted);
             _manager.OnGetStringError -= new GetStringError(_networkManager_SubmitScore_OnGetStringError); 
             if (_submitScoreError != null)
             {
@@ -101,6 +105,9 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_retrieveScore_OnGetStringError(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("RetrieveScore"))
+                return;
+            _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_retrieveScore_OnGetStringCompleted);
             _manager.OnGetStringError -= new GetStringError(_networkManager_retrieveScore_OnGetStringError); 
             if (_retrieveScoreError != null)
             {
@@ -110,7 +117,10 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_retrieveScore_OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("RetrieveScore"))
+                return;
 	    _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_retrieveScore_OnGetStringCompleted);
+	    _manager.OnGetStringError -= new GetStringError(_networkManager_retrieveScore_OnGetStringError);
             if (_retrieveScoreCompleted != null && !string.IsNullOrEmpty(e.Value))
             {
                 var json = (Dictionary<string, object>) ManagerHelper.Serialization.JsonDeserialize(e.Value);
@@ -143,7 +153,10 @@ namespace Velvetra.Device.Engine.Services
 
         void _networkManager_SubmitScore_OnGetStringCompleted(object sender, GetStringArgs e)
         {
+            if (!e.Url.Contains("SubmitScore"))
+                return;
 	    _manager.OnGetStringCompleted -= new GetStringCompleted(_networkManager_SubmitScore_OnGetStringCompleted); 
+	    _manager.OnGetStringError -= new GetStringError(_networkManager_SubmitScore_OnGetStringError);
 	    if (_submitScoreCompleted != null && !string.IsNullOrEmpty(e.Value))
             {
                 var json = (Dictionary<string, object>) ManagerHelper.Serialization.JsonDeserialize(e.Value);
