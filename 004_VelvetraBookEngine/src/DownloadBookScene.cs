@@ -178,6 +178,11 @@ namespace Velvetra.Book.Engine.Scenes
 
         void File_OnDecompressFileCompleted(object sender, DecompressFileArgs e)
         {
+            if (!e.DecompressionOK)
+            {
+                Network_OnDownloadError(sender, e);
+                return;
+            }
             GoToNextStep();
         }
 

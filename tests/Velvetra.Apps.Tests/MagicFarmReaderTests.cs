@@ -42,10 +42,12 @@ namespace Velvetra.Apps.Tests
             }
         }
 
-        /// <summary>The services stand-in with its sample book changed: Missing answers 404 once, Edit(name, text) rewrites the texts of Texts.zip.</summary>
+        /// <summary>The services stand-in with its sample book changed: Missing answers 404 once, Cut sends its first half once,
+        /// Edit(name, text) rewrites the texts of Texts.zip.</summary>
         private class ChangedBook : ServicesServer
         {
             public string Missing;
+            public string Cut;
             public Func<string, string, string> Edit = (name, text) => text;
 
             protected override byte[] BookContent(string bookId, string file)
@@ -55,6 +57,11 @@ namespace Velvetra.Apps.Tests
                 {
                     Missing = null;
                     return null;
+                }
+                if (file == Cut)
+                {
+                    Cut = null;
+                    return bytes.Take(bytes.Length / 2).ToArray();
                 }
                 if (file != "Texts.zip")
                     return bytes;
@@ -371,6 +378,12 @@ namespace Velvetra.Apps.Tests
                 Assert.Contains("label \"" + GameConstants.DefaultErrorMessage + "\"", Drawn(output, 255));
                 Assert.Equal(0, Page(output, 339));
                 Assert.Equal(1, log.ToString().Split("/000.unity3d").Length - 1);
+            }
+            // A package that arrives cut short does not unpack: the same error, not a book without its texts.
+            using (ChangedBook server = new ChangedBook { Cut = "Texts.zip" })
+            {
+                server.Start(0);
+                Assert.Contains("label \"" + GameConstants.DefaultErrorMessage + "\"", Drawn(Run(server, 256, "255"), 255));
             }
         }
 
