@@ -126,6 +126,26 @@ namespace Velvetra.Device.Engine.Services
         }
 
         /// <summary>
+        /// Takes the answered ad off the network's requests and asks the next one, or stops listening when none is left
+        /// </summary>
+        private Dictionary<string, string> AskNextAd(INetworkManager network)
+        {
+            KeyValuePair<INetworkManager, Dictionary<string, string>> asked = _adRequests.Find(p => p.Key == network);
+            _adRequests.Remove(asked);
+            KeyValuePair<INetworkManager, Dictionary<string, string>> next = _adRequests.Find(p => p.Key == network);
+            if (next.Key != null)
+            {
+                next.Key.GetStringAsync(_lastUrl, "POST", next.Value);
+            }
+            else
+            {
+                network.OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
+                network.OnGetStringError -= _networkManager_OnGetStringError;
+            }
+            return asked.Value;
+        }
+
+        /// <summary>
         /// Handler to attach into an error
         /// </summary>
         private void _networkManager_OnGetStringError(object sender, GetStringArgs e)
@@ -134,18 +154,7 @@ namespace Velvetra.Device.Engine.Services
             {
                 return;
             }
-            KeyValuePair<INetworkManager, Dictionary<string, string>> asked = _adRequests.Find(p => p.Key == sender);
-            _adRequests.Remove(asked);
-            KeyValuePair<INetworkManager, Dictionary<string, string>> next = _adRequests.Find(p => p.Key == sender);
-            if (next.Key != null)
-            {
-                next.Key.GetStringAsync(_lastUrl, "POST", next.Value);
-            }
-            else
-            {
-                ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
-                ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
-            }
+            AskNextAd((INetworkManager)sender);
 
             
             if (_getAdError != null)
@@ -166,19 +175,7 @@ namespace Velvetra.Device.Engine.Services
             {
                 return;
             }
-            KeyValuePair<INetworkManager, Dictionary<string, string>> asked = _adRequests.Find(p => p.Key == sender);
-            _adRequests.Remove(asked);
-            _adIndex = Convert.ToInt32(asked.Value["adIndex"]);
-            KeyValuePair<INetworkManager, Dictionary<string, string>> next = _adRequests.Find(p => p.Key == sender);
-            if (next.Key != null)
-            {
-                next.Key.GetStringAsync(_lastUrl, "POST", next.Value);
-            }
-            else
-            {
-                ((INetworkManager)sender).OnGetStringCompleted -= _networkManager_OnGetStringCompleted;
-                ((INetworkManager)sender).OnGetStringError -= _networkManager_OnGetStringError;
-            }
+            _adIndex = Convert.ToInt32(AskNextAd((INetworkManager)sender)["adIndex"]);
 
 
             if (!string.IsNullOrEmpty(e.Value) && e.Value.Contains("AdReturn"))
