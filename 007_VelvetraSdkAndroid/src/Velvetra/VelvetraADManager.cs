@@ -86,10 +86,7 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
-            // one ad at a time on a network: the reply names no index, so the next is asked when this one is answered
-            _adRequests.Add(new KeyValuePair<INetworkManager, Dictionary<string, string>>(_networkManager, parameters));
-            if (_adRequests.FindAll(p => p.Key == _networkManager).Count == 1)
-                _networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+            AskAd(_networkManager, parameters);
         }
 
         /// <summary>
@@ -119,10 +116,17 @@ namespace Velvetra.Device.Engine.Services
             parameters.Add("clientVersion", request.ClientVersion);
 
             _lastUrl = Constants.URI_AD_RETRIEVE.Replace("{0}", _version.ToString());
-            // one ad at a time on a network: the reply names no index, so the next is asked when this one is answered
-            _adRequests.Add(new KeyValuePair<INetworkManager, Dictionary<string, string>>(networkManager, parameters));
-            if (_adRequests.FindAll(p => p.Key == networkManager).Count == 1)
-                networkManager.GetStringAsync(_lastUrl, "POST", parameters);
+            AskAd(networkManager, parameters);
+        }
+
+        /// <summary>
+        /// One ad at a time on a network: the reply names no index, so the next is asked when this one is answered
+        /// </summary>
+        private void AskAd(INetworkManager network, Dictionary<string, string> parameters)
+        {
+            _adRequests.Add(new KeyValuePair<INetworkManager, Dictionary<string, string>>(network, parameters));
+            if (_adRequests.FindAll(p => p.Key == network).Count == 1)
+                network.GetStringAsync(_lastUrl, "POST", parameters);
         }
 
         /// <summary>
