@@ -158,12 +158,12 @@ namespace Velvetra.Device.Engine.Services
             {
                 return;
             }
-            AskNextAd((INetworkManager)sender);
+            _adIndex = Convert.ToInt32(AskNextAd((INetworkManager)sender)["adIndex"]);
 
             
             if (_getAdError != null)
             {
-                RetrieveAdArgs args = new RetrieveAdArgs() {Message = e.Value};
+                RetrieveAdArgs args = new RetrieveAdArgs() {AdIndex = _adIndex, Message = e.Value};
                 _getAdError(this, args);
             }
           

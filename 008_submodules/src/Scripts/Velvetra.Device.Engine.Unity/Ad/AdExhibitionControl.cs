@@ -101,6 +101,11 @@ namespace Velvetra.Device.Engine.Unity.Ad
 
         private void VelvetraAd_OnGetAdError(object sender, RetrieveAdArgs e)
         {
+            if (e.AdIndex != _adIndex)
+            {
+                return;
+            }
+
             ManagerHelper.VelvetraAd.OnGetAdCompleted -= VelvetraAd_OnGetAdCompleted;
             ManagerHelper.VelvetraAd.OnGetAdError -= VelvetraAd_OnGetAdError;
         }

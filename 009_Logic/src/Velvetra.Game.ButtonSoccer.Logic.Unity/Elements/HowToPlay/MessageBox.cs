@@ -14,7 +14,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.HowToPlay
         private Vector2D _buttonPosition;
         private Vector2D _boxPosition;
 
-        public string Text { get; set; }
+        public string Text { get { return _text.Text; } set { _text.Text = value; } }
         public bool Visible { get; set; }
 
         public MessageBox()
