@@ -214,24 +214,24 @@ namespace Velvetra.Device.Engine.Unity.IO {
 		}
 
 		IEnumerator ReadFile(){
-			byte[] varial = File.ReadAllBytes(this._localPath + "/" + "BundleResource.unity3d");
-			yield return varial;
+			byte[] fileBytes = File.ReadAllBytes(this._localPath + "/" + "BundleResource.unity3d");
+			yield return fileBytes;
             
 			if(this._combinedFileCompleted != null){
                 this._combinedFileCompleted(this, new LoadFileArgs() {
-                    FileStream = varial
+                    FileStream = fileBytes
                 });
 			}
-			varial = null;		
+			fileBytes = null;		
 			GC.Collect();
 		}
 
 		IEnumerator ReadAllFile(){
 			while (this._currentID <= this._totalFiles) {
-				byte[] varial = File.ReadAllBytes(this._localPath +"\\"+ this._currentID.ToString ().PadLeft(3, '0')+".pkg");
-				yield return varial;
+				byte[] fileBytes = File.ReadAllBytes(this._localPath +"\\"+ this._currentID.ToString ().PadLeft(3, '0')+".pkg");
+				yield return fileBytes;
 				this._bytes[this._currentID-1] = new byte[1]; 
-				this._bytes[this._currentID-1] = varial;
+				this._bytes[this._currentID-1] = fileBytes;
 				File.Delete(this._localPath +"\\"+ this._currentID.ToString ().PadLeft(3, '0')+".pkg");
 				this._currentID++;
 			}
@@ -258,7 +258,7 @@ namespace Velvetra.Device.Engine.Unity.IO {
 		}
 
 	public byte[] Combine(params byte[][] arrays) {
-		int number = arrays.Sum(varial => varial.Length);
+		int number = arrays.Sum(array => array.Length);
 		// Create a new array to hold all the data
 		byte[] concatenatedData = new byte[number];
 
