@@ -53,8 +53,8 @@ namespace Velvetra.Device.Engine.Unity.Cryptography {
 
 				try
 				{
-					ICryptoTransform encryptor = cryptoService.CreateDecryptor();
-					buffer = encryptor.TransformFinalBlock(encryptedDataArray, 0, encryptedDataArray.Length);
+					ICryptoTransform decryptor = cryptoService.CreateDecryptor();
+					buffer = decryptor.TransformFinalBlock(encryptedDataArray, 0, encryptedDataArray.Length);
 				}
 				finally
 				{
