@@ -210,11 +210,11 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
             {
                 if (GameScene != null && GameScene.GameState == GameState.PlayerPosition)
                 {
-                    Vector2D _TempVector = new Vector2D(position.X - (Sprites[0].Width / 2), position.Y - (Sprites[0].Height / 2), Sprites[0].CurrentPosition.Z);
+                    Vector2D finalPosition = new Vector2D(position.X - (Sprites[0].Width / 2), position.Y - (Sprites[0].Height / 2), Sprites[0].CurrentPosition.Z);
 
-                    if (GameScene.CheckPositionIsAvailable(_TempVector, this))
+                    if (GameScene.CheckPositionIsAvailable(finalPosition, this))
                     {
-                        Sprites[0].CurrentPosition = _TempVector;
+                        Sprites[0].CurrentPosition = finalPosition;
                         _shadow.CurrentPosition = new Vector2D(Sprites[0].CurrentPosition.X + 5, Sprites[0].CurrentPosition.Y + 5, Sprites[0].CurrentPosition.Z + 1);
 
                     }
@@ -226,16 +226,16 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
                 }
                 else if (HowToPlayScene != null && HowToPlayScene.GameState == GameState.PlayerPosition)
                 {
-                    Vector2D _TempVector = new Vector2D(position.X - (Sprites[0].Width / 2), position.Y - (Sprites[0].Height / 2), Sprites[0].CurrentPosition.Z);
+                    Vector2D finalPosition = new Vector2D(position.X - (Sprites[0].Width / 2), position.Y - (Sprites[0].Height / 2), Sprites[0].CurrentPosition.Z);
 
-                    if(GameScene != null && GameScene.CheckPositionIsAvailable(_TempVector, this))
+                    if(GameScene != null && GameScene.CheckPositionIsAvailable(finalPosition, this))
                     {
-                        Sprites[0].CurrentPosition = _TempVector;                        
+                        Sprites[0].CurrentPosition = finalPosition;                        
                         _shadow.CurrentPosition = new Vector2D(Sprites[0].CurrentPosition.X + 5, Sprites[0].CurrentPosition.Y + 5, Sprites[0].CurrentPosition.Z + 1);
                     }
-                   else if (HowToPlayScene != null && HowToPlayScene.CheckPositionIsAvailable(_TempVector, this))
+                   else if (HowToPlayScene != null && HowToPlayScene.CheckPositionIsAvailable(finalPosition, this))
                    {
-                        Sprites[0].CurrentPosition = _TempVector;                        
+                        Sprites[0].CurrentPosition = finalPosition;                        
                         _shadow.CurrentPosition = new Vector2D(Sprites[0].CurrentPosition.X + 5, Sprites[0].CurrentPosition.Y + 5, Sprites[0].CurrentPosition.Z + 1);
                     }
                     else
