@@ -126,9 +126,9 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
             }
         }
 
-        public override void WarnElementsOfClick(Vector2D pvecPosition)
+        public override void WarnElementsOfClick(Vector2D position)
         {
-            base.WarnElementsOfClick(pvecPosition);
+            base.WarnElementsOfClick(position);
 
             if (!_click && _timeRandom > 1)
             {

@@ -131,9 +131,9 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
             }
         }
 
-        public override void WarnElementsOfClick(Vector2D pvecPosition)
+        public override void WarnElementsOfClick(Vector2D position)
         {
-            base.WarnElementsOfClick(pvecPosition);
+            base.WarnElementsOfClick(position);
             if (!_click && _timeRandom > 1)
             {
                 if (_heads.Clicked || _tails.Clicked)
