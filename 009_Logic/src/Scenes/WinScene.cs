@@ -19,9 +19,9 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
             Instance = this;
 			IsAppBarEnabled = true;
             Background = "03-002-02-012";
-            var text = new LoadingScore();
-			Elements.Add(text);
-            RegisterForUpdate(text);
+            var loading = new LoadingScore();
+			Elements.Add(loading);
+            RegisterForUpdate(loading);
             GameConstants.ShareText = "I'm playing Button Soccer #velvetra #buttonsoccer ";
         }
 
