@@ -61,23 +61,23 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
                 {
                     if (deltaX > 0)
                     {
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)deltaX / hypotenuse));
+                        angleFinal = (int)ToDegrees((float)Math.Acos(deltaX / hypotenuse));
                         if (angleFinal == 360)
                             angleFinal = 0;
                     }
                     else
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)deltaY / hypotenuse)) + 90;
+                        angleFinal = (int)ToDegrees((float)Math.Acos(deltaY / hypotenuse)) + 90;
                 }
                 else
                 {
                     if (deltaX > 0)
                     {
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)(deltaY * -1) / hypotenuse)) + 270;
+                        angleFinal = (int)ToDegrees((float)Math.Acos((deltaY * -1) / hypotenuse)) + 270;
                         if (angleFinal == 0)
                             angleFinal = 360;
                     }
                     else
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)(deltaX * -1) / hypotenuse)) + 180;
+                        angleFinal = (int)ToDegrees((float)Math.Acos((deltaX * -1) / hypotenuse)) + 180;
                 }
             }
 
@@ -87,12 +87,12 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static float ToRadians(float angle)
         {
-            return (float)(((float)angle * (float)Math.PI) / 180.0f);
+            return ((angle * (float)Math.PI) / 180.0f);
         }
 
         public static float ToDegrees(float radian)
         {
-            return (float)(((float)radian * 180) / (float)Math.PI);
+            return ((radian * 180) / (float)Math.PI);
         }
 
         public static bool VerifyAreaCollision(Vector2D posObj, double widthObj, double heightObj, Vector2D posArea, double widthArea, double heightArea)
