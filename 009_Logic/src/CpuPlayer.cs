@@ -46,14 +46,13 @@ namespace Velvetra.Game.ButtonSoccer.Logic
 
             // List with the initial positions of the buttons
 
-            var buttonPositions = new List<Vector2D>
+            _initialVectors = new List<Vector2D>
             {
                 new Vector2D(968, 180, 1),
                 new Vector2D(968, 620, 1),
                 new Vector2D(830, 440, 1)
             };
 
-            _initialVectors = buttonPositions;
             myStyle = style;
             _buttons = buttons;
             _ball = ball;

@@ -164,9 +164,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static double DistanceBetweenPoints(Vector2D ponto1, Vector2D ponto2)
         {
-            double distance = 0;
-            distance = Math.Sqrt(Math.Pow(ponto1.X - ponto2.X, 2) + Math.Pow(ponto1.Y - ponto2.Y, 2));
-            return distance;
+            return Math.Sqrt(Math.Pow(ponto1.X - ponto2.X, 2) + Math.Pow(ponto1.Y - ponto2.Y, 2));
         }
 
         public static Vector2D ReflectDirection(Vector2D collisionPoint, Vector2D objCenter)
@@ -211,9 +209,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static Vector2D AddVector2D(Vector2D v1, Vector2D v2)
         {
-            Vector2D newV = new Vector2D(v1.X + v2.X, v1.Y + v2.Y);
-
-            return newV;
+            return new Vector2D(v1.X + v2.X, v1.Y + v2.Y);
         }
 
         public static Vector2D NormalizeVector(Vector2D vector)

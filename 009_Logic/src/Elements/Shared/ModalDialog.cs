@@ -51,8 +51,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Shared
 
         private void ConfirmCancelMenu(int inc)
         {
-            string boxResource = "03-002-03-195";
-            _box = new Sprite(boxResource, this);
+            _box = new Sprite("03-002-03-195", this);
             _box.Width = 358;
             _box.Height = 360;
             _box.CurrentPosition = new Vector2D(GameConstants.DefaultGameWidth / 2 - (_box.Width / 2),
@@ -173,8 +172,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Shared
 
         private void SimpleMenu(int inc)
         {
-            string boxResource = "03-003-03-134";
-            _box = new Sprite(boxResource, this);
+            _box = new Sprite("03-003-03-134", this);
             _box.Width = 612;
             _box.Height = 608;
             _box.CurrentPosition = new Vector2D(GameConstants.DefaultGameWidth / 2 - (_box.Width / 2),
