@@ -279,10 +279,10 @@ namespace Velvetra.Game.ButtonSoccer.Logic
             {
                 return buttons.ToList()[index];
             }
-            return CheckIndex(index);
+            return ChooseBestButtonDefensive(index);
         }
 
-        private CpuButton CheckIndex(int index)
+        private CpuButton ChooseBestButtonDefensive(int index)
         {
            
             myStyle = GameStyle.Defensive;
