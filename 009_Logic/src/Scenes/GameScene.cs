@@ -181,7 +181,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
             Elements.Add(_timeOfGame);
             RegisterForUpdate(_timeOfGame);
             
-            //Initialize the Encounter Frame
+            //Initialize the Turn Time
             _turnTime = new TurnTime();
             Elements.Add(_turnTime);
             RegisterForUpdate(_turnTime);
