@@ -61,23 +61,23 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
                 {
                     if (deltaX > 0)
                     {
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)deltaX / hypotenuse));
+                        angleFinal = (int)ToDegrees((float)Math.Acos(deltaX / hypotenuse));
                         if (angleFinal == 360)
                             angleFinal = 0;
                     }
                     else
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)deltaY / hypotenuse)) + 90;
+                        angleFinal = (int)ToDegrees((float)Math.Acos(deltaY / hypotenuse)) + 90;
                 }
                 else
                 {
                     if (deltaX > 0)
                     {
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)(deltaY * -1) / hypotenuse)) + 270;
+                        angleFinal = (int)ToDegrees((float)Math.Acos((deltaY * -1) / hypotenuse)) + 270;
                         if (angleFinal == 0)
                             angleFinal = 360;
                     }
                     else
-                        angleFinal = (int)ToDegrees((float)Math.Acos((double)(deltaX * -1) / hypotenuse)) + 180;
+                        angleFinal = (int)ToDegrees((float)Math.Acos((deltaX * -1) / hypotenuse)) + 180;
                 }
             }
 
@@ -87,12 +87,12 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static float ToRadians(float angle)
         {
-            return (float)(((float)angle * (float)Math.PI) / 180.0f);
+            return ((angle * (float)Math.PI) / 180.0f);
         }
 
         public static float ToDegrees(float radian)
         {
-            return (float)(((float)radian * 180) / (float)Math.PI);
+            return ((radian * 180) / (float)Math.PI);
         }
 
         public static bool VerifyAreaCollision(Vector2D posObj, double widthObj, double heightObj, Vector2D posArea, double widthArea, double heightArea)
@@ -164,9 +164,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static double DistanceBetweenPoints(Vector2D ponto1, Vector2D ponto2)
         {
-            double distance = 0;
-            distance = Math.Sqrt(Math.Pow(ponto1.X - ponto2.X, 2) + Math.Pow(ponto1.Y - ponto2.Y, 2));
-            return distance;
+            return Math.Sqrt(Math.Pow(ponto1.X - ponto2.X, 2) + Math.Pow(ponto1.Y - ponto2.Y, 2));
         }
 
         public static Vector2D ReflectDirection(Vector2D collisionPoint, Vector2D objCenter)
@@ -211,9 +209,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static Vector2D AddVector2D(Vector2D v1, Vector2D v2)
         {
-            Vector2D newV = new Vector2D(v1.X + v2.X, v1.Y + v2.Y);
-
-            return newV;
+            return new Vector2D(v1.X + v2.X, v1.Y + v2.Y);
         }
 
         public static Vector2D NormalizeVector(Vector2D vector)
