@@ -47,9 +47,7 @@ namespace Velvetra.Book.Engine.Unity
 		{
 			Device.Engine.ManagerHelper.File.OnLoadFileCompleted -= File_OnLoadFileCompleted;
 
-			var fileString = System.Text.Encoding.UTF8.GetString(e.FileStream);
-
-			_currentSubtitle = fileString;
+			_currentSubtitle = System.Text.Encoding.UTF8.GetString(e.FileStream);
 			ReadSubs();
 		}
 
