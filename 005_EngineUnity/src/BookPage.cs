@@ -213,19 +213,19 @@ namespace Velvetra.Book.Engine.Unity
             }
         }
 
-        private string FormatText(string p)
+        private string FormatText(string phrase)
         {
             string newPhrase = "";
 
-            for (int i = 0; i < p.Length; i++)
+            for (int i = 0; i < phrase.Length; i++)
             {
                 if (i == 0)
                 {
-                    newPhrase += p[i].ToString().ToUpper();
+                    newPhrase += phrase[i].ToString().ToUpper();
                 }
                 else
                 {
-                    newPhrase += p[i].ToString().ToLower();
+                    newPhrase += phrase[i].ToString().ToLower();
                 }
             }
 
