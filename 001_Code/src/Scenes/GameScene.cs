@@ -142,9 +142,9 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 
 		private void DefineTeams()
 		{
-			_player1 = GenericCountry.CreateFromCountry(((ButtonSoccerPlayer)(object)Controller.Instance.Players[0]).SelectedCountry);
-			_player2 = GenericCountry.CreateFromCountry(((ButtonSoccerPlayer)(object)Controller.Instance.Players[1]).SelectedCountry);
-			CurrentPlayer = ((ButtonSoccerController)(object)Controller.Instance).StartTurn;
+			_player1 = GenericCountry.CreateFromCountry(((ButtonSoccerPlayer)Controller.Instance.Players[0]).SelectedCountry);
+			_player2 = GenericCountry.CreateFromCountry(((ButtonSoccerPlayer)Controller.Instance.Players[1]).SelectedCountry);
+			CurrentPlayer = ((ButtonSoccerController)Controller.Instance).StartTurn;
 			ButtonSoccerConstants.GOAL_TEAM_2 = 0;
 			ButtonSoccerConstants.GOAL_TEAM_1 = 0;
 			if (ButtonSoccerConstants.ID_PLAYER_START == 1)
@@ -1039,7 +1039,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 
 		public override void WarnElementsOfClick(Vector2D position)
 		{
-			((Element)_pauseButton).Click(position);
+			_pauseButton.Click(position);
 			if(PAUSED)
 			{
 				for (int i = 0; i < PauseElements.Count; i++)

@@ -107,7 +107,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game {
         /// </summary>
         public static float ToRadians(float angle) {
 
-            return (float)angle * (float)Math.PI / 180.0f;
+            return angle * (float)Math.PI / 180.0f;
 
         }
 
@@ -116,7 +116,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game {
         /// </summary>
         public static float ToDegrees(float radian) {
 
-            return (float)radian * 180.0f / (float)Math.PI;
+            return radian * 180.0f / (float)Math.PI;
 
         }
 
@@ -176,7 +176,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game {
 
             double hipotenusa = DistanceBetweenPoints(new Vector2D(center1.X + raio1, center1.Y + raio1), new Vector2D(center2.X + raio2, center2.Y + raio2));
 
-            double distanceBetweenCircles = (double)Math.Abs(hipotenusa - (raio1 + raio2));
+            double distanceBetweenCircles = Math.Abs(hipotenusa - (raio1 + raio2));
 
             double distanceToReduce = distanceBetweenCircles / 2.0f;
 
