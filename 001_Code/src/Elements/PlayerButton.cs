@@ -179,7 +179,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
 
         private void UpdateGaugePosition(Vector2D position)
         {
-            var globals = ((ButtonSoccerController)Controller.Instance);
+            var controller = ((ButtonSoccerController)Controller.Instance);
 
             var distanceFromPlayer = MathHelper.DistanceBetweenPoints(position,
                                                                       Sprites[0].Center);
@@ -188,7 +188,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements
 
 
             //Store it in the button power indicator 
-            PowerIndicator.RotationAngle = (globals.InvertMovement)
+            PowerIndicator.RotationAngle = (controller.InvertMovement)
                                                ? MathHelper.CalculateAngle(
                                                    new Vector2D(Sprites[0].CurrentPosition.X + Sprites[0].Width / 2,
                                                                 Sprites[0].CurrentPosition.Y + Sprites[0].Height / 2),

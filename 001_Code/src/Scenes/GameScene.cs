@@ -717,18 +717,18 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 						if(!HasTouchedBall)
 							HasTouchedBall = button.Owner == CurrentPlayer;
 
-						var removedBuffer = MathHelper.DifferenceBetweenPoints(ballCenter, buttonCenter);
-						removedBuffer = Statics.NormalizeVector2(removedBuffer);
-						_ball.CurrentDirection.X = removedBuffer.X;
-						_ball.CurrentDirection.Y = removedBuffer.Y;
+						var vector = MathHelper.DifferenceBetweenPoints(ballCenter, buttonCenter);
+						vector = Statics.NormalizeVector2(vector);
+						_ball.CurrentDirection.X = vector.X;
+						_ball.CurrentDirection.Y = vector.Y;
 						if (button.Speed > 0)
 							_ball.Speed = 1.2f * button.Speed;
 						else 
 						{
                             if(_ball.Speed > 300)
                             {
-                                button.CurrentDirection.X = removedBuffer.X * -1;
-                                button.CurrentDirection.Y = removedBuffer.Y * -1;
+                                button.CurrentDirection.X = vector.X * -1;
+                                button.CurrentDirection.Y = vector.Y * -1;
                                 button.Speed = _ball.Speed * 0.2;
                             }
                                 
@@ -741,7 +741,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 						}
 						if (_ball.DirectToGoal)
 						{
-							var randomNumber = new Random();
+							var random = new Random();
 							if (_player2.WinFactor > 6)
 							{
 								int randomMove = 0;
@@ -758,7 +758,7 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 							}
 							else
 							{
-								_ball.CurrentDirection = Statics.NormalizeVector2(MathHelper.DifferenceBetweenPoints(new Vector2D(_goalKeeperLeft.Sprites[0].CurrentPosition.X, _goalKeeperLeft.Sprites[0].CurrentPosition.Y - randomNumber.Next(-15, 15)), _ball.Sprites[0].Center));
+								_ball.CurrentDirection = Statics.NormalizeVector2(MathHelper.DifferenceBetweenPoints(new Vector2D(_goalKeeperLeft.Sprites[0].CurrentPosition.X, _goalKeeperLeft.Sprites[0].CurrentPosition.Y - random.Next(-15, 15)), _ball.Sprites[0].Center));
 							}
 							_ball.DirectToGoal = false;
 							return;
@@ -897,12 +897,12 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
             if(!MathHelper.CheckCircleCollision(new Vector2D(tempPos.X + movingButton.Sprites[0].Width / 2, tempPos.Y + movingButton.Sprites[0].Height / 2), movingButton.Sprites[0].Width / 2, collidedButton.Sprites[0].Center, collidedButton.Sprites[0].Width / 2))
                 return;
 			    movingButton.PlayHitButtonSound();
-			var removedMD = MathHelper.DifferenceBetweenPoints(movingButtonCenter, collidedButtonCenter);
-			removedMD = MathHelper.NormalizeVector(removedMD);
-			movingButton.CurrentDirection.X = -removedMD.X;
-			movingButton.CurrentDirection.Y = -removedMD.Y;
-			collidedButton.CurrentDirection.X = removedMD.X;
-			collidedButton.CurrentDirection.Y = removedMD.Y;
+			var difference = MathHelper.DifferenceBetweenPoints(movingButtonCenter, collidedButtonCenter);
+			difference = MathHelper.NormalizeVector(difference);
+			movingButton.CurrentDirection.X = -difference.X;
+			movingButton.CurrentDirection.Y = -difference.Y;
+			collidedButton.CurrentDirection.X = difference.X;
+			collidedButton.CurrentDirection.Y = difference.Y;
 			collidedButton.Speed = 0.8f * movingButton.Speed;
 			movingButton.Speed = 0.2f * movingButton.Speed;
 		}
@@ -1073,36 +1073,36 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 
         public bool CheckPositionIsAvailable(Vector2D position, PlayerButton button)
         {
-            var _isAvailable = false;
+            var positionAvailable = false;
             var newSprite = button.Sprites[0];
             if (CurrentPlayer == Player.Player1)
             {
-                _isAvailable = MathHelper.RectangleContainsRetangle(position, newSprite.Width, newSprite.Height, new Vector2D(ButtonSoccerConstants.FIELD_X, ButtonSoccerConstants.FIELD_Y), ButtonSoccerConstants.FIELD_WIDTH / 2, ButtonSoccerConstants.FIELD_HEIGHT);
+                positionAvailable = MathHelper.RectangleContainsRetangle(position, newSprite.Width, newSprite.Height, new Vector2D(ButtonSoccerConstants.FIELD_X, ButtonSoccerConstants.FIELD_Y), ButtonSoccerConstants.FIELD_WIDTH / 2, ButtonSoccerConstants.FIELD_HEIGHT);
             }
             else
             {
-                _isAvailable = MathHelper.RectangleContainsRetangle(position, newSprite.Width, newSprite.Height, new Vector2D(ButtonSoccerConstants.FIELD_X + (ButtonSoccerConstants.FIELD_WIDTH / 2), ButtonSoccerConstants.FIELD_Y), ButtonSoccerConstants.FIELD_WIDTH / 2, ButtonSoccerConstants.FIELD_HEIGHT);
+                positionAvailable = MathHelper.RectangleContainsRetangle(position, newSprite.Width, newSprite.Height, new Vector2D(ButtonSoccerConstants.FIELD_X + (ButtonSoccerConstants.FIELD_WIDTH / 2), ButtonSoccerConstants.FIELD_Y), ButtonSoccerConstants.FIELD_WIDTH / 2, ButtonSoccerConstants.FIELD_HEIGHT);
             }
             if (MathHelper.CheckCircleCollision(new Vector2D(ButtonSoccerConstants.FIELD_X + (ButtonSoccerConstants.FIELD_WIDTH / 2), ButtonSoccerConstants.FIELD_Y + (ButtonSoccerConstants.FIELD_HEIGHT / 2)), 80, button.Sprites[0].Center, button.Sprites[0].Width / 2))
-                _isAvailable = false;
+                positionAvailable = false;
             if (MathHelper.RectangleContainsRetangle(position, newSprite.Width, newSprite.Height, new Vector2D(30, 170), 220, 320))
-                _isAvailable = false;
+                positionAvailable = false;
             if (MathHelper.RectangleContainsRetangle(position, newSprite.Width, newSprite.Height, new Vector2D(792, 170), 220, 320))
-                _isAvailable = false;
-            if (_isAvailable)
+                positionAvailable = false;
+            if (positionAvailable)
             {
                 foreach (PlayerButton otherButton in _buttons)
                 {
                     if (otherButton.Owner == CurrentPlayer && otherButton.ID != button.ID && button.IsPositioned)
-                        _isAvailable = !(((newSprite.CurrentPosition.X + newSprite.Width) >= otherButton.Sprites[0].CurrentPosition.X)
+                        positionAvailable = !(((newSprite.CurrentPosition.X + newSprite.Width) >= otherButton.Sprites[0].CurrentPosition.X)
                             && (newSprite.CurrentPosition.X <= (otherButton.Sprites[0].CurrentPosition.X + otherButton.Sprites[0].Width))
                             && ((newSprite.CurrentPosition.Y + newSprite.Height) >= otherButton.Sprites[0].CurrentPosition.Y)
                             && (newSprite.CurrentPosition.Y <= (otherButton.Sprites[0].CurrentPosition.Y + otherButton.Sprites[0].Height)));
-                    if (!_isAvailable)
+                    if (!positionAvailable)
                         break;
                 }
             }
-            return _isAvailable;
+            return positionAvailable;
         }
     }
 }

@@ -32,9 +32,9 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 
             GameConstants.ShareText = String.Format ("I'm playing IXRONOR Button Soccer #pelrinix ");
 
-            LoadingScore _loadElement = new LoadingScore();
-            Elements.Add(_loadElement);
-            RegisterForUpdate(_loadElement);
+            LoadingScore loading = new LoadingScore();
+            Elements.Add(loading);
+            RegisterForUpdate(loading);
         }
 
         public override void Update(TimeSpan elapsed)

@@ -24,11 +24,11 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
         public GoalPost(string side)
             : base()
         {
-            var ghostPointer = 12;
+            var edgeOffset = 12;
             Width = 53;
             Height = 213;
-            _goalPostLeftPosition = new Vector2D(0 - ghostPointer, GameConstants.DefaultGameHeight / 2 - Height / 2+5);
-            _goalPostRightPosition = new Vector2D(GameConstants.DefaultGameWidth - Width + ghostPointer, GameConstants.DefaultGameHeight / 2 - Height / 2+5);
+            _goalPostLeftPosition = new Vector2D(0 - edgeOffset, GameConstants.DefaultGameHeight / 2 - Height / 2+5);
+            _goalPostRightPosition = new Vector2D(GameConstants.DefaultGameWidth - Width + edgeOffset, GameConstants.DefaultGameHeight / 2 - Height / 2+5);
             if (side.Equals("Left"))
             {
                 _sprite = new Sprite(GOAL_POST_LEFT, this);

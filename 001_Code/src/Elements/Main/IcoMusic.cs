@@ -50,10 +50,10 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Main
 
 			}
 
-			int _currentSound = Convert.ToInt32(_userPrefs.LoadConfig().Split(';')[1]);
-			int _currentMusics = (ManagerHelper.Audio.IsMuted ? 0 : 1);
+			int sound = Convert.ToInt32(_userPrefs.LoadConfig().Split(';')[1]);
+			int music = (ManagerHelper.Audio.IsMuted ? 0 : 1);
 
-			_userPrefs.SavingConfig(_currentMusics, _currentSound);
+			_userPrefs.SavingConfig(music, sound);
 		}
 	}
 }

@@ -40,18 +40,18 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Main
 		  _sprite.CurrentResource = (_sprite.CurrentResource.Equals ("03-002-03-189") ? "03-002-03-190" : "03-002-03-189");
 			ManagerHelper.Audio.IsSoundMuted = !ManagerHelper.Audio.IsSoundMuted;
 
-				int _soundTemp = 0;
+				int sound = 0;
 
 			if (_sprite.CurrentResource.Equals ("03-002-03-189")) {
 
-				_soundTemp = 0;
+				sound = 0;
 				ManagerHelper.Audio.IsSoundMuted = true;
 			}else{
 
-				_soundTemp = 1;
+				sound = 1;
 			}
 
-			_userPrefs.SavingConfig (Convert.ToInt32(_userPrefs.LoadConfig().Split (';')[0]), _soundTemp);
+			_userPrefs.SavingConfig (Convert.ToInt32(_userPrefs.LoadConfig().Split (';')[0]), sound);
 		}
 	}
 }
