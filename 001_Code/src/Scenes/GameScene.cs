@@ -608,22 +608,22 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 		
 		private void CheckBallWithGoalies()
 		{
-			var positionOfGoalKeeperR =
+			var positionOfGoalKeeperL =
 				new Vector2D(_goalKeeperLeft.Sprites[0].CurrentPosition.X + 7, _goalKeeperLeft.Sprites[0].CurrentPosition.Y + 8);
 			var collisionLeft = MathHelper.CheckRectangleCollision(_ball.Sprites[0].CurrentPosition, _ball.Sprites[0].Width,
-											 _ball.Sprites[0].Height, positionOfGoalKeeperR, _goalKeeperLeft.Sprites[0].Width - 7, _goalKeeperLeft.Sprites[0].Height - 15);
+											 _ball.Sprites[0].Height, positionOfGoalKeeperL, _goalKeeperLeft.Sprites[0].Width - 7, _goalKeeperLeft.Sprites[0].Height - 15);
 			if (collisionLeft)
 			{
 				if (_ball.Speed > 0)
 					_goalKeeperLeft.PlaySound();
 				_lastTouch = Player.Player1;
 
-				if (_ball.Sprites[0].CurrentPosition.Y <= positionOfGoalKeeperR.Y)
+				if (_ball.Sprites[0].CurrentPosition.Y <= positionOfGoalKeeperL.Y)
 				{
 					if (_ball.CurrentDirection.Y > 0)
 						_ball.CurrentDirection = new Vector2D(_ball.CurrentDirection.X, _ball.CurrentDirection.Y * -1);
 				}
-				else if (_ball.Sprites[0].CurrentPosition.Y >= positionOfGoalKeeperR.Y + _goalKeeperLeft.Sprites[0].Height + 10)
+				else if (_ball.Sprites[0].CurrentPosition.Y >= positionOfGoalKeeperL.Y + _goalKeeperLeft.Sprites[0].Height + 10)
 				{
 					if (_ball.CurrentDirection.Y < 0)
 						_ball.CurrentDirection = new Vector2D(_ball.CurrentDirection.X, _ball.CurrentDirection.Y * -1);
@@ -632,16 +632,16 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 					_ball.CurrentDirection = new Vector2D(_ball.CurrentDirection.X * -1, _ball.CurrentDirection.Y);
 			}
 
-			var positionOfGoalKeeperL =
+			var positionOfGoalKeeperR =
 				new Vector2D(_goalKeeperRight.Sprites[0].CurrentPosition.X, _goalKeeperRight.Sprites[0].CurrentPosition.Y - 10);
 			var collisionRight = MathHelper.CheckRectangleCollision(_ball.Sprites[0].CurrentPosition, _ball.Sprites[0].Width,
-											 _ball.Sprites[0].Height, positionOfGoalKeeperL, _goalKeeperRight.Sprites[0].Width, _goalKeeperRight.Sprites[0].Height + 10);
+											 _ball.Sprites[0].Height, positionOfGoalKeeperR, _goalKeeperRight.Sprites[0].Width, _goalKeeperRight.Sprites[0].Height + 10);
 			if (collisionRight)
 			{
 				_lastTouch = Player.Player2;
 				if (_ball.Speed > 0)
 					_goalKeeperRight.PlaySound();
-				if (_ball.Sprites[0].CurrentPosition.Y <= positionOfGoalKeeperL.Y || _ball.Sprites[0].CurrentPosition.Y >= positionOfGoalKeeperL.Y + _goalKeeperRight.Sprites[0].Height)
+				if (_ball.Sprites[0].CurrentPosition.Y <= positionOfGoalKeeperR.Y || _ball.Sprites[0].CurrentPosition.Y >= positionOfGoalKeeperR.Y + _goalKeeperRight.Sprites[0].Height)
 				{
 					_ball.CurrentDirection = new Vector2D(_ball.CurrentDirection.X, _ball.CurrentDirection.Y * -1);
 				}
