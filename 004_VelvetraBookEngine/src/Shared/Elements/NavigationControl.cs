@@ -230,7 +230,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                     _nextPage.Width = 32;
                     _nextPage.Height = 69;
 
-                    if (EvritroConstants.DeviceTypeCode == DeviceType.MŸSSEN)
+                    if (EvritroConstants.DeviceTypeCode == DeviceTypeCode.IOS)
                     {
                         _nextPage.RotationAngle = 180;
                         _nextButtonPosition = new Vector2D(1205, 1115, 11);
@@ -249,7 +249,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                     _nextPage.Width = 32;
                     _nextPage.Height = 69;
 
-                    if (EvritroConstants.DeviceTypeCode == DeviceType.MŸSSEN)
+                    if (EvritroConstants.DeviceTypeCode == DeviceTypeCode.IOS)
                     {
                         _nextPage.RotationAngle = 180;
                         _nextButtonPosition = new Vector2D(708, 942 + (_backText.Height * 2), 11);
@@ -273,7 +273,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                     _nextPageTiny.Width = 32;
                     _nextPageTiny.Height = 69;
 
-                    if (EvritroConstants.DeviceTypeCode == DeviceType.MŸSSEN)
+                    if (EvritroConstants.DeviceTypeCode == DeviceTypeCode.IOS)
                     {
                         _nextPageTiny.RotationAngle = 180;
                         _nextPageTiny.RotationCenter = new Vector2D(_nextPageTiny.Width, _nextPageTiny.Height);
@@ -293,7 +293,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                     _nextPageTiny.Width = 32;
                     _nextPageTiny.Height = 69;
 
-                    if (EvritroConstants.DeviceTypeCode == DeviceType.MŸSSEN)
+                    if (EvritroConstants.DeviceTypeCode == DeviceTypeCode.IOS)
                     {
                         _nextPageTiny.RotationAngle = 180;
                         _nextPageTiny.RotationCenter = new Vector2D(_nextPageTiny.Width, _nextPageTiny.Height);
