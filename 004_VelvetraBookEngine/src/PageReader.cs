@@ -341,8 +341,8 @@ namespace Velvetra.Book.Engine
                                 sprite.AnimationDuration = duration;
 
 
-                                (sprite).Width = element.Width;
-                                (sprite).Height = element.Height;
+                                sprite.Width = element.Width;
+                                sprite.Height = element.Height;
                             }
 
 
@@ -356,7 +356,7 @@ namespace Velvetra.Book.Engine
                     }
 
 
-                    if (EvritroConstants.DeviceTypeCode == (int)TabletDevice.Tablet7)
+                    if (EvritroConstants.DeviceTypeCode == TabletDevice.Tablet7)
                     {
                         scene = CorrectResourcesName(scene);
 									}
@@ -684,7 +684,7 @@ namespace Velvetra.Book.Engine
         public void LoadPages()
         {
             ManagerHelper.File.OnLoadFileCompleted += File_OnLoadFileCompleted;
-				if (EvritroConstants.DeviceTypeCode == (int)TabletDevice.Tablet7)
+				if (EvritroConstants.DeviceTypeCode == TabletDevice.Tablet7)
             ManagerHelper.File.LoadAsync(@"Content\" + _container.Chapter + @"\Pages.xml");
 
 						else

@@ -786,9 +786,9 @@ namespace Velvetra.Book.Engine.Shared.Elements
 
             
 
-            _readOnOff.CurrentResource = System.Convert.ToBoolean(ManagerHelper.Audio.IsSpeechMuted) ? GlobalizationManager.GetLocalizedResource(ImageResource.ReadOff) : GlobalizationManager.GetLocalizedResource(ImageResource.ReadOn);
+            _readOnOff.CurrentResource = ManagerHelper.Audio.IsSpeechMuted ? GlobalizationManager.GetLocalizedResource(ImageResource.ReadOff) : GlobalizationManager.GetLocalizedResource(ImageResource.ReadOn);
             _txtOnOff.CurrentResource = _parent.IsShowingSubTitles ? GlobalizationManager.GetLocalizedResource(ImageResource.TxtOn) : GlobalizationManager.GetLocalizedResource(ImageResource.TxtOff);
-            _soundOnOff.CurrentResource = System.Convert.ToBoolean(ManagerHelper.Audio.IsSoundMuted) ? GlobalizationManager.GetLocalizedResource(ImageResource.SoundOff) : GlobalizationManager.GetLocalizedResource(ImageResource.SoundOn);
+            _soundOnOff.CurrentResource = ManagerHelper.Audio.IsSoundMuted ? GlobalizationManager.GetLocalizedResource(ImageResource.SoundOff) : GlobalizationManager.GetLocalizedResource(ImageResource.SoundOn);
             _useMyRecording.CurrentResource = _parent.IsUsingUserSpeech ? GlobalizationManager.GetLocalizedResource(ImageResource.StopUseMyRecord) : GlobalizationManager.GetLocalizedResource(ImageResource.UseMyRecord);
         }
 
@@ -1110,7 +1110,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
         private void _soundOnOff_OnClick(object sender, EventArgs e)
         {
             _time = 0;
-            if (Convert.ToBoolean(ManagerHelper.Audio.IsSoundMuted))
+            if (ManagerHelper.Audio.IsSoundMuted)
             {
                 ManagerHelper.Configuration.AddValue("sounds", "1");
                 ManagerHelper.Configuration.SaveToFile();
@@ -1131,7 +1131,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
             if (_parent.CurrentPage < _parent.TotalPages)
             {
                 _time = 0;
-                if (Convert.ToBoolean(ManagerHelper.Audio.IsSpeechMuted))
+                if (ManagerHelper.Audio.IsSpeechMuted)
                 {
                     ManagerHelper.Audio.UnmuteSpeech();
                     _readOnOff.CurrentResource = GlobalizationManager.GetLocalizedResource(ImageResource.ReadOn);

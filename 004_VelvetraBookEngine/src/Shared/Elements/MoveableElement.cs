@@ -41,7 +41,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
 
 				if (_tip != null)
 				{
-					((Element)_tip).CurrentPosition = _tipPosition;
+					_tip.CurrentPosition = _tipPosition;
 				}
 			}
 		}

@@ -40,7 +40,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
 
         double VARIATION = 400.0;
 
-        int deviceType = (int)DeviceType.MOBILE;
+        int deviceType = DeviceType.MOBILE;
 
         public MenuStates _menuStates { get; set; }
 
@@ -82,7 +82,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
             _parent = parent;
 
 
-            if(deviceType==( int)DeviceType.MOBILE)
+            if(deviceType==DeviceType.MOBILE)
             {
                 _shortMenu = new Sprite("02-999-03-044", this);
                 _shortMenu.Width = 280;
@@ -453,7 +453,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                     CloseTiny(elapsed.TotalSeconds);
                     break;
             }
-            if (deviceType == (int)DeviceType.MOBILE)
+            if (deviceType == DeviceType.MOBILE)
             {
                 if (Device.Engine.ManagerHelper.Audio.IsSpeechMuted)
                 {
@@ -649,7 +649,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
             _previousPage.CurrentPosition.Y += variation;
             _nextPage.CurrentPosition.Y += variation;
 
-            if (deviceType == (int)DeviceType.MOBILE)
+            if (deviceType == DeviceType.MOBILE)
             {
                 _closeMenu.CurrentPosition.Y += variation;
                 _speakOnOff.CurrentPosition.Y += variation;
@@ -660,7 +660,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
 
         private void UpdateTinyMenuItens(double variation)
         {
-            if (deviceType == (int)DeviceType.MOBILE)
+            if (deviceType == DeviceType.MOBILE)
             {
                 _speakOnOffTiny.CurrentPosition.Y += variation;
                 _openMenu.CurrentPosition.Y += variation;
@@ -672,7 +672,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
         private void ShowTinyElements(bool visible)
         {
 
-            if (deviceType == (int)DeviceType.MOBILE)
+            if (deviceType == DeviceType.MOBILE)
             {
                 _speakOnOffTiny.IsVisible = visible;
                 _openMenu.IsVisible = visible;
@@ -687,7 +687,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
         {
             var controller = (BookController)Controller.Instance;
 
-            if (deviceType == (int)DeviceType.MOBILE)
+            if (deviceType == DeviceType.MOBILE)
             {
                 if (!controller.IsPortrait)
                 {
