@@ -29,9 +29,9 @@ namespace Velvetra.Book.Engine
         }
 
 
-        public PageReader(PageContainerScene page)
+        public PageReader(PageContainerScene container)
         {
-            _container = page;
+            _container = container;
             _rdm = new Random();
         }
 
@@ -232,7 +232,7 @@ namespace Velvetra.Book.Engine
                                     sprite = new Sprite(resource, element);
                                 sprite.AnimationRepeatCount = animationRepeatCount;
                                 Vector2D tipPosition = new Vector2D();
-                                var tipXPosition = currentElement.Element("Tip");
+                                var xTipPosition = currentElement.Element("Tip");
 
                                 switch (currentElement.Element("Type").Value)
                                 {
@@ -241,10 +241,10 @@ namespace Velvetra.Book.Engine
                                         break;
 
                                     case "SimpleAnimation":
-										            if (tipXPosition != null)
+										            if (xTipPosition != null)
 										            {
-											              tipPosition.X = Convert.ToDouble(tipXPosition.Element("X").Value);
-											              tipPosition.Y = Convert.ToDouble(tipXPosition.Element("Y").Value);
+											              tipPosition.X = Convert.ToDouble(xTipPosition.Element("X").Value);
+											              tipPosition.Y = Convert.ToDouble(xTipPosition.Element("Y").Value);
 										            }
 
                                   	element = new SimpleAnimationElement(sprite, tipPosition, sound, volume, repeatTimes, 0.035);
@@ -263,22 +263,22 @@ namespace Velvetra.Book.Engine
                                         break;
 
                                     case "FadeAnimation":                                        
-                                       element = FadeRoutine(tipXPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
+                                       element = FadeRoutine(xTipPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
                                         break;
 
                                     case "RotationAnimation":
-                                        element = RotationAnimationRoutine(tipXPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
+                                        element = RotationAnimationRoutine(xTipPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
                                         break;
                                     case "ScaleAnimation":
-                                        element = ScaleAnimationRoutine(tipXPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
+                                        element = ScaleAnimationRoutine(xTipPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
                                         break;
                                     case "MoveableAnimation":
 
-	                                    element = MoveableAnimation(tipXPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
+	                                    element = MoveableAnimation(xTipPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
                                         break;
 
 																		case "MoveableRotateAnimation":
-		                                    element = MoveableRotationAnimation(tipXPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
+		                                    element = MoveableRotationAnimation(xTipPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
 		                                    break;
 
                                     case "AutoPlay":
@@ -303,11 +303,11 @@ namespace Velvetra.Book.Engine
                                         break;
 
                                     case "RandomAnimation":
-                                        element = RandomAnimationRoutine(tipXPosition, tipPosition, currentElement, sprite, _rdm, sound, volume, repeatTimes);
+                                        element = RandomAnimationRoutine(xTipPosition, tipPosition, currentElement, sprite, _rdm, sound, volume, repeatTimes);
                                         break;
 
                                     case "BlinkAnimation":
-                                        element = BlinkAnimationRoutine(tipXPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
+                                        element = BlinkAnimationRoutine(xTipPosition, tipPosition, currentElement, sprite, sound, volume, repeatTimes);
                                         break;
                                     case "GoToCredits":
                                         element = new GoToCredits(sprite);
