@@ -15,7 +15,7 @@ namespace Velvetra.Book.Engine.Scenes
         MenuBar _menuBar;
         NavigationControl _navigationControl;
         PageContainerScene _parent;
-        bool _naviControl = false;
+        bool _isHudHidden = false;
         bool _previousSubState;
         
         public NavigationControl NavigationControl
@@ -50,7 +50,7 @@ namespace Velvetra.Book.Engine.Scenes
             _menuBar.IsVisible = false;
             _menuBar.Hide();
             _navigationControl.IsVisible = false;
-            _naviControl = true;
+            _isHudHidden = true;
         }
 
         void _parent_ShowHud(EventArgs e)
@@ -64,7 +64,7 @@ namespace Velvetra.Book.Engine.Scenes
 
             _menuBar.IsVisible = !hideHud;
             _navigationControl.IsVisible = !hideHud;
-            _naviControl = false;
+            _isHudHidden = false;
         }
 
         void _navigationControl_AnimationCompleted(object sender, EventArgs e)
@@ -107,7 +107,7 @@ namespace Velvetra.Book.Engine.Scenes
                 }
             }
 
-            if (_naviControl)
+            if (_isHudHidden)
             {
                 return;
             }

@@ -16,11 +16,11 @@ namespace Velvetra.Book.Engine.Shared.Elements
         private Vector2D _backgroundPosition;
         private Sprite _sprite;
         private bool _right;
-        private int  _deviceID;
+        private int  _deviceType;
 
         public TipToMove(int deviceType, double animationDuration = 0.035)
         {
-            _deviceID = deviceType;
+            _deviceType = deviceType;
 
             _sprite = new Sprite("02-999-03-046-001", this);
             _sprite.GenerateResources("02-999-03-046-", 1, 7);
@@ -68,7 +68,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                     if (!_right)
                     {
                         _sprite.RotationAngle = 180;
-                        if(_deviceID == 2)
+                        if(_deviceType == 2)
                         {
                             _sprite.CurrentPosition.X = 2 * _sprite.Width / 3;
                             _sprite.CurrentPosition.Y = GameConstants.DefaultGameHeight / 2 + _sprite.Height / 3;
@@ -87,7 +87,7 @@ namespace Velvetra.Book.Engine.Shared.Elements
                     if (_right)
                     {
                         _sprite.RotationAngle = 360;
-                        if(_deviceID == 2)
+                        if(_deviceType == 2)
                         {
                             _sprite.CurrentPosition.X = GameConstants.DefaultGameWidth - 2 * _sprite.Width / 3;
                             _sprite.CurrentPosition.Y = GameConstants.DefaultGameHeight / 2 + _sprite.Height / 3;
