@@ -28,7 +28,7 @@ namespace Velvetra.Book.Engine.Elements
 			this.Sprites.Add(svg);
 			
 			_progressBar = new Sprite("02-999-03-052", this);
-			_progressBar.Width = 381;
+			_progressBar.Width = _completeProgressSize;
 			_progressBar.Height = 22;
 			_progressBar.CurrentPosition = new Vector2D(70, 413, 1);
 			this.Sprites.Add(_progressBar);
