@@ -317,14 +317,14 @@ namespace Velvetra.Game.Engine.Unity
                 var scrollSprite = (ScrollSprite)Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new { e, s }).Where(e => e.s is ScrollSprite).Select(e => e.s).First();
 
 
-                if (!((Sprite)scrollSprite).Name.Equals(_lastScrollName))
+                if (!scrollSprite.Name.Equals(_lastScrollName))
                 {
                     _amoughMoved = new Vector2(0, 0);
                 }
 
-                _lastScrollName = ((Sprite)scrollSprite).Name;
+                _lastScrollName = scrollSprite.Name;
 
-                var rx = ((Sprite)scrollSprite).Name;
+                var rx = scrollSprite.Name;
 
                 var scrollLastX = (_amoughMoved.x - scrollSprite.ScrollPosition.X)/0.3f*Time.deltaTime;
                 var scrollLastY = (_amoughMoved.y - scrollSprite.ScrollPosition.Y)/0.3f*Time.deltaTime;
@@ -492,7 +492,7 @@ namespace Velvetra.Game.Engine.Unity
         {
             if (!GameConstants.UseWidthScaleFix)
             {
-                GUIUtility.ScaleAroundPivot(new Vector2((float) _scaleFactorWidth, (float) _scaleFactorHeight), Vector2.zero);
+                GUIUtility.ScaleAroundPivot(new Vector2(_scaleFactorWidth, _scaleFactorHeight), Vector2.zero);
             }
             else
             {
@@ -519,7 +519,7 @@ namespace Velvetra.Game.Engine.Unity
         /// </summary>
         protected void RemoveScale()
         {
-            GUIUtility.ScaleAroundPivot(new Vector2(-(float)_scaleFactorWidth, -(float)_scaleFactorHeight), Vector2.zero);
+            GUIUtility.ScaleAroundPivot(new Vector2(-_scaleFactorWidth, -_scaleFactorHeight), Vector2.zero);
         }
 
         public virtual void ShowLoading()
@@ -596,11 +596,11 @@ namespace Velvetra.Game.Engine.Unity
             var labelStyle = new GUIStyle();
             labelStyle.fontSize = 30;
             labelStyle.normal.textColor = Color.black;
-            _scrollDebug = GUI.BeginScrollView(new Rect(0, 0, GameConstants.DefaultGameWidth - 100, 600), _scrollDebug,  new Rect(0, 0, GameConstants.DefaultGameWidth - 50, 60* ((DebugManager)(Device.Engine.Shared.DebugManager.Instance)).DebugLog.Count));
-            for (var i = 0; i < ((DebugManager)(Device.Engine.Shared.DebugManager.Instance)).DebugLog.Count; i++)
+            _scrollDebug = GUI.BeginScrollView(new Rect(0, 0, GameConstants.DefaultGameWidth - 100, 600), _scrollDebug,  new Rect(0, 0, GameConstants.DefaultGameWidth - 50, 60* Device.Engine.Shared.DebugManager.Instance.DebugLog.Count));
+            for (var i = 0; i < Device.Engine.Shared.DebugManager.Instance.DebugLog.Count; i++)
             {
                 labelStyle.wordWrap = true;
-                GUI.Label(new Rect(0, i*55, 400, 50), ((DebugManager)Device.Engine.Shared.DebugManager.Instance).DebugLog[i], labelStyle);
+                GUI.Label(new Rect(0, i*55, 400, 50), Device.Engine.Shared.DebugManager.Instance.DebugLog[i], labelStyle);
             }
         
             GUI.EndScrollView();
@@ -748,29 +748,29 @@ namespace Velvetra.Game.Engine.Unity
                     case Flip.Normal:
                         GUI.SetNextControlName(elementSprite.Name);
                         GUI.DrawTexture(
-                            new Rect((float) posToDraw.x, (float) posToDraw.y, (float) elementSprite.Width,
+                            new Rect(posToDraw.x, posToDraw.y, (float) elementSprite.Width,
                                 (float) elementSprite.Height), element);
 
 
                         break;
                     case Flip.FlipX:
                         GUI.DrawTexture(
-                            new Rect((float) (posToDraw.x + elementSprite.Width), (float) posToDraw.y,
+                            new Rect((float) (posToDraw.x + elementSprite.Width), posToDraw.y,
                                 (float) -elementSprite.Width, (float) elementSprite.Height), element);
                         break;
                     case Flip.FlipY:
                         GUI.DrawTexture(
-                             new Rect((float)posToDraw.x, (float)(posToDraw.y + elementSprite.Height),
+                             new Rect(posToDraw.x, (float)(posToDraw.y + elementSprite.Height),
                                  (float) elementSprite.Width, (float) -elementSprite.Height), element);
                         break;
                     default:
                         GUI.DrawTexture(
-                             new Rect((float)posToDraw.x, (float)posToDraw.y, (float)elementSprite.Width, (float)elementSprite.Height), element);
+                             new Rect(posToDraw.x, posToDraw.y, (float)elementSprite.Width, (float)elementSprite.Height), element);
                         break;
                 }
                 if (elementSprite.RotationAngle != 0)
                 {
-                    GUIUtility.RotateAroundPivot(-(float) ((float)elementSprite.RotationAngle),
+                    GUIUtility.RotateAroundPivot(-(float)elementSprite.RotationAngle,
                         new Vector2((float) (elementSprite.RotationCenter.X*_scaleFactorWidth),
                             (float) (elementSprite.RotationCenter.Y*_scaleFactorHeight)));
                 }
@@ -822,8 +822,8 @@ namespace Velvetra.Game.Engine.Unity
                         rectangleWidth,
                         coordinateHeight),
                     element,
-                    new Rect((float) (1 - rectangleWidth/spriteWidth), (float) (1 - coordinateHeight/spriteHeight),
-                        (float) (rectangleWidth/spriteWidth), (float) (coordinateHeight/spriteHeight)));
+                    new Rect(1 - rectangleWidth/spriteWidth, 1 - coordinateHeight/spriteHeight,
+                        rectangleWidth/spriteWidth, coordinateHeight/spriteHeight));
             }
         }
 
