@@ -1151,7 +1151,7 @@ namespace Velvetra.Game.Engine.Unity
             parentElement.WarnTextChanged(elementSprite.Name, _passWordTexts[elementName]);
         }
 
-        private void RenderTextBox(string elementNamea, Sprite elementSprite, Element parentElement)
+        private void RenderTextBox(string elementName, Sprite elementSprite, Element parentElement)
         {
             GUI.skin.settings.cursorColor = Color.black;
             if (string.IsNullOrEmpty(elementSprite.Name))
@@ -1366,15 +1366,14 @@ namespace Velvetra.Game.Engine.Unity
                 {
                     if (!_resourcesToDownload.Contains(elementSprite.Children.CurrentResource))
                     {
-                        string resource1 = elementSprite.Children.CurrentResource;
-                        _resourcesToDownload.Enqueue(resource1);
+                        _resourcesToDownload.Enqueue(elementSprite.Children.CurrentResource);
 
                         elementSprite.StillLoading = true;
                     }
                 }
                 if (_resourcesToDownload.Count > 0)
                 {
-                    string resoucreKeyfkgtfk = elementSprite.Children.CurrentResource;
+                    string key = elementSprite.Children.CurrentResource;
                     elementSprite.Children.StillLoading = true;
                     string resource = _resourcesToDownload.Dequeue();
                     if (EvritroConstants.DeviceTypeCode != 1)
@@ -1383,11 +1382,11 @@ namespace Velvetra.Game.Engine.Unity
                     }
                     else
                     {
-                        if (!_resourcesDownloaded.ContainsKey(resoucreKeyfkgtfk))
+                        if (!_resourcesDownloaded.ContainsKey(key))
                         {
                             _www.Add(new WWW(resource));
-                            _resourcesDownloaded.Add(resoucreKeyfkgtfk, null);
-                            StartCoroutine(DownloadImage(resoucreKeyfkgtfk, _www.Count - 1));
+                            _resourcesDownloaded.Add(key, null);
+                            StartCoroutine(DownloadImage(key, _www.Count - 1));
                         }
                     }
                 }
@@ -1440,20 +1439,20 @@ namespace Velvetra.Game.Engine.Unity
             if (_resourcesToDownload.Count > 0)
             {
                 elementSprite.StillLoading = true;
-                string resource2 = _resourcesToDownload.Dequeue();
+                string resource = _resourcesToDownload.Dequeue();
 
                 if (EvritroConstants.DeviceTypeCode != 1)
                 {
-                    LoadImageFromURL(resource2);
+                    LoadImageFromURL(resource);
                 }
                 else
                 {
-                    string resourceKeyFGHG = resource2;
-                    if (!_resourcesDownloaded.ContainsKey(resourceKeyFGHG))
+                    string key = resource;
+                    if (!_resourcesDownloaded.ContainsKey(key))
                     {
-                        _www.Add(new WWW(resource2));
-                        _resourcesDownloaded.Add(resourceKeyFGHG, null);
-                        StartCoroutine(DownloadImage(resourceKeyFGHG, _www.Count - 1));
+                        _www.Add(new WWW(resource));
+                        _resourcesDownloaded.Add(key, null);
+                        StartCoroutine(DownloadImage(key, _www.Count - 1));
                     }
                 }
             }
@@ -1461,12 +1460,12 @@ namespace Velvetra.Game.Engine.Unity
 
         private void LoadImageFromURL(string resource)
         {
-            string resourceKeyFGHG = resource;
-            if (!_resourcesDownloaded.ContainsKey(resourceKeyFGHG))
+            string key = resource;
+            if (!_resourcesDownloaded.ContainsKey(key))
             {
                 _www.Add(new WWW(resource));
-                _resourcesDownloaded.Add(resourceKeyFGHG, null);
-                StartCoroutine(DownloadImage(resourceKeyFGHG, _www.Count - 1));
+                _resourcesDownloaded.Add(key, null);
+                StartCoroutine(DownloadImage(key, _www.Count - 1));
             }
         }
 
