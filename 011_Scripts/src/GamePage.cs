@@ -324,7 +324,7 @@ namespace Velvetra.Game.Engine.Unity
 
                 _lastScrollName = scrollSprite.Name;
 
-                var rx = scrollSprite.Name;
+                var scrollName = scrollSprite.Name;
 
                 var scrollLastX = (_amoughMoved.x - scrollSprite.ScrollPosition.X)/0.3f*Time.deltaTime;
                 var scrollLastY = (_amoughMoved.y - scrollSprite.ScrollPosition.Y)/0.3f*Time.deltaTime;
@@ -361,7 +361,7 @@ namespace Velvetra.Game.Engine.Unity
                 }
 
                 scrollSprite.ScrollPosition = new Vector2D(posX, posY);
-                _scrollPosition[rx] = new Vector2((float) scrollSprite.ScrollPosition.X,
+                _scrollPosition[scrollName] = new Vector2((float) scrollSprite.ScrollPosition.X,
                     (float) scrollSprite.ScrollPosition.Y);
             }
         }
@@ -643,15 +643,15 @@ namespace Velvetra.Game.Engine.Unity
 
             for (var k = 0; k < scene.Sprites.Count; k++)
             {
-                var element = scene.Sprites[k];
+                var sprite = scene.Sprites[k];
 
-                if (_adExibitionControl != null && element.Type == SpriteType.Ad && !element.IsVisible)
+                if (_adExibitionControl != null && sprite.Type == SpriteType.Ad && !sprite.IsVisible)
                 {
                     _adExibitionControl.HideAD();
                 }
-                else if (element.IsVisible == true)
+                else if (sprite.IsVisible == true)
                 {
-                    spritesToDraw.Add(element);
+                    spritesToDraw.Add(sprite);
                 }
             }
 
@@ -690,13 +690,13 @@ namespace Velvetra.Game.Engine.Unity
                     spritesToDraw.Add(sprite);
                 }
             }
-            foreach (var sprites in spritesToDraw.OrderBy(n => n.CurrentPosition.Z))
+            foreach (var sprite in spritesToDraw.OrderBy(n => n.CurrentPosition.Z))
             {
-                RenderSprite(sprites.Name, sprites, sprites.Parent, mask);
+                RenderSprite(sprite.Name, sprite, sprite.Parent, mask);
             }
         }
 
-        private void DrawTexture(Sprite elementSprite, Texture element, Mask mask)
+        private void DrawTexture(Sprite elementSprite, Texture texture, Mask mask)
         {
             _shouldDrawLoad = false;
             if (mask == null)
@@ -730,7 +730,7 @@ namespace Velvetra.Game.Engine.Unity
                 }
 
 
-                if (!InsedScreenRectangle(posToDraw, element.width, element.height))
+                if (!InsedScreenRectangle(posToDraw, texture.width, texture.height))
                 {
                     return;
                 }
@@ -749,23 +749,23 @@ namespace Velvetra.Game.Engine.Unity
                         GUI.SetNextControlName(elementSprite.Name);
                         GUI.DrawTexture(
                             new Rect(posToDraw.x, posToDraw.y, (float) elementSprite.Width,
-                                (float) elementSprite.Height), element);
+                                (float) elementSprite.Height), texture);
 
 
                         break;
                     case Flip.FlipX:
                         GUI.DrawTexture(
                             new Rect((float) (posToDraw.x + elementSprite.Width), posToDraw.y,
-                                (float) -elementSprite.Width, (float) elementSprite.Height), element);
+                                (float) -elementSprite.Width, (float) elementSprite.Height), texture);
                         break;
                     case Flip.FlipY:
                         GUI.DrawTexture(
                              new Rect(posToDraw.x, (float)(posToDraw.y + elementSprite.Height),
-                                 (float) elementSprite.Width, (float) -elementSprite.Height), element);
+                                 (float) elementSprite.Width, (float) -elementSprite.Height), texture);
                         break;
                     default:
                         GUI.DrawTexture(
-                             new Rect(posToDraw.x, posToDraw.y, (float)elementSprite.Width, (float)elementSprite.Height), element);
+                             new Rect(posToDraw.x, posToDraw.y, (float)elementSprite.Width, (float)elementSprite.Height), texture);
                         break;
                 }
                 if (elementSprite.RotationAngle != 0)
@@ -821,15 +821,15 @@ namespace Velvetra.Game.Engine.Unity
                     new Rect(spriteX + spriteWidth - rectangleWidth, spriteY,
                         rectangleWidth,
                         coordinateHeight),
-                    element,
+                    texture,
                     new Rect(1 - rectangleWidth/spriteWidth, 1 - coordinateHeight/spriteHeight,
                         rectangleWidth/spriteWidth, coordinateHeight/spriteHeight));
             }
         }
 
-        private bool InsedScreenRectangle(Vector2 positionToDraw, int p1, int p2)
+        private bool InsedScreenRectangle(Vector2 positionToDraw, int width, int height)
         {
-            var screenRange = new Rect(-p1, -p2, GameConstants.DefaultGameWidth + p1, GameConstants.DefaultGameHeight + p2);
+            var screenRange = new Rect(-width, -height, GameConstants.DefaultGameWidth + width, GameConstants.DefaultGameHeight + height);
             return screenRange.Contains(positionToDraw);
         }
 
@@ -1287,12 +1287,12 @@ namespace Velvetra.Game.Engine.Unity
                 return;
             }
 
-            var element = ManagerHelper.Content.GetResource(elementSprite.CurrentResource, ContentType.Texture) as Texture;
-            if (element == null)
+            var texture = ManagerHelper.Content.GetResource(elementSprite.CurrentResource, ContentType.Texture) as Texture;
+            if (texture == null)
             {
                 if (elementSprite.CurrentResource.Contains("http"))
                 {
-                    LoadExternalImage(elementSprite, mask, element);
+                    LoadExternalImage(elementSprite, mask, texture);
                 }
                 else
                 {
@@ -1303,7 +1303,7 @@ namespace Velvetra.Game.Engine.Unity
 
             if (!elementSprite.DebugMode)
             {
-                DrawTexture(elementSprite, element, mask);
+                DrawTexture(elementSprite, texture, mask);
             }
             else
             {
@@ -1397,7 +1397,7 @@ namespace Velvetra.Game.Engine.Unity
             }
         }
 
-        private void LoadExternalImage(Sprite elementSprite, Mask mask, Texture element)
+        private void LoadExternalImage(Sprite elementSprite, Mask mask, Texture texture)
         {
             string resouceKey = elementSprite.CurrentResource;
             if (_resourcesDownloaded.ContainsKey(resouceKey))
@@ -1406,7 +1406,7 @@ namespace Velvetra.Game.Engine.Unity
                 {
                     if (elementSprite.Resources.Count > 1)
                     {
-                        var all_downladed = false;
+                        var notAllDownloaded = false;
                         for (var i = 0; i < elementSprite.Resources.Count; i++)
                         {
                             string resource_to_verify = elementSprite.Resources[i];
@@ -1414,18 +1414,18 @@ namespace Velvetra.Game.Engine.Unity
                             if (!_resourcesDownloaded.ContainsKey(resource_to_verify) ||
                                 _resourcesDownloaded[resource_to_verify] == null)
                             {
-                                all_downladed = true;
+                                notAllDownloaded = true;
                             }
                         }
 
-                        if (all_downladed)
+                        if (notAllDownloaded)
                         {
                             return;
                         }
                     }
                     elementSprite.StillLoading = false;
-                    element = _resourcesDownloaded[resouceKey] as Texture;
-                    DrawTexture(elementSprite, element, mask);
+                    texture = _resourcesDownloaded[resouceKey] as Texture;
+                    DrawTexture(elementSprite, texture, mask);
                 }
             }
             else
