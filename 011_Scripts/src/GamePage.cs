@@ -317,14 +317,14 @@ namespace Velvetra.Game.Engine.Unity
                 var scrollSprite = (ScrollSprite)Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new { e, s }).Where(e => e.s is ScrollSprite).Select(e => e.s).First();
 
 
-                if (!((Sprite)scrollSprite).Name.Equals(_lastScrollName))
+                if (!scrollSprite.Name.Equals(_lastScrollName))
                 {
                     _amoughMoved = new Vector2(0, 0);
                 }
 
-                _lastScrollName = ((Sprite)scrollSprite).Name;
+                _lastScrollName = scrollSprite.Name;
 
-                var rx = ((Sprite)scrollSprite).Name;
+                var scrollName = scrollSprite.Name;
 
                 var scrollLastX = (_amoughMoved.x - scrollSprite.ScrollPosition.X)/0.3f*Time.deltaTime;
                 var scrollLastY = (_amoughMoved.y - scrollSprite.ScrollPosition.Y)/0.3f*Time.deltaTime;
@@ -361,7 +361,7 @@ namespace Velvetra.Game.Engine.Unity
                 }
 
                 scrollSprite.ScrollPosition = new Vector2D(posX, posY);
-                _scrollPosition[rx] = new Vector2((float) scrollSprite.ScrollPosition.X,
+                _scrollPosition[scrollName] = new Vector2((float) scrollSprite.ScrollPosition.X,
                     (float) scrollSprite.ScrollPosition.Y);
             }
         }
@@ -492,7 +492,7 @@ namespace Velvetra.Game.Engine.Unity
         {
             if (!GameConstants.UseWidthScaleFix)
             {
-                GUIUtility.ScaleAroundPivot(new Vector2((float) _scaleFactorWidth, (float) _scaleFactorHeight), Vector2.zero);
+                GUIUtility.ScaleAroundPivot(new Vector2(_scaleFactorWidth, _scaleFactorHeight), Vector2.zero);
             }
             else
             {
@@ -519,7 +519,7 @@ namespace Velvetra.Game.Engine.Unity
         /// </summary>
         protected void RemoveScale()
         {
-            GUIUtility.ScaleAroundPivot(new Vector2(-(float)_scaleFactorWidth, -(float)_scaleFactorHeight), Vector2.zero);
+            GUIUtility.ScaleAroundPivot(new Vector2(-_scaleFactorWidth, -_scaleFactorHeight), Vector2.zero);
         }
 
         public virtual void ShowLoading()
@@ -596,11 +596,11 @@ namespace Velvetra.Game.Engine.Unity
             var labelStyle = new GUIStyle();
             labelStyle.fontSize = 30;
             labelStyle.normal.textColor = Color.black;
-            _scrollDebug = GUI.BeginScrollView(new Rect(0, 0, GameConstants.DefaultGameWidth - 100, 600), _scrollDebug,  new Rect(0, 0, GameConstants.DefaultGameWidth - 50, 60* ((DebugManager)(Device.Engine.Shared.DebugManager.Instance)).DebugLog.Count));
-            for (var i = 0; i < ((DebugManager)(Device.Engine.Shared.DebugManager.Instance)).DebugLog.Count; i++)
+            _scrollDebug = GUI.BeginScrollView(new Rect(0, 0, GameConstants.DefaultGameWidth - 100, 600), _scrollDebug,  new Rect(0, 0, GameConstants.DefaultGameWidth - 50, 60* Device.Engine.Shared.DebugManager.Instance.DebugLog.Count));
+            for (var i = 0; i < Device.Engine.Shared.DebugManager.Instance.DebugLog.Count; i++)
             {
                 labelStyle.wordWrap = true;
-                GUI.Label(new Rect(0, i*55, 400, 50), ((DebugManager)Device.Engine.Shared.DebugManager.Instance).DebugLog[i], labelStyle);
+                GUI.Label(new Rect(0, i*55, 400, 50), Device.Engine.Shared.DebugManager.Instance.DebugLog[i], labelStyle);
             }
         
             GUI.EndScrollView();
@@ -643,15 +643,15 @@ namespace Velvetra.Game.Engine.Unity
 
             for (var k = 0; k < scene.Sprites.Count; k++)
             {
-                var element = scene.Sprites[k];
+                var sprite = scene.Sprites[k];
 
-                if (_adExibitionControl != null && element.Type == SpriteType.Ad && !element.IsVisible)
+                if (_adExibitionControl != null && sprite.Type == SpriteType.Ad && !sprite.IsVisible)
                 {
                     _adExibitionControl.HideAD();
                 }
-                else if (element.IsVisible == true)
+                else if (sprite.IsVisible == true)
                 {
-                    spritesToDraw.Add(element);
+                    spritesToDraw.Add(sprite);
                 }
             }
 
@@ -690,13 +690,13 @@ namespace Velvetra.Game.Engine.Unity
                     spritesToDraw.Add(sprite);
                 }
             }
-            foreach (var sprites in spritesToDraw.OrderBy(n => n.CurrentPosition.Z))
+            foreach (var sprite in spritesToDraw.OrderBy(n => n.CurrentPosition.Z))
             {
-                RenderSprite(sprites.Name, sprites, sprites.Parent, mask);
+                RenderSprite(sprite.Name, sprite, sprite.Parent, mask);
             }
         }
 
-        private void DrawTexture(Sprite elementSprite, Texture element, Mask mask)
+        private void DrawTexture(Sprite elementSprite, Texture texture, Mask mask)
         {
             _shouldDrawLoad = false;
             if (mask == null)
@@ -730,7 +730,7 @@ namespace Velvetra.Game.Engine.Unity
                 }
 
 
-                if (!InsedScreenRectangle(posToDraw, element.width, element.height))
+                if (!InsedScreenRectangle(posToDraw, texture.width, texture.height))
                 {
                     return;
                 }
@@ -748,29 +748,29 @@ namespace Velvetra.Game.Engine.Unity
                     case Flip.Normal:
                         GUI.SetNextControlName(elementSprite.Name);
                         GUI.DrawTexture(
-                            new Rect((float) posToDraw.x, (float) posToDraw.y, (float) elementSprite.Width,
-                                (float) elementSprite.Height), element);
+                            new Rect(posToDraw.x, posToDraw.y, (float) elementSprite.Width,
+                                (float) elementSprite.Height), texture);
 
 
                         break;
                     case Flip.FlipX:
                         GUI.DrawTexture(
-                            new Rect((float) (posToDraw.x + elementSprite.Width), (float) posToDraw.y,
-                                (float) -elementSprite.Width, (float) elementSprite.Height), element);
+                            new Rect((float) (posToDraw.x + elementSprite.Width), posToDraw.y,
+                                (float) -elementSprite.Width, (float) elementSprite.Height), texture);
                         break;
                     case Flip.FlipY:
                         GUI.DrawTexture(
-                             new Rect((float)posToDraw.x, (float)(posToDraw.y + elementSprite.Height),
-                                 (float) elementSprite.Width, (float) -elementSprite.Height), element);
+                             new Rect(posToDraw.x, (float)(posToDraw.y + elementSprite.Height),
+                                 (float) elementSprite.Width, (float) -elementSprite.Height), texture);
                         break;
                     default:
                         GUI.DrawTexture(
-                             new Rect((float)posToDraw.x, (float)posToDraw.y, (float)elementSprite.Width, (float)elementSprite.Height), element);
+                             new Rect(posToDraw.x, posToDraw.y, (float)elementSprite.Width, (float)elementSprite.Height), texture);
                         break;
                 }
                 if (elementSprite.RotationAngle != 0)
                 {
-                    GUIUtility.RotateAroundPivot(-(float) ((float)elementSprite.RotationAngle),
+                    GUIUtility.RotateAroundPivot(-(float)elementSprite.RotationAngle,
                         new Vector2((float) (elementSprite.RotationCenter.X*_scaleFactorWidth),
                             (float) (elementSprite.RotationCenter.Y*_scaleFactorHeight)));
                 }
@@ -821,15 +821,15 @@ namespace Velvetra.Game.Engine.Unity
                     new Rect(spriteX + spriteWidth - rectangleWidth, spriteY,
                         rectangleWidth,
                         coordinateHeight),
-                    element,
-                    new Rect((float) (1 - rectangleWidth/spriteWidth), (float) (1 - coordinateHeight/spriteHeight),
-                        (float) (rectangleWidth/spriteWidth), (float) (coordinateHeight/spriteHeight)));
+                    texture,
+                    new Rect(1 - rectangleWidth/spriteWidth, 1 - coordinateHeight/spriteHeight,
+                        rectangleWidth/spriteWidth, coordinateHeight/spriteHeight));
             }
         }
 
-        private bool InsedScreenRectangle(Vector2 positionToDraw, int p1, int p2)
+        private bool InsedScreenRectangle(Vector2 positionToDraw, int width, int height)
         {
-            var screenRange = new Rect(-p1, -p2, GameConstants.DefaultGameWidth + p1, GameConstants.DefaultGameHeight + p2);
+            var screenRange = new Rect(-width, -height, GameConstants.DefaultGameWidth + width, GameConstants.DefaultGameHeight + height);
             return screenRange.Contains(positionToDraw);
         }
 
@@ -1151,7 +1151,7 @@ namespace Velvetra.Game.Engine.Unity
             parentElement.WarnTextChanged(elementSprite.Name, _passWordTexts[elementName]);
         }
 
-        private void RenderTextBox(string elementNamea, Sprite elementSprite, Element parentElement)
+        private void RenderTextBox(string elementName, Sprite elementSprite, Element parentElement)
         {
             GUI.skin.settings.cursorColor = Color.black;
             if (string.IsNullOrEmpty(elementSprite.Name))
@@ -1287,12 +1287,12 @@ namespace Velvetra.Game.Engine.Unity
                 return;
             }
 
-            var element = ManagerHelper.Content.GetResource(elementSprite.CurrentResource, ContentType.Texture) as Texture;
-            if (element == null)
+            var texture = ManagerHelper.Content.GetResource(elementSprite.CurrentResource, ContentType.Texture) as Texture;
+            if (texture == null)
             {
                 if (elementSprite.CurrentResource.Contains("http"))
                 {
-                    LoadExternalImage(elementSprite, mask, element);
+                    LoadExternalImage(elementSprite, mask, texture);
                 }
                 else
                 {
@@ -1303,7 +1303,7 @@ namespace Velvetra.Game.Engine.Unity
 
             if (!elementSprite.DebugMode)
             {
-                DrawTexture(elementSprite, element, mask);
+                DrawTexture(elementSprite, texture, mask);
             }
             else
             {
@@ -1366,15 +1366,14 @@ namespace Velvetra.Game.Engine.Unity
                 {
                     if (!_resourcesToDownload.Contains(elementSprite.Children.CurrentResource))
                     {
-                        string resource1 = elementSprite.Children.CurrentResource;
-                        _resourcesToDownload.Enqueue(resource1);
+                        _resourcesToDownload.Enqueue(elementSprite.Children.CurrentResource);
 
                         elementSprite.StillLoading = true;
                     }
                 }
                 if (_resourcesToDownload.Count > 0)
                 {
-                    string resoucreKeyfkgtfk = elementSprite.Children.CurrentResource;
+                    string key = elementSprite.Children.CurrentResource;
                     elementSprite.Children.StillLoading = true;
                     string resource = _resourcesToDownload.Dequeue();
                     if (EvritroConstants.DeviceTypeCode != 1)
@@ -1383,11 +1382,11 @@ namespace Velvetra.Game.Engine.Unity
                     }
                     else
                     {
-                        if (!_resourcesDownloaded.ContainsKey(resoucreKeyfkgtfk))
+                        if (!_resourcesDownloaded.ContainsKey(key))
                         {
                             _www.Add(new WWW(resource));
-                            _resourcesDownloaded.Add(resoucreKeyfkgtfk, null);
-                            StartCoroutine(DownloadImage(resoucreKeyfkgtfk, _www.Count - 1));
+                            _resourcesDownloaded.Add(key, null);
+                            StartCoroutine(DownloadImage(key, _www.Count - 1));
                         }
                     }
                 }
@@ -1398,7 +1397,7 @@ namespace Velvetra.Game.Engine.Unity
             }
         }
 
-        private void LoadExternalImage(Sprite elementSprite, Mask mask, Texture element)
+        private void LoadExternalImage(Sprite elementSprite, Mask mask, Texture texture)
         {
             string resouceKey = elementSprite.CurrentResource;
             if (_resourcesDownloaded.ContainsKey(resouceKey))
@@ -1407,7 +1406,7 @@ namespace Velvetra.Game.Engine.Unity
                 {
                     if (elementSprite.Resources.Count > 1)
                     {
-                        var all_downladed = false;
+                        var notAllDownloaded = false;
                         for (var i = 0; i < elementSprite.Resources.Count; i++)
                         {
                             string resource_to_verify = elementSprite.Resources[i];
@@ -1415,18 +1414,18 @@ namespace Velvetra.Game.Engine.Unity
                             if (!_resourcesDownloaded.ContainsKey(resource_to_verify) ||
                                 _resourcesDownloaded[resource_to_verify] == null)
                             {
-                                all_downladed = true;
+                                notAllDownloaded = true;
                             }
                         }
 
-                        if (all_downladed)
+                        if (notAllDownloaded)
                         {
                             return;
                         }
                     }
                     elementSprite.StillLoading = false;
-                    element = _resourcesDownloaded[resouceKey] as Texture;
-                    DrawTexture(elementSprite, element, mask);
+                    texture = _resourcesDownloaded[resouceKey] as Texture;
+                    DrawTexture(elementSprite, texture, mask);
                 }
             }
             else
@@ -1440,20 +1439,20 @@ namespace Velvetra.Game.Engine.Unity
             if (_resourcesToDownload.Count > 0)
             {
                 elementSprite.StillLoading = true;
-                string resource2 = _resourcesToDownload.Dequeue();
+                string resource = _resourcesToDownload.Dequeue();
 
                 if (EvritroConstants.DeviceTypeCode != 1)
                 {
-                    LoadImageFromURL(resource2);
+                    LoadImageFromURL(resource);
                 }
                 else
                 {
-                    string resourceKeyFGHG = resource2;
-                    if (!_resourcesDownloaded.ContainsKey(resourceKeyFGHG))
+                    string key = resource;
+                    if (!_resourcesDownloaded.ContainsKey(key))
                     {
-                        _www.Add(new WWW(resource2));
-                        _resourcesDownloaded.Add(resourceKeyFGHG, null);
-                        StartCoroutine(DownloadImage(resourceKeyFGHG, _www.Count - 1));
+                        _www.Add(new WWW(resource));
+                        _resourcesDownloaded.Add(key, null);
+                        StartCoroutine(DownloadImage(key, _www.Count - 1));
                     }
                 }
             }
@@ -1461,12 +1460,12 @@ namespace Velvetra.Game.Engine.Unity
 
         private void LoadImageFromURL(string resource)
         {
-            string resourceKeyFGHG = resource;
-            if (!_resourcesDownloaded.ContainsKey(resourceKeyFGHG))
+            string key = resource;
+            if (!_resourcesDownloaded.ContainsKey(key))
             {
                 _www.Add(new WWW(resource));
-                _resourcesDownloaded.Add(resourceKeyFGHG, null);
-                StartCoroutine(DownloadImage(resourceKeyFGHG, _www.Count - 1));
+                _resourcesDownloaded.Add(key, null);
+                StartCoroutine(DownloadImage(key, _www.Count - 1));
             }
         }
 
