@@ -37,7 +37,7 @@ namespace Velvetra.Device.Engine.Services
             ManagerHelper.Network.GetStringAsync(Constants.URI_BOOK_SHELF.Replace("{0}", EvritroConstants.VelvetraServicesVersion.ToString()), "POST", parameters);
         }
 
-        void Network_GetShelf_OnGetStringError(object sender, Network.GetStringArgs f)
+        void Network_GetShelf_OnGetStringError(object sender, Network.GetStringArgs e)
         {
             ManagerHelper.Network.OnGetStringCompleted -= Network_GetShelf_OnGetStringCompleted;
             ManagerHelper.Network.OnGetStringError -= Network_GetShelf_OnGetStringError;
@@ -45,7 +45,7 @@ namespace Velvetra.Device.Engine.Services
             if (String.IsNullOrEmpty(_shelfString))
             {
                 if (_getShelfError != null)
-                    _getShelfError(this, new GetShelfArgs { Message = f.Value });
+                    _getShelfError(this, new GetShelfArgs { Message = e.Value });
             }
             else
             {
