@@ -11,6 +11,6 @@ namespace Velvetra.Device.Engine.Audio
         void StopAsync(string path, string fileName);
     }
 
-    public delegate void StopMicrophone(object sender, StopMicrophoneArgs stopMicrophone);
+    public delegate void StopMicrophone(object sender, StopMicrophoneArgs e);
     public delegate void MicrophoneDisableError(object sender, EventArgs e);
 }
