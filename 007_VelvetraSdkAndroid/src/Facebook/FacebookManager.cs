@@ -40,14 +40,14 @@ namespace Velvetra.Device.Engine.Facebook
         string _clientVersion;
 
 
-        public FacebookManager(int velvetraServicesVersion, INetworkManager networkManager, ISerializationManager serializationManager, int deviceTypeCode, string productKey, string deviceString, IGeolocationManager geolocationPosition,string clientVersion)
+        public FacebookManager(int velvetraServicesVersion, INetworkManager networkManager, ISerializationManager serializationManager, int deviceTypeCode, string productKey, string deviceString, IGeolocationManager geolocationManager,string clientVersion)
         {
             _version = velvetraServicesVersion;
             _networkManager = networkManager;
             _serializationManager = serializationManager;
             _deviceString = deviceString;
             _deviceTypeCode = deviceTypeCode;
-            _geolocationManager = geolocationPosition;
+            _geolocationManager = geolocationManager;
             _productKey = productKey;
             _clientVersion = clientVersion;
         }

@@ -38,7 +38,7 @@ namespace Velvetra.Device.Engine.Friend
             remove { _getFriendsCompleted -= value; }
         }
 
-        public FriendManager(int velvetraServicesVersion, INetworkManager networkManager, ISerializationManager serializationManager, int deviceTypeCode, string productKey, string deviceString, IGeolocationManager geolocationPosition, string clientVersion)
+        public FriendManager(int velvetraServicesVersion, INetworkManager networkManager, ISerializationManager serializationManager, int deviceTypeCode, string productKey, string deviceString, IGeolocationManager geolocationManager, string clientVersion)
         {
             _version = velvetraServicesVersion;
 
@@ -46,7 +46,7 @@ namespace Velvetra.Device.Engine.Friend
             _serializationManager = serializationManager;
             _deviceString = deviceString;
             _deviceTypeCode = deviceTypeCode;
-            _geolocationManager = geolocationPosition;
+            _geolocationManager = geolocationManager;
             _productKey = productKey;
             _clientVersion = clientVersion;
         }
