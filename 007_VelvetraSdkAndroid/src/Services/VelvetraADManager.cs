@@ -189,9 +189,7 @@ namespace Velvetra.Device.Engine.Services
                 {
                     try
                     {
-                        object resultObj = _serializationManager.JsonDeserialize(e.Value);
-
-                        Dictionary<string, object> root = (Dictionary<string, object>)resultObj;
+                        Dictionary<string, object> root = (Dictionary<string, object>)_serializationManager.JsonDeserialize(e.Value);
 
                         int code = Convert.ToInt32(root["AdReturnCode"]);
                         string msg = root["Message"] == null ? "" : root["Message"].ToString();
