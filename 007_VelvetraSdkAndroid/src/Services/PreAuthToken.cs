@@ -97,18 +97,13 @@ namespace Velvetra.Device.Engine.Services
             PreAuthTokenArgs args = new PreAuthTokenArgs();
             IdReturnCode code = (IdReturnCode)Enum.Parse(typeof(IdReturnCode), json["IdReturnCode"].ToString(), false);
             args.IdReturnCode = code;
-            string m = json["Message"] == null ? "" : json["Message"].ToString();
-            args.Message = m;
+            args.Message = json["Message"] == null ? "" : json["Message"].ToString();
             switch (code)
             {
                 case IdReturnCode.Sucess:
-                    string p = string.Empty;
-                        p = json["PreAuthToken"] == null ? "" : json["PreAuthToken"].ToString();
-                    args.PreAuthToken = p;
-                   string s = json["ServicesVersion"] == null ? "" : json["ServicesVersion"].ToString();
-                    args.Services = s;
-                    string u = json["URL"] == null ? "" : json["URL"].ToString();
-                    args.ULR = u;
+                    args.PreAuthToken = json["PreAuthToken"] == null ? "" : json["PreAuthToken"].ToString();
+                    args.Services = json["ServicesVersion"] == null ? "" : json["ServicesVersion"].ToString();
+                    args.ULR = json["URL"] == null ? "" : json["URL"].ToString();
                     break;
                 default:
                     _getPreAuthToken(this, args);
