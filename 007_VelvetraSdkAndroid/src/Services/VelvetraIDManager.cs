@@ -463,7 +463,7 @@ namespace Velvetra.Device.Engine.Services
                             ZipCode = ZipCode
                             };
 
-                        if (EvritroConstants.DeviceTypeCode != 1)
+                        if (EvritroConstants.DeviceTypeCode != DeviceType.Windows)
                             {
                             IsAuthenticating = true;
                             ReAuthenticate();
