@@ -80,14 +80,14 @@ namespace Velvetra.App.Engine.Unity
             ManagerHelper.Configuration.OnLoadCompleted += new ConfigurationManager.LoadCompleted(Configuration_OnLoadCompleted);
             ManagerHelper.Configuration.LoadFromFile();
 
-            if (EvritroConstants.DeviceTypeCode == (int)DeviceType.Windows)
+            if (EvritroConstants.DeviceTypeCode == DeviceType.Windows)
                 Application.ExternalCall("RequestHostCallback", "Initialize", EvritroConstants.ClientVersion);
         }
 
         void Configuration_OnLoadCompleted(object sender, EventArgs e)
         {
             ManagerHelper.Configuration.OnLoadCompleted -= Configuration_OnLoadCompleted;
-            if (EvritroConstants.DeviceTypeCode != (int)DeviceType.Android)
+            if (EvritroConstants.DeviceTypeCode != DeviceType.Android)
                 CheckUse();
         }
 
