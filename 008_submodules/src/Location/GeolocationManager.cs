@@ -94,8 +94,8 @@ namespace Velvetra.Device.Engine.Unity.Location
             {
                 if (EvritroConstants.DeviceTypeCode != WebDeviceTypeCode)
                 {
-                    _position.Latitude = (double) Input.location.lastData.latitude;
-                    _position.Longitude = (double) Input.location.lastData.longitude;
+                    _position.Latitude = Input.location.lastData.latitude;
+                    _position.Longitude = Input.location.lastData.longitude;
                 }
 
                 return _position;
