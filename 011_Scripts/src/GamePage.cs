@@ -886,8 +886,8 @@ namespace Velvetra.Game.Engine.Unity
             _scrollPosition[scrollSprite.Name] = GUI.BeginScrollView(beginScrollPositionRect,
                                                                      _scrollPosition[scrollSprite.Name],
                                                                      ScrollSize, false, false);
-            scrollSprite.ScrollPosition = new Vector2D((double) _scrollPosition[scrollSprite.Name].x,
-                                                       (double) _scrollPosition[scrollSprite.Name].y);
+            scrollSprite.ScrollPosition = new Vector2D(_scrollPosition[scrollSprite.Name].x,
+                                                       _scrollPosition[scrollSprite.Name].y);
 
             var scroll =
                 Controller.Instance.ActiveScene.Elements.SelectMany(e => e.Sprites, (e, s) => new {e, s}).Where(
@@ -895,8 +895,8 @@ namespace Velvetra.Game.Engine.Unity
 
             if (scroll.Any())
             {
-                ((ScrollSprite) scroll.ToList()[0]).ScrollPosition = new Vector2D((double) _scrollPosition[scrollSprite.Name].x,
-                    (double) _scrollPosition[scrollSprite.Name].y);
+                ((ScrollSprite) scroll.ToList()[0]).ScrollPosition = new Vector2D(_scrollPosition[scrollSprite.Name].x,
+                    _scrollPosition[scrollSprite.Name].y);
             }
             for (int i = 0; i < scrollSprites.Count; i++)
             {
