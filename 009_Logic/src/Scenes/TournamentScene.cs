@@ -103,8 +103,8 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 		private void SetQuarterFinal()
 		{
 			int currentColumn = 0;
-			int currentRow = 0;
-			int columnIndex = 0;
+			int top = 0;
+			int left = 0;
 			foreach (var country in (ButtonSoccerController.Instance as ButtonSoccerController).QuarterFinal)
 			{
 				var sprite = new Sprite("", this);
@@ -113,13 +113,13 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 				textSprite.Resources.Clear();
 				sprite.Width = 60; sprite.Height = 60;
 				textSprite.Width = 135; textSprite.Height = 55;
-				if (currentColumn < 4) { columnIndex = (370 - (int)sprite.Width / 2); } else { columnIndex = (912 - (int)sprite.Width / 2); }
-				if (currentColumn == 0 || currentColumn == 4) { currentRow = ROW_2 - (int)sprite.Height / 2; }
-				else if (currentColumn == 1 || currentColumn == 5) { currentRow = 335 - (int)sprite.Height / 2; }
-				else if (currentColumn == 2 || currentColumn == 6) { currentRow = 505 - (int)sprite.Height / 2; }
-				else if (currentColumn == 3 || currentColumn == 7) { currentRow = 670 - (int)sprite.Height / 2; }
+				if (currentColumn < 4) { left = (370 - (int)sprite.Width / 2); } else { left = (912 - (int)sprite.Width / 2); }
+				if (currentColumn == 0 || currentColumn == 4) { top = ROW_2 - (int)sprite.Height / 2; }
+				else if (currentColumn == 1 || currentColumn == 5) { top = 335 - (int)sprite.Height / 2; }
+				else if (currentColumn == 2 || currentColumn == 6) { top = 505 - (int)sprite.Height / 2; }
+				else if (currentColumn == 3 || currentColumn == 7) { top = 670 - (int)sprite.Height / 2; }
                 textSprite.CurrentPosition = new Vector2D( -200,0);
-				sprite.CurrentPosition = new Vector2D(columnIndex, currentRow, 5);
+				sprite.CurrentPosition = new Vector2D(left, top, 5);
 				currentColumn++;
 				SetCountryinfo(country, sprite, textSprite, "QuarterFinal");
 			}
@@ -129,8 +129,8 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 		private void SetSemiFinal()
 		{
 			int currentColumn = 0;
-			int currentRow = 0;
-			int columnIndex = 0;
+			int top = 0;
+			int left = 0;
 			foreach (var country in (ButtonSoccerController.Instance as ButtonSoccerController).SemiFinal)
 			{
 				var sprite = new Sprite("", this);
@@ -139,11 +139,11 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 				textSprite.Resources.Clear();
 				sprite.Width = 60; sprite.Height = 60;
 				textSprite.Width = 135; textSprite.Height = 55;
-				if (currentColumn < 2) { columnIndex = 484 - (int)sprite.Width / 2; } else { columnIndex = 787 - (int)sprite.Width / 2; }
-				if (currentColumn == 0 || currentColumn == 2) { currentRow = 250 - (int)sprite.Height / 2; }
-				else if (currentColumn == 1 || currentColumn == 3) { currentRow = 583 - (int)sprite.Height / 2; }
+				if (currentColumn < 2) { left = 484 - (int)sprite.Width / 2; } else { left = 787 - (int)sprite.Width / 2; }
+				if (currentColumn == 0 || currentColumn == 2) { top = 250 - (int)sprite.Height / 2; }
+				else if (currentColumn == 1 || currentColumn == 3) { top = 583 - (int)sprite.Height / 2; }
                 textSprite.CurrentPosition = new Vector2D( -200,0);
-				sprite.CurrentPosition = new Vector2D(columnIndex, currentRow, 5);
+				sprite.CurrentPosition = new Vector2D(left, top, 5);
 				currentColumn++;
 				SetCountryinfo(country, sprite, textSprite, "SemiFinal");
 			}
@@ -153,8 +153,8 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 		private void SetFinal()
 		{
 			int currentColumn = 0;
-			int currentRow = 0;
-			int columnIndex = 0;
+			int top = 0;
+			int left = 0;
 			foreach (var country in (ButtonSoccerController.Instance as ButtonSoccerController).Final)
 			{
 				var sprite = new Sprite("", this);
@@ -163,10 +163,10 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Scenes
 				textSprite.Resources.Clear();
 				sprite.Width = 60; sprite.Height = 60; 
 				textSprite.Width = 135; textSprite.Height = 55;
-				if (currentColumn < 1) { columnIndex = 484 - (int)sprite.Width / 2; } else { columnIndex = 787 - (int)sprite.Width / 2; }
-				currentRow = 417 - (int)sprite.Height / 2; 
+				if (currentColumn < 1) { left = 484 - (int)sprite.Width / 2; } else { left = 787 - (int)sprite.Width / 2; }
+				top = 417 - (int)sprite.Height / 2; 
                 textSprite.CurrentPosition = new Vector2D( -200,0);
-				sprite.CurrentPosition = new Vector2D(columnIndex, currentRow, 5);
+				sprite.CurrentPosition = new Vector2D(left, top, 5);
 				currentColumn++;
 				SetCountryinfo(country, sprite, textSprite, "Final");
 			}
