@@ -87,12 +87,12 @@ namespace Velvetra.Game.ButtonSoccer.Logic.Elements.Game
 
         public static float ToRadians(float angle)
         {
-            return ((angle * (float)Math.PI) / 180.0f);
+            return angle * (float)Math.PI / 180.0f;
         }
 
         public static float ToDegrees(float radian)
         {
-            return ((radian * 180) / (float)Math.PI);
+            return radian * 180 / (float)Math.PI;
         }
 
         public static bool VerifyAreaCollision(Vector2D posObj, double widthObj, double heightObj, Vector2D posArea, double widthArea, double heightArea)
